@@ -129,6 +129,7 @@ public class ModeManager : MonoBehaviour
         // Found by object name, not by tag.
         mainMenuGui = GameObject.Find("GUIHandler").GetComponent<MainMenuGUI>();
         mainMenuGui.Init();
+        StartCoroutine(mainMenuGui.GetComponent<MainBackgroundGUI>().Enable());
     }
 
     void OnLevelWasLoaded()

@@ -1,0 +1,155 @@
+// The host's scenes and prefabs, in build order. Each holds only the objects, tags, names,
+// children, components and field values that the scripts look up or read; art and sound are blank
+// placeholders named after their field.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+static partial class Scenes
+{
+    static GUISkin menuSkin;
+
+    public static void Register()
+    {
+        menuSkin = new GUISkin { name = "MenuSkin" };
+        menuSkin.customStyles = new[] {
+            new GUIStyle { name = "ButtonNormal" }, new GUIStyle { name = "ButtonHover" }, new GUIStyle { name = "ButtonClicked" },
+            new GUIStyle { name = "NormalName" }, new GUIStyle { name = "ConfirmedName" }, new GUIStyle { name = "Description" },
+        };
+        Resources.Register("UnityInitNetwork", Engine.MakeAsset("UnityInitNetwork", go =>
+        {
+            Add<NetworkView>(go);
+            Add<UnityInitNetwork>(go);
+        }));
+        Scene("Initialization", Initialization);
+        Scene("MainMenu", MainMenu);
+        Scene("NetworkedLevelGenerationTesting", () => { });
+        Scene("GameOver", GameOver);
+    }
+
+    static void Scene(string name, Action build)
+    {
+        Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, () =>
+        {
+            Debug.sink("Scene: " + name);
+            build();
+        }));
+    }
+
+    // ---- helpers ----
+
+    static GameObject Obj(string name, string tag = null, GameObject parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (tag != null) go.tag = tag;
+        if (parent != null) go.transform.parent = parent.transform;
+        return go;
+    }
+
+    /// <summary>Adds a component, fills its unset art and sound fields with placeholders, then lets init set the rest.</summary>
+    static T Add<T>(GameObject go, Action<T> init = null) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        Placeholders(c);
+        init?.Invoke(c);
+        return c;
+    }
+
+    static void Placeholders(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (f.GetValue(c) != null) continue;
+            if (f.FieldType == typeof(Texture2D) || f.FieldType == typeof(Texture)) f.SetValue(c, Texture2D.Blank(f.Name));
+            else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, AudioClip.Blank(f.Name));
+            else if (f.FieldType == typeof(GUISkin)) f.SetValue(c, menuSkin);
+            else if (f.FieldType == typeof(GUIStyle)) f.SetValue(c, new GUIStyle { name = f.Name });
+        }
+    }
+
+    static Texture[] Textures(params string[] names)
+    {
+        return Array.ConvertAll(names, n => (Texture)Texture2D.Blank(n));
+    }
+
+    // ---- build index 0: ModeManager and its handlers, kept across loads ----
+
+    static void Initialization()
+    {
+        GameObject managers = Obj("ModeManager");
+        Add<ModeManager>(managers);
+        Add<SceneHandler>(Obj("SceneHandler", "SceneHandler", managers));
+        GameObject audio = Obj("AudioHandler", "AudioHandler", managers);
+        Add<AudioSource>(audio);
+        Add<AudioHandler>(audio);
+        Add<GUIHandler>(Obj("GuiHandler", "GuiHandler", managers));
+        Add<UnityNetworkRoot>(Obj("NetworkRoot", "NetworkRoot", managers), r => r.prefix = "Unity");
+        Add<DebugHandler>(Obj("DebugHandler", "DebugHandler"));
+    }
+
+    // ---- build index 1: the main menu ----
+
+    static void MainMenu()
+    {
+        GameObject gui = Obj("GUIHandler");
+        Add<MenuInputManager>(gui);
+        Add<MainBackgroundGUI>(gui);
+        Add<MainBackgroundColorGUI>(gui);
+        Add<MenuCloudsGUI>(gui);
+        Add<TitleGUI>(gui);
+        Add<MainMenuGUI>(gui);
+        Add<RulesGUI>(gui);
+        Add<CreditsGUI>(gui);
+        Add<ChooseNetworkGUI>(gui);
+        Add<InputIPGUI>(gui);
+        CharacterSelectGUI select = Add<CharacterSelectGUI>(gui);
+        NetworkInitObject(select);
+    }
+
+    static void NetworkInitObject(CharacterSelectGUI lobbyGUI)
+    {
+        GameObject net = Obj("NetworkInit", "NetworkInit");
+        Add<NetworkView>(net);
+        GameObject clearCamera = Obj("CameraForClearingScreenBuffer", null, net);
+        Add<Camera>(clearCamera);
+        Add<NetworkInit>(net, n =>
+        {
+            n.dataPackagePrefab = DataPackagePrefab();
+            n.CameraForClearingScreenBuffer = clearCamera;
+            n.lobbyGUI = lobbyGUI;
+            n.playerPrefab = Characters.InvestigatorPrefabs();
+            n.monsterPrefabs = Characters.MonsterPrefabs();
+        });
+    }
+
+    static GameObject dataPackage;
+
+    /// <summary>Prefabs/PersistentData/MainMenuDataPackage: the data package with its loading camera and textures.</summary>
+    static GameObject DataPackagePrefab()
+    {
+        if (dataPackage != null) return dataPackage;
+        dataPackage = Engine.MakeAsset("MainMenuDataPackage", go =>
+        {
+            Add<NetworkView>(go);
+            GameObject camera = Obj("LoadingCamera", null, go);
+            Add<AudioListener>(camera);
+            Add<DataPackageForGame>(go, d =>
+            {
+                d.loadingCamera = Add<Camera>(camera);
+                d.loadingInstructions = Textures("loadingInstructions1", "loadingInstructions2");
+            });
+        });
+        Resources.Register("Prefabs/PersistentData/MainMenuDataPackage", dataPackage);
+        return dataPackage;
+    }
+
+    // ---- build index 3: the game-over menu ----
+
+    static void GameOver()
+    {
+        Add<GameOver>(Obj("GameOver"), g => g.goToLevel = "MainMenu");
+        GameObject gui = Obj("GUIHandler");
+        Add<MenuInputManager>(gui);
+        Add<GameOverGUI>(gui, g => g.displayed = true);
+    }
+}

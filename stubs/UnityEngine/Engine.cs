@@ -1,0 +1,483 @@
+// Engine stand-in: the player loop. It keeps the live objects, sends the engine's messages
+// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded),
+// steps coroutines and Invoke timers, destroys objects at the end of the frame and loads scenes
+// through the builders the host registers. The host drives it with Frame().
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
+        static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
+        static int order;
+        internal static int buildingAsset;
+        static int deferAwake;
+
+        /// <summary>The scenes in build order; the host fills it with a builder for each.</summary>
+        public static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+        static int pendingLevel = -1;
+        internal static int loadedLevel = -1;
+        internal static AsyncOperation pendingLoadOperation;
+
+        /// <summary>Set by Application.Quit; the host ends its run when it sees it.</summary>
+        public static bool quitRequested;
+
+        /// <summary>Where exceptions from game code go (the frame goes on, as in the engine).</summary>
+        public static Action<Exception> exceptionSink = e => Debug.sink("Exception: " + e.GetType().Name + ": " + e.Message + " " + FirstFrame(e));
+
+        static string FirstFrame(Exception e)
+        {
+            string trace = e.StackTrace ?? "";
+            int end = trace.IndexOf('\n');
+            return (end < 0 ? trace : trace.Substring(0, end)).Trim();
+        }
+
+        internal static void Register(GameObject go)
+        {
+            go.sceneOrder = order++;
+            objects.Add(go);
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects()
+        {
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed) yield return go;
+        }
+
+        /// <summary>Every live scene object, in creation order (for the host's listings).</summary>
+        public static GameObject[] AllObjects()
+        {
+            return new List<GameObject>(LiveObjects()).ToArray();
+        }
+
+        /// <summary>Builds an asset (a prefab): objects made inside build are kept out of the scene and get no messages.</summary>
+        public static GameObject MakeAsset(string name, Action<GameObject> build)
+        {
+            buildingAsset++;
+            try
+            {
+                GameObject go = new GameObject(name);
+                build?.Invoke(go);
+                return go;
+            }
+            finally { buildingAsset--; }
+        }
+
+        /// <summary>Objects made inside build are awoken together once it ends, as a scene load or Instantiate does.</summary>
+        public static void Batch(Action build)
+        {
+            deferAwake++;
+            try { build(); }
+            finally
+            {
+                deferAwake--;
+                if (deferAwake == 0) FlushAwake();
+            }
+        }
+
+        static void FlushAwake()
+        {
+            while (pendingAwake.Count > 0)
+            {
+                MonoBehaviour[] batch = pendingAwake.ToArray();
+                pendingAwake.Clear();
+                foreach (MonoBehaviour mb in batch)
+                    if (!mb.destroyed && mb.gameObject.activeInHierarchy) Wake(mb);
+            }
+        }
+
+        internal static void ComponentAdded(Component c)
+        {
+            if (!(c is MonoBehaviour mb)) return;
+            if (!c.gameObject.activeInHierarchy) return;
+            if (deferAwake > 0) pendingAwake.Add(mb);
+            else Wake(mb);
+        }
+
+        static void Wake(MonoBehaviour mb)
+        {
+            if (mb.awoken) return;
+            mb.awoken = true;
+            Call(mb, "Awake");
+            if (mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
+        }
+
+        internal static void ActiveChanged(GameObject go, bool nowActive)
+        {
+            foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+            {
+                if (t != go.transform && !t.gameObject.activeSelf) continue;
+                foreach (Component c in t.gameObject.components.ToArray())
+                {
+                    if (!(c is MonoBehaviour mb)) continue;
+                    if (nowActive)
+                    {
+                        if (!mb.awoken) Wake(mb);
+                        else if (mb.enabled) Call(mb, "OnEnable");
+                    }
+                    else
+                    {
+                        StopCoroutines(mb, co => true);
+                        if (mb.awoken && mb.enabled) Call(mb, "OnDisable");
+                    }
+                }
+            }
+        }
+
+        // ---- messages ----
+
+        static MethodInfo FindMethod(Type type, string name, bool withArg)
+        {
+            string key = type.FullName + ":" + name + ":" + withArg;
+            if (methodCache.TryGetValue(key, out MethodInfo cached)) return cached;
+            MethodInfo found = null;
+            for (Type t = type; t != null && found == null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != name) continue;
+                    int count = m.GetParameters().Length;
+                    if (count == (withArg ? 1 : 0)) { found = m; break; }
+                    if (found == null && count <= 1) found = m;
+                }
+            }
+            methodCache[key] = found;
+            return found;
+        }
+
+        internal static object Invoke(Component target, string name, object arg, bool withArg, out bool found)
+        {
+            MethodInfo m = FindMethod(target.GetType(), name, withArg);
+            found = m != null;
+            if (m == null) return null;
+            object[] args = m.GetParameters().Length == 1 ? new[] { arg } : new object[0];
+            try
+            {
+                return m.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                exceptionSink(e.InnerException ?? e);
+                return null;
+            }
+            catch (ArgumentException e)
+            {
+                exceptionSink(e);
+                return null;
+            }
+        }
+
+        /// <summary>Calls a message on one script; a coroutine message (Start returning IEnumerator) is started.</summary>
+        internal static void Call(Component target, string name)
+        {
+            object result = Invoke(target, name, null, false, out bool found);
+            if (found && result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, name);
+        }
+
+        internal static bool Send(GameObject go, string name, object arg, bool withArg)
+        {
+            bool received = false;
+            foreach (Component c in go.components.ToArray())
+            {
+                if (!(c is MonoBehaviour mb) || c.destroyed) continue;
+                object result = Invoke(mb, name, arg, withArg, out bool found);
+                if (found && result is IEnumerator e) StartCoroutine(mb, e, name);
+                received |= found;
+            }
+            return received;
+        }
+
+        /// <summary>Sends a message to every script on every active object (as the engine does for its own events).</summary>
+        public static void SendToAll(string name, object arg, bool withArg)
+        {
+            foreach (GameObject go in LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (!(c is MonoBehaviour mb) || c.destroyed || !mb.enabled) continue;
+                    object result = Invoke(mb, name, arg, withArg, out bool found);
+                    if (found && result is IEnumerator e) StartCoroutine(mb, e, name);
+                }
+            }
+        }
+
+        static List<MonoBehaviour> ActiveScripts()
+        {
+            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            foreach (GameObject go in LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components)
+                    if (c is MonoBehaviour mb && mb.enabled && mb.awoken && !c.destroyed) list.Add(mb);
+            }
+            return list;
+        }
+
+        static bool Alive(MonoBehaviour mb)
+        {
+            return !mb.destroyed && !mb.gameObject.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+        }
+
+        // ---- coroutines and Invoke ----
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            Coroutine co = new Coroutine(owner, routine, methodName);
+            coroutines.Add(co);
+            Step(co);
+            return co;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+        {
+            foreach (Coroutine co in coroutines.ToArray())
+                if (co.owner == (object)owner && match(co)) co.finished = true;
+        }
+
+        /// <summary>Runs the coroutine until its next yield and records what it waits for.</summary>
+        static void Step(Coroutine co)
+        {
+            if (co.finished) return;
+            if (co.owner.destroyed || co.owner.gameObject.destroyed) { co.finished = true; return; }
+            IEnumerator current = co.stack.Peek();
+            bool more;
+            try
+            {
+                more = current.MoveNext();
+            }
+            catch (Exception e)
+            {
+                exceptionSink(e);
+                co.finished = true;
+                return;
+            }
+            if (!more)
+            {
+                co.stack.Pop();
+                if (co.stack.Count == 0) { co.finished = true; return; }
+                Step(co);
+                return;
+            }
+            object y = current.Current;
+            co.waitUntil = -1f;
+            co.waitFor = null;
+            co.endOfFrame = false;
+            co.waitAsync = null;
+            if (y is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
+            else if (y is Coroutine inner) co.waitFor = inner;
+            else if (y is WaitForEndOfFrame) co.endOfFrame = true;
+            else if (y is AsyncOperation op) co.waitAsync = op;
+            else if (y is IEnumerator nested) { co.stack.Push(nested); Step(co); }
+        }
+
+        static void StepCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine co in coroutines.ToArray())
+            {
+                if (co.finished || co.startedFrame == Time.frameCount) continue;
+                if (co.endOfFrame != endOfFrame) continue;
+                if (co.waitUntil >= 0f && Time.time < co.waitUntil) continue;
+                if (co.waitFor != null && !co.waitFor.finished) continue;
+                if (co.waitAsync != null && !co.waitAsync.isDone) continue;
+                Step(co);
+            }
+            coroutines.RemoveAll(c => c.finished);
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeat)
+        {
+            invokes.Add(new InvokeTimer { owner = owner, methodName = methodName, due = Time.time + time, repeat = repeat });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            invokes.RemoveAll(i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            return invokes.Exists(i => i.owner == (object)owner && i.methodName == methodName);
+        }
+
+        static void RunInvokes()
+        {
+            foreach (InvokeTimer timer in invokes.ToArray())
+            {
+                if (Time.time < timer.due || !invokes.Contains(timer)) continue;
+                if (timer.owner.destroyed || timer.owner.gameObject.destroyed) { invokes.Remove(timer); continue; }
+                if (timer.repeat > 0f) timer.due += timer.repeat;
+                else invokes.Remove(timer);
+                if (timer.owner.gameObject.activeInHierarchy) Call(timer.owner, timer.methodName);
+            }
+        }
+
+        class InvokeTimer
+        {
+            public MonoBehaviour owner;
+            public string methodName;
+            public float due;
+            public float repeat;
+        }
+
+        // ---- destroy ----
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj.destroyed) return;
+            if (obj is GameObject go)
+            {
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                bool active = go.activeInHierarchy;
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && mb.awoken)
+                    {
+                        if (active && mb.enabled) Call(mb, "OnDisable");
+                        Call(mb, "OnDestroy");
+                    }
+                    c.destroyed = true;
+                }
+                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                go.destroyed = true;
+                objects.Remove(go);
+            }
+            else if (obj is Component comp)
+            {
+                if (comp is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
+                if (comp is MonoBehaviour mb && mb.awoken)
+                {
+                    if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
+                    Call(mb, "OnDestroy");
+                }
+                comp.destroyed = true;
+                comp.gameObject.components.Remove(comp);
+            }
+            else obj.destroyed = true;
+            StopCoroutinesOf(obj);
+        }
+
+        static void StopCoroutinesOf(Object obj)
+        {
+            foreach (Coroutine co in coroutines)
+                if (co.owner.destroyed || co.owner.gameObject.destroyed) co.finished = true;
+        }
+
+        static void RunDestroys()
+        {
+            foreach (KeyValuePair<Object, float> entry in pendingDestroy.ToArray())
+            {
+                if (entry.Value > Time.time) continue;
+                pendingDestroy.Remove(entry);
+                DestroyNow(entry.Key);
+            }
+        }
+
+        // ---- scenes ----
+
+        internal static int SceneIndex(string name)
+        {
+            return scenes.FindIndex(s => s.Key == name);
+        }
+
+        internal static void RequestLoad(int index)
+        {
+            if (index < 0 || index >= scenes.Count)
+            {
+                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            pendingLevel = index;
+        }
+
+        /// <summary>Loads a scene now: drops every object not kept by DontDestroyOnLoad, builds the new one, sends OnLevelWasLoaded.</summary>
+        public static void LoadNow(int index)
+        {
+            pendingLevel = -1;
+            foreach (GameObject go in LiveObjects())
+                if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+            loadedLevel = index;
+            Batch(scenes[index].Value);
+            SendToAll("OnLevelWasLoaded", index, true);
+            if (pendingLoadOperation != null) { pendingLoadOperation.isDone = true; pendingLoadOperation = null; }
+        }
+
+        // ---- the frame ----
+
+        /// <summary>One frame of the player loop; deltaTime is the time since the last frame, in seconds.</summary>
+        public static void Frame(float realDelta)
+        {
+            Time.Advance(realDelta);
+            foreach (MonoBehaviour mb in ActiveScripts())
+            {
+                if (mb.started || !Alive(mb)) continue;
+                mb.started = true;
+                Call(mb, "Start");
+            }
+            foreach (MonoBehaviour mb in ActiveScripts())
+                if (mb.started && Alive(mb)) Invoke(mb, "Update", null, false, out _);
+            Physics.Step();
+            RunInvokes();
+            StepCoroutines(false);
+            foreach (MonoBehaviour mb in ActiveScripts())
+                if (mb.started && Alive(mb)) Invoke(mb, "LateUpdate", null, false, out _);
+            GUI.RunFrame(ActiveScripts().FindAll(mb => mb.started));
+            StepCoroutines(true);
+            Input.EndFrame();
+            RunDestroys();
+            if (pendingLevel >= 0) LoadNow(pendingLevel);
+        }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly string methodName;
+        internal readonly int startedFrame;
+        internal bool finished;
+        internal float waitUntil = -1f;
+        internal Coroutine waitFor;
+        internal bool endOfFrame;
+        internal AsyncOperation waitAsync;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner;
+            this.methodName = methodName;
+            stack.Push(routine);
+            startedFrame = Time.frameCount;
+        }
+
+        internal bool Holds(IEnumerator routine) { return stack.Contains(routine); }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get { return isDone ? 1f : 0f; } }
+    }
+}

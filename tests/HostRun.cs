@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Runs the example host as a player does: a script in, the printed log and screen out.</summary>
+static class HostRun
+{
+    public static (int exitCode, string output) Run(string script, string args = "", int timeoutSeconds = 90)
+    {
+        string host = Path.Combine(AppContext.BaseDirectory, "host.dll");
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" --script - " + args)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        using Process process = Process.Start(start);
+        process.StandardInput.Write(script.Replace("\r", ""));
+        process.StandardInput.Close();
+        var stdout = process.StandardOutput.ReadToEndAsync();
+        var stderr = process.StandardError.ReadToEndAsync();
+        if (!process.WaitForExit(timeoutSeconds * 1000))
+        {
+            process.Kill(true);
+            throw new TimeoutException("host did not finish:\n" + stdout.Result);
+        }
+        return (process.ExitCode, stdout.Result + stderr.Result);
+    }
+
+    /// <summary>The screen lines printed by the last `screen` command of a run.</summary>
+    public static string LastScreen(string output)
+    {
+        int at = output.LastIndexOf("> screen", StringComparison.Ordinal);
+        if (at < 0) return "";
+        string rest = output.Substring(at + "> screen".Length);
+        int next = rest.IndexOf("\n> ", StringComparison.Ordinal);
+        return next < 0 ? rest : rest.Substring(0, next);
+    }
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+using XInputDotNetPure;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+/// <summary>The rules the menus rest on, run in this process on the engine stand-in.</summary>
+[Collection("engine")]
+public class MenuRuleTests
+{
+    class Probe : GamepadGUI
+    {
+        public static bool Axis(string axis, int pad) { return GamePadAxis(axis, pad); }
+        public override void Render() { }
+        protected override void DrawGUI() { }
+    }
+
+    [Fact]
+    public void GamePadAxisFiresOncePerPushForEachPadAndAction()
+    {
+        GamePad.Connect(1);
+        GameObject menu = new GameObject("menu");
+        menu.AddComponent<MenuInputManager>();
+        menu.AddComponent<Probe>();
+        GamePad.SetStick(1, true, 1f, 0f);
+        Engine.Frame(0.016f);
+        Assert.True(Probe.Axis("moveRight", 0));
+        Assert.False(Probe.Axis("moveRight", 0));
+        Assert.False(Probe.Axis("moveLeft", 0));
+        Assert.False(Probe.Axis("moveRight", 1));
+        GamePad.SetStick(1, true, 0f, 0f);
+        Engine.Frame(0.016f);
+        Assert.False(Probe.Axis("moveRight", 0));
+        GamePad.SetStick(1, true, 1f, 0f);
+        Engine.Frame(0.016f);
+        Assert.True(Probe.Axis("moveRight", 0));
+        GamePad.SetStick(1, true, 0f, 0f);
+        Object.DestroyImmediate(menu);
+        GamePad.Connect(0);
+    }
+
+    static Player NewPlayer(string id)
+    {
+        Player player = new GameObject(id).AddComponent<Player>();
+        player.id = id;
+        return player;
+    }
+
+    [Fact]
+    public void GlobalDataTakesTheLastPlayerAsTheMonster()
+    {
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { NewPlayer("p1"), NewPlayer("p2"), NewPlayer("p3") });
+        Assert.Equal(new[] { "p1", "p2" }, System.Array.ConvertAll(GlobalData.GetInvestigators(), p => p.id));
+        Assert.Equal("p3", GlobalData.GetMonster().id);
+        Assert.True(GlobalData.PlayerIndexExists(2));
+        Assert.False(GlobalData.PlayerIndexExists(3));
+
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddToPlayersDict(NewPlayer("p1"));
+        GlobalData.AddToPlayersDict(NewPlayer("p3"));
+        Assert.Throws<KeyNotFoundException>(() => GlobalData.GetPlayers());
+    }
+
+    [Fact]
+    public void InvestigatorCountIsClampedToOneToFour()
+    {
+        GlobalData.SetNumberOfInvestigators(9);
+        Assert.Equal(4, GlobalData.numberOfInvestigators);
+        Assert.Equal(60, GlobalData.GetStartingArtifactHealth());
+        GlobalData.SetNumberOfInvestigators(0);
+        Assert.Equal(1, GlobalData.numberOfInvestigators);
+        GlobalData.SetNumberOfInvestigators(4);
+    }
+}
