@@ -23,8 +23,13 @@ static partial class Scenes
         }));
         Scene("Initialization", Initialization);
         Scene("MainMenu", MainMenu);
-        Scene("NetworkedLevelGenerationTesting", () => { });
+        Scene("NetworkedLevelGenerationTesting", Level);
         Scene("GameOver", GameOver);
+        Scene("LobbyForNetworkedGenerationTesting", Lobby);
+        Scene("TitleMenu", TitleMenu);
+        Scene("NetworkPanel", NetworkPanel);
+        Resources.Register("GUI/Credits/CreditsScroll", new Texture2D(1024, 4096) { name = "CreditsScroll" });
+        Resources.Register("GUI/Credits/CloseImage", new Texture2D(64, 64) { name = "CloseImage" });
     }
 
     static void Scene(string name, Action build)
@@ -106,13 +111,13 @@ static partial class Scenes
         NetworkInitObject(select);
     }
 
-    static void NetworkInitObject(CharacterSelectGUI lobbyGUI)
+    static NetworkInit NetworkInitObject(CharacterSelectGUI lobbyGUI)
     {
         GameObject net = Obj("NetworkInit", "NetworkInit");
         Add<NetworkView>(net);
         GameObject clearCamera = Obj("CameraForClearingScreenBuffer", null, net);
         Add<Camera>(clearCamera);
-        Add<NetworkInit>(net, n =>
+        return Add<NetworkInit>(net, n =>
         {
             n.dataPackagePrefab = DataPackagePrefab();
             n.CameraForClearingScreenBuffer = clearCamera;
@@ -136,11 +141,21 @@ static partial class Scenes
             Add<DataPackageForGame>(go, d =>
             {
                 d.loadingCamera = Add<Camera>(camera);
-                d.loadingInstructions = Textures("loadingInstructions1", "loadingInstructions2");
+                // 0 the server's, 1 a client's fallback, 2-5 one for each monster.
+                d.loadingInstructions = Textures("serverInstructions", "clientInstructions", "werewolfInstructions", "bansheeInstructions", "draculaInstructions", "changelingInstructions");
             });
         });
         Resources.Register("Prefabs/PersistentData/MainMenuDataPackage", dataPackage);
         return dataPackage;
+    }
+
+    // ---- build index 2: the match ----
+
+    static void Level()
+    {
+        GameObject state = Obj("StateManager", "StateManager");
+        Add<NetworkView>(state);
+        Add<StateManager>(state);
     }
 
     // ---- build index 3: the game-over menu ----
@@ -151,5 +166,56 @@ static partial class Scenes
         GameObject gui = Obj("GUIHandler");
         Add<MenuInputManager>(gui);
         Add<GameOverGUI>(gui, g => g.displayed = true);
+    }
+
+    // ---- build index 4: the quick lobby (MainMenu.cs), laid out on a 1440 x 900 grid ----
+
+    static void Lobby()
+    {
+        NetworkInit networkInit = NetworkInitObject(null);
+        GameObject camera = Obj("MenuCamera", "MainCamera");
+        GameObject lobby = Obj("MainMenu");
+        Add<NetworkView>(lobby);
+        Add<MainMenu>(lobby, m =>
+        {
+            m.mainGameLevel = "NetworkedLevelGenerationTesting";
+            m.menuCamera = Add<Camera>(camera);
+            m.networkInit = networkInit;
+            m.titleX = 0.5f; m.titleY = 0.2f;
+            m.hostX = 0.35f; m.hostY = 0.6f;
+            m.dropHostX = 0.35f; m.dropHostY = 0.6f;
+            m.joinLobbyX = 0.65f; m.joinLobbyY = 0.6f;
+            m.leaveLobbyX = 0.65f; m.leaveLobbyY = 0.6f;
+            m.startX = 0.5f; m.startY = 0.8f;
+        });
+    }
+
+    // ---- build index 5: the older title menu (Menu_GUI) ----
+
+    static void TitleMenu()
+    {
+        GameObject menu = Obj("Menu_GUI");
+        Add<AudioSource>(menu);
+        Add<Menu_GUI>(menu, m =>
+        {
+            m.startSceneDest = "LobbyForNetworkedGenerationTesting";
+            m.imageSizeAdj = 1f;
+            m.titleXPercent = 0.5f; m.titleYPercent = 0.15f;
+            m.startXPercent = 0.5f; m.startYPercent = 0.5f;
+            m.instructXPercent = 0.5f; m.instructYPercent = 0.62f;
+            m.creditsXPercent = 0.5f; m.creditsYPercent = 0.74f;
+            m.instructGuiXPercent = 0.5f; m.instructGuiYPercent = 0.5f;
+            m.instructGuiWidthPercent = 0.8f; m.instructGuiHeightPercent = 0.8f;
+            m.closeInstructSizePercent = 0.5f;
+        });
+    }
+
+    // ---- build index 6: the debug network panel (NetworkGUI) ----
+
+    static void NetworkPanel()
+    {
+        NetworkInitObject(null);
+        GameObject panel = Obj("NetworkGUI");
+        Add<NetworkGUI>(panel, n => n.CameraDestroyOnStart = Obj("PlaceholderCamera"));
     }
 }

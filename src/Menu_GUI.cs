@@ -87,6 +87,7 @@ public class Menu_GUI : MonoBehaviour {
 	{
 		{
 			startButton = GUI.Button(startRect, startText);
+			instructButton = GUI.Button(instructionsRect, instructionsText);
 			creditsButton = GUI.Button(creditsRect, creditsText);
 			
 			if(instructionsOpen == true)

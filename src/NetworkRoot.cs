@@ -18,6 +18,7 @@ public abstract class NetworkRoot : MonoBehaviour {
     public virtual void Init() {
         GameObject networkObject = Instantiate(Resources.Load(prefix + "InitNetwork")) as GameObject;
         initNet = networkObject.GetComponent<InitNetwork>();
+        initNet.Init(this);
         // Parenting the loaded object under this root means it is destroyed along with the root.
         initNet.transform.parent = transform;
     }

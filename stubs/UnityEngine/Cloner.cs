@@ -71,7 +71,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly && f.FieldType.IsGenericType) continue;
-                    bool serialized = t.Assembly == typeof(Object).Assembly || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized;
+                    bool serialized = t.Assembly == typeof(Object).Assembly && !f.IsNotSerialized || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized;
                     if (!serialized || f.Name == "awoken" || f.Name == "started") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }

@@ -58,6 +58,10 @@ namespace UnityEngine
             return new List<GameObject>(LiveObjects()).ToArray();
         }
 
+        static readonly List<GameObject> assets = new List<GameObject>();
+
+        internal static GameObject FindAsset(string name) { return assets.Find(a => a.name == name); }
+
         /// <summary>Builds an asset (a prefab): objects made inside build are kept out of the scene and get no messages.</summary>
         public static GameObject MakeAsset(string name, Action<GameObject> build)
         {
@@ -66,6 +70,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name);
                 build?.Invoke(go);
+                assets.Add(go);
                 return go;
             }
             finally { buildingAsset--; }
@@ -153,6 +158,17 @@ namespace UnityEngine
             return found;
         }
 
+        /// <summary>Calls a method with the given arguments; exceptions go to the sink.</summary>
+        internal static void Invoke(Component target, string name, object[] args)
+        {
+            MethodInfo m = null;
+            for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
+                m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == name && x.GetParameters().Length == args.Length);
+            if (m == null) return;
+            try { m.Invoke(target, args); }
+            catch (TargetInvocationException e) { exceptionSink(e.InnerException ?? e); }
+        }
+
         internal static object Invoke(Component target, string name, object arg, bool withArg, out bool found)
         {
             MethodInfo m = FindMethod(target.GetType(), name, withArg);
@@ -196,10 +212,13 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to every script on every active object (as the engine does for its own events).</summary>
-        public static void SendToAll(string name, object arg, bool withArg)
+        public static void SendToAll(string name, object arg, bool withArg) { SendTo(LiveObjects(), name, arg, withArg); }
+
+        static void SendTo(IEnumerable<GameObject> targets, string name, object arg, bool withArg)
         {
-            foreach (GameObject go in LiveObjects())
+            foreach (GameObject go in new List<GameObject>(targets))
             {
+                if (go.destroyed) continue;
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
                 {
@@ -403,15 +422,19 @@ namespace UnityEngine
             pendingLevel = index;
         }
 
-        /// <summary>Loads a scene now: drops every object not kept by DontDestroyOnLoad, builds the new one, sends OnLevelWasLoaded.</summary>
+        /// <summary>Loads a scene now: drops every object not kept by DontDestroyOnLoad, builds the new one, and sends
+        /// OnLevelWasLoaded to the objects that were kept.</summary>
         public static void LoadNow(int index)
         {
             pendingLevel = -1;
             foreach (GameObject go in LiveObjects())
                 if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
             loadedLevel = index;
+            List<GameObject> survivors = new List<GameObject>(objects);
+            int firstNew = objects.Count;
             Batch(scenes[index].Value);
-            SendToAll("OnLevelWasLoaded", index, true);
+            Network.NumberSceneViews(objects.GetRange(firstNew, objects.Count - firstNew), index);
+            SendTo(survivors, "OnLevelWasLoaded", index, true);
             if (pendingLoadOperation != null) { pendingLoadOperation.isDone = true; pendingLoadOperation = null; }
         }
 
@@ -421,6 +444,7 @@ namespace UnityEngine
         public static void Frame(float realDelta)
         {
             Time.Advance(realDelta);
+            Network.Poll();
             foreach (MonoBehaviour mb in ActiveScripts())
             {
                 if (mb.started || !Alive(mb)) continue;
