@@ -7,6 +7,29 @@ static class HostRun
 {
     public static (int exitCode, string output) Run(string script, string args = "", int timeoutSeconds = 90)
     {
+        using Process process = Start(script, args);
+        return Finish(process, timeoutSeconds);
+    }
+
+    /// <summary>Runs two hosts on this machine: the server, then a second later the client.</summary>
+    public static ((int exitCode, string output) server, (int exitCode, string output) client) RunPair(string serverScript, string clientScript, string serverArgs = "", string clientArgs = "")
+    {
+        using Process server = Start(serverScript, serverArgs);
+        try
+        {
+            System.Threading.Thread.Sleep(1000);
+            using Process client = Start(clientScript, clientArgs);
+            var clientResult = Finish(client, 90);
+            return (Finish(server, 90), clientResult);
+        }
+        finally
+        {
+            if (!server.HasExited) server.Kill(true);
+        }
+    }
+
+    static Process Start(string script, string args)
+    {
         string host = Path.Combine(AppContext.BaseDirectory, "host.dll");
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" --script - " + args)
         {
@@ -16,9 +39,14 @@ static class HostRun
             UseShellExecute = false,
             WorkingDirectory = AppContext.BaseDirectory,
         };
-        using Process process = Process.Start(start);
+        Process process = Process.Start(start);
         process.StandardInput.Write(script.Replace("\r", ""));
         process.StandardInput.Close();
+        return process;
+    }
+
+    static (int, string) Finish(Process process, int timeoutSeconds)
+    {
         var stdout = process.StandardOutput.ReadToEndAsync();
         var stderr = process.StandardError.ReadToEndAsync();
         if (!process.WaitForExit(timeoutSeconds * 1000))

@@ -145,25 +145,26 @@ namespace UnityEngine
 
         public static void QueueText(string text) { queued.Enqueue(new Event { type = EventType.KeyDown, typed = text }); }
 
+        /// <summary>As the engine: Layout and Repaint first, then a Layout and the event for each input event.</summary>
         internal static void RunFrame(List<MonoBehaviour> scripts)
         {
             List<MonoBehaviour> withGui = scripts.FindAll(s => HasOnGUI(s));
-            int pending = queued.Count;
-            for (int i = 0; i < pending; i++)
-            {
-                Event e = queued.Dequeue();
-                if (e.type == EventType.MouseDown && e.typed == null) Input.Press(KeyCode.Mouse0);
-                if (e.type == EventType.MouseUp) Input.Release(KeyCode.Mouse0);
-                List<MonoBehaviour> order = new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(withGui, Depth));
-                Pass(order, new Event { type = EventType.Layout }, false);
-                Pass(order, e, false);
-            }
             recording = new List<DrawnControl>();
             focusSeen = false;
             Pass(withGui, new Event { type = EventType.Layout }, false);
             Pass(withGui, new Event { type = EventType.Repaint }, true);
             if (!focusSeen) { focusedScript = null; focusedIndex = -1; }
             LastFrame = new List<DrawnControl>(System.Linq.Enumerable.OrderByDescending(recording, c => c.depth));
+            int pending = queued.Count;
+            for (int i = 0; i < pending; i++)
+            {
+                Event e = queued.Dequeue();
+                if (e.type == EventType.MouseDown) Input.Press(KeyCode.Mouse0);
+                if (e.type == EventType.MouseUp) Input.Release(KeyCode.Mouse0);
+                List<MonoBehaviour> order = new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(withGui, Depth));
+                Pass(order, new Event { type = EventType.Layout }, false);
+                Pass(order, e, false);
+            }
         }
 
         static int Depth(MonoBehaviour mb) { return scriptDepth.TryGetValue(mb, out int d) ? d : 0; }

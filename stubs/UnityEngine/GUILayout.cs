@@ -55,9 +55,11 @@ namespace UnityEngine
             g.extent.y = Mathf.Max(g.extent.y, g.cursor.y - g.origin.y + (g.horizontal ? h : 0f));
         }
 
+        /// <summary>An area inside another area is placed relative to it.</summary>
         public static void BeginArea(Rect screenRect)
         {
-            stack.Push(new Group { origin = screenRect.position, cursor = screenRect.position, width = screenRect.width });
+            Vector2 origin = screenRect.position + (stack.Count > 0 ? stack.Peek().origin : Vector2.zero);
+            stack.Push(new Group { origin = origin, cursor = origin, width = screenRect.width });
         }
 
         public static void EndArea() { if (stack.Count > 0) stack.Pop(); }
