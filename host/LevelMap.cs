@@ -8,13 +8,14 @@ static class LevelMap
 {
     static char Symbol(GameObject go)
     {
-        string name = go.name;
+        string name = go.name.ToLowerInvariant();
         if (go.tag == "Player") return 'P';
         if (go.tag == "Monster") return 'M';
-        if (name.Contains("Artifact")) return 'A';
-        if (name.Contains("Door")) return 'D';
-        if (name.Contains("Wall")) return '#';
-        if (name.Contains("Floor")) return '.';
+        if (name.Contains("artifact")) return 'A';
+        if (name.Contains("door")) return 'D';
+        if (name.Contains("wall")) return '#';
+        if (name.Contains("grass")) return ',';
+        if (name.Contains("floor")) return '.';
         return '\0';
     }
 
@@ -45,5 +46,5 @@ static class LevelMap
         return map.ToString();
     }
 
-    static int Rank(char c) { return "._#DAMP".IndexOf(c); }
+    static int Rank(char c) { return ",._#DAMP".IndexOf(c); }
 }

@@ -1,33 +1,24 @@
-// Engine stand-in: layer mask value type and the layer name table.
+// Engine stand-in: layer mask value type and the layer name table (the engine's built-in layers,
+// plus the project's own, which the host names).
 namespace UnityEngine
 {
     public struct LayerMask
     {
-        private int mask;
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
 
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
+        public int value;
 
-        public static implicit operator int(LayerMask layerMask)
-        {
-            return layerMask.mask;
-        }
+        public static implicit operator int(LayerMask layerMask) { return layerMask.value; }
 
-        // The engine's built-in layers; any other name gives -1.
-        public static int NameToLayer(string layerName)
-        {
-            switch (layerName)
-            {
-                case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
-                case "UI": return 5;
-                default: return -1;
-            }
-        }
+        public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
+
+        /// <summary>The host names the project's layers (8 to 31).</summary>
+        public static void Define(int layer, string layerName) { names[layer] = layerName; }
+
+        public static string LayerToName(int layer) { return names[layer] ?? ""; }
+
+        /// <summary>The layer's index, or -1 for a name no layer has.</summary>
+        public static int NameToLayer(string layerName) { return System.Array.IndexOf(names, layerName); }
     }
 }
