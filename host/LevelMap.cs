@@ -27,7 +27,7 @@ static class LevelMap
             char c = Symbol(go);
             if (c == '\0' || !go.activeInHierarchy) continue;
             Vector3 p = go.transform.position;
-            (int, int) key = (Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z));
+            (int, int) key = (Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.z));
             if (!cells.TryGetValue(key, out char old) || Rank(c) > Rank(old)) cells[key] = c;
         }
         if (cells.Count == 0) return "(no level)\n";

@@ -28,6 +28,8 @@ static partial class Scenes
         Scene("LobbyForNetworkedGenerationTesting", Lobby);
         Scene("TitleMenu", TitleMenu);
         Scene("NetworkPanel", NetworkPanel);
+        Scene("Dungeon", Dungeon);
+        Scene("HouseFrame", HouseFrame);
         Resources.Register("GUI/Credits/CreditsScroll", new Texture2D(1024, 4096) { name = "CreditsScroll" });
         Resources.Register("GUI/Credits/CloseImage", new Texture2D(64, 64) { name = "CloseImage" });
     }
@@ -62,6 +64,7 @@ static partial class Scenes
 
     static void Placeholders(Component c)
     {
+        if (!(c is MonoBehaviour)) return;
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             if (f.GetValue(c) != null) continue;
@@ -135,6 +138,7 @@ static partial class Scenes
         if (dataPackage != null) return dataPackage;
         dataPackage = Engine.MakeAsset("MainMenuDataPackage", go =>
         {
+            go.tag = "DataPackage";
             Add<NetworkView>(go);
             GameObject camera = Obj("LoadingCamera", null, go);
             Add<AudioListener>(camera);
@@ -147,15 +151,6 @@ static partial class Scenes
         });
         Resources.Register("Prefabs/PersistentData/MainMenuDataPackage", dataPackage);
         return dataPackage;
-    }
-
-    // ---- build index 2: the match ----
-
-    static void Level()
-    {
-        GameObject state = Obj("StateManager", "StateManager");
-        Add<NetworkView>(state);
-        Add<StateManager>(state);
     }
 
     // ---- build index 3: the game-over menu ----

@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
-        static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
+        static readonly List<Component> pendingAwake = new List<Component>();
         static int order;
         internal static int buildingAsset;
         static int deferAwake;
@@ -92,23 +92,29 @@ namespace UnityEngine
         {
             while (pendingAwake.Count > 0)
             {
-                MonoBehaviour[] batch = pendingAwake.ToArray();
+                Component[] batch = pendingAwake.ToArray();
                 pendingAwake.Clear();
-                foreach (MonoBehaviour mb in batch)
-                    if (!mb.destroyed && mb.gameObject.activeInHierarchy) Wake(mb);
+                foreach (Component c in batch)
+                    if (!c.destroyed && c.gameObject.activeInHierarchy) Wake(c);
             }
         }
 
         internal static void ComponentAdded(Component c)
         {
-            if (!(c is MonoBehaviour mb)) return;
-            if (!c.gameObject.activeInHierarchy) return;
-            if (deferAwake > 0) pendingAwake.Add(mb);
-            else Wake(mb);
+            if (!(c is MonoBehaviour || c is AudioSource) || !c.gameObject.activeInHierarchy) return;
+            if (deferAwake > 0) pendingAwake.Add(c);
+            else Wake(c);
         }
 
-        static void Wake(MonoBehaviour mb)
+        /// <summary>A script gets Awake and OnEnable; a sound set to play on awake starts.</summary>
+        static void Wake(Component c)
         {
+            if (c is AudioSource source)
+            {
+                if (source.playOnAwake && source.clip != null) source.Play();
+                return;
+            }
+            MonoBehaviour mb = (MonoBehaviour)c;
             if (mb.awoken) return;
             mb.awoken = true;
             Call(mb, "Awake");
@@ -361,15 +367,12 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 bool active = go.activeInHierarchy;
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && mb.awoken)
-                    {
-                        if (active && mb.enabled) Call(mb, "OnDisable");
-                        Call(mb, "OnDestroy");
-                    }
-                    c.destroyed = true;
-                }
+                Component[] parts = go.components.ToArray();
+                foreach (Component c in parts)
+                    if (c is MonoBehaviour mb && mb.awoken && active && mb.enabled) Call(mb, "OnDisable");
+                foreach (Component c in parts)
+                    if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+                foreach (Component c in parts) c.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 go.destroyed = true;
                 objects.Remove(go);
@@ -452,8 +455,10 @@ namespace UnityEngine
                 Call(mb, "Start");
             }
             foreach (MonoBehaviour mb in ActiveScripts())
-                if (mb.started && Alive(mb)) Invoke(mb, "Update", null, false, out _);
+                if (mb.started && Alive(mb)) Invoke(mb, "FixedUpdate", null, false, out _);
             Physics.Step();
+            foreach (MonoBehaviour mb in ActiveScripts())
+                if (mb.started && Alive(mb)) Invoke(mb, "Update", null, false, out _);
             RunInvokes();
             StepCoroutines(false);
             foreach (MonoBehaviour mb in ActiveScripts())
