@@ -254,7 +254,7 @@ static class Program
         {
             if (!go.activeInHierarchy || !go.name.Contains(filter)) continue;
             Vector3 p = go.transform.position;
-            Console.WriteLine(string.Format("{0} [{1}] at ({2:0.##}, {3:0.##}, {4:0.##})", go.name, go.tag, p.x, p.y, p.z));
+            Console.WriteLine(string.Format("{0} [{1}] at ({2:0.##}, {3:0.##}, {4:0.##}) facing {5:0}", go.name, go.tag, p.x, p.y, p.z, go.transform.eulerAngles.y));
         }
     }
 }
