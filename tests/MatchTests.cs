@@ -57,9 +57,9 @@ public class MatchTests : IClassFixture<MatchRuns>
             Assert.Contains("Camera Player Array Length: 3", output);
             Assert.Equal(2, MatchRuns.Map(output).Count(c => c == 'P'));
             Assert.Equal(1, MatchRuns.Map(output).Count(c => c == 'M'));
-            Assert.Equal(2, Regex.Matches(output, @"^handgun\(Clone\) .* at \(16\.5, 0\.8, 2\d\.8\)$", RegexOptions.Multiline).Count);
+            Assert.Equal(2, Regex.Matches(output, @"^handgun\(Clone\) .* at \(16\.5, 0\.8, 2\d\.8\) facing \d+$", RegexOptions.Multiline).Count);
         }
-        Assert.Equal(16, Regex.Matches(runs.Server.output, @"^\w+\(Clone\) \[Untagged\] at \([\d.]+, 1, [\d.]+\)$", RegexOptions.Multiline).Count);
+        Assert.Equal(16, Regex.Matches(runs.Server.output, @"^\w+\(Clone\) \[Untagged\] at \([\d.]+, 1, [\d.]+\) facing \d+$", RegexOptions.Multiline).Count);
         Assert.Contains("Audio: pickupSound at volume 1 on bansheeWave(Clone)", runs.Server.output);
     }
 }

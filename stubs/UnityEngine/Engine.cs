@@ -308,8 +308,8 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.finished || co.startedFrame == Time.frameCount) continue;
-                if (co.endOfFrame != endOfFrame) continue;
+                if (co.finished || co.endOfFrame != endOfFrame) continue;
+                if (!endOfFrame && co.startedFrame == Time.frameCount) continue;
                 if (co.waitUntil >= 0f && Time.time < co.waitUntil) continue;
                 if (co.waitFor != null && !co.waitFor.finished) continue;
                 if (co.waitAsync != null && !co.waitAsync.isDone) continue;

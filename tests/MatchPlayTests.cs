@@ -1,0 +1,73 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Jobs 13, 14 and 19: playing a match on two peers (server seed 7, so the house and items are known).</summary>
+[Collection("network")]
+public class MatchPlayTests
+{
+    const string ServerStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\n";
+    const string Generated = "until Generator Coroutine complete 40\nwait 2\n";
+    const string TwoInvestigators = ServerStart + "click join\nwait 0.5\nclick rightArrow\nwait 0.3\nclick join\nwait 0.5\nclick Confirm\nwait 0.5\nclick Confirm\n" + Generated;
+    const string OneInvestigator = ServerStart + "click join\nwait 0.5\nclick Confirm\n" + Generated;
+    const string ClientStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
+    /// <summary>The werewolf steps into the investigators' row and walks west to meet them.</summary>
+    const string MonsterCloses = "wait 0.3\nhold S\nwait 0.2\nrelease S\nhold A\nwait 1.5\nrelease A\n";
+
+    /// <summary>Where the last `objects NAME` listing of a run put NAME: (x, z) and facing.</summary>
+    static (float x, float z, float facing) Place(string output, string name)
+    {
+        MatchCollection found = Regex.Matches(output, "^" + Regex.Escape(name) + @"\(Clone\) \[\w+\] at \(([-\d.]+), [-\d.]+, ([-\d.]+)\) facing (\d+)$", RegexOptions.Multiline);
+        Match last = found[found.Count - 1];
+        float F(int i) => float.Parse(last.Groups[i].Value, CultureInfo.InvariantCulture);
+        return (F(1), F(2), F(3));
+    }
+
+    [Fact]
+    public void PadAndKeysMoveAndTurnPlayersSeenByTheOtherPeer()
+    {
+        var (server, client) = HostRun.RunPair(
+            ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 stick L 0 1\nwait 1\npad 1 stick L 0 0\npad 1 stick R 1 0\nwait 0.5\npad 1 stick R 0 0\nobjects Detective\nobjects MultiplayerCamera\nwait 5\nobjects Monster_New\n",
+            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 1\nrelease D\nobjects Monster_New\nwait 6\n", "--seed 7 --pads 1");
+        Assert.Equal(0, server.exitCode);
+        Assert.Equal(0, client.exitCode);
+        var detective = Place(server.output, "Detective");
+        Assert.True(detective.z > 27.5f, "the left stick moved p1 north: " + detective);
+        Assert.Equal(90f, detective.facing);
+        Assert.Equal(detective.z, Place(client.output, "Detective").z, 1);
+        var monster = Place(client.output, "Monster_New");
+        Assert.True(monster.x > 37.5f, "D moved the monster east: " + monster);
+        Assert.Equal(monster.x, Place(server.output, "Monster_New").x, 1);
+        Assert.Matches(@"MultiplayerCamera \[MultiplayerCamera\] at \(16\.5, [\d.]+, 2[5-9]", server.output);
+    }
+
+    [Fact]
+    public void WeaponsPickUpSwapAndFireDamagesTheMonsterOnBothPeers()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "hold S\nwait 1\nrelease S\nhold A\nwait 0.2\nrelease A\nkey Space\nwait 0.5\nobjects tommyGun\nhold W\nwait 1\nrelease W\nhold D\nwait 1.8\nrelease D\nhold F\nwait 4\nrelease F\nkey R\nwait 0.5\nobjects baseballBat\nscreen\nwait 2\n",
+            ClientStart + "wait 0.3\nhold S\nwait 0.2\nrelease S\nwait 9\nscreen\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Contains("Audio: pickupSound at volume 1 on tommyGun(Clone)", server.output);
+        Assert.Contains("Audio: attackSound at volume 1 on tommyGun(Clone)", server.output);
+        Assert.Contains("Audio: shellSound", server.output);
+        Assert.Matches(@"tommyGun\(Clone\) \[Untagged\] at \(1[45]\.\d+, 0\.8,", server.output);
+        Assert.Matches(@"baseballBat\(Clone\) \[Untagged\] at \(2\d\.\d+, 0\.8,", server.output);
+        Assert.Contains("Label \"The Investigators Win!\"", HostRun.LastScreen(server.output));
+        string clientScreen = HostRun.LastScreen(client.output);
+        Assert.Contains("Texture \"fillTexture\" at 735,10 0x64", clientScreen);
+        Assert.Contains("Label \"The Investigators Win!\"", clientScreen);
+    }
+
+    [Fact]
+    public void InvestigatorGoesDownAndATeammateRevivesThem()
+    {
+        var (server, client) = HostRun.RunPair(
+            TwoInvestigators + "hold D\nwait 1.6\nrelease D\nwait 7\nobjects DownedPlayer\nhold S\nwait 0.6\nrelease S\nhold Space\nuntil REVIVING p1 10\nrelease Space\nwait 0.5\nobjects Priest\n",
+            ClientStart + MonsterCloses + "hold F\nwait 5\nrelease F\nwait 12\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Matches(@"DownedPlayer\(Clone\) \[Untagged\] at \(24\.\d+, 0, 23\.5\)", server.output);
+        Assert.Contains("Removing arrow of Priest(Clone)", server.output);
+        Assert.Contains("Priest(Clone) [Player] at (24", server.output);
+    }
+}
