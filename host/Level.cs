@@ -276,7 +276,7 @@ static partial class Scenes
             });
         }
 
-        static GameObject Chest() { return Item<Chest>("Chest", "Chest", (go, c) => Add<AudioSource>(go)); }
+        static GameObject Chest() { return Item<Chest>("Chest", "Chest", (go, c) => Add<AudioSource>(go, a => { a.clip = AudioClip.Blank("chestOpen"); a.playOnAwake = false; })); }
 
         static GameObject Fireplace()
         {
@@ -333,7 +333,7 @@ static partial class Scenes
                     a.debris = Prefab("Debris", d => Add<MeshRenderer>(d));
                 });
                 GameObject body = Obj("ArtifactBody", "NPC", go);
-                Add<BoxCollider>(body);
+                Add<BoxCollider>(body, c => c.size = new Vector3(1f, 2f, 1f));
                 Add<AudioSource>(body, a => { a.clip = AudioClip.Blank("artifactDestroyed"); a.playOnAwake = false; });
                 GameObject circle = Hidden("ChargeCircle", body);
                 Add<ObjectHP>(body, h => { h.hitEffect = SoundEffect("ArtifactHit"); h.chargeCircle = circle; h.evilArtifactScript = artifact; });

@@ -1,0 +1,75 @@
+using Xunit;
+
+/// <summary>Jobs 15-18: abilities, items and evil artifacts on two peers (server seed 7, so the house and items are known).</summary>
+[Collection("network")]
+public class AbilityItemTests
+{
+    const string ServerStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\n";
+    const string Generated = "until Generator Coroutine complete 40\nwait 2\n";
+    const string OneInvestigator = ServerStart + "click join\nwait 0.5\nclick Confirm\n" + Generated;
+    const string FourInvestigators = ServerStart + "click join\nwait 0.3\nclick join\nwait 0.3\nclick join\nwait 0.3\nclick join\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\n" + Generated;
+
+    static string Client(int monster)
+    {
+        string arrows = "";
+        for (int i = 0; i < monster; i++) arrows += "click rightArrow\nwait 0.3\n";
+        return "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\n" + arrows + "click Confirm\n" + Generated;
+    }
+
+    [Fact]
+    public void InvestigatorAbilitiesFlashDetectAndWardOnceEachCooldown()
+    {
+        var (server, client) = HostRun.RunPair(
+            FourInvestigators + "wait 5.5\nkey Return\nwait 0.5\nobjects Ping\nobjects Cross\nkey Return\nwait 8\n",
+            Client(0) + "hold W\nwait 1\nrelease W\nhold A\nwait 3\nrelease A\nwait 4\nhold S\nwait 1.3\nrelease S\nwait 3\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        string output = server.output;
+        Assert.Contains("Say Cheese!", output);
+        Assert.Contains("PHOTO FLASH SLOWED p5", output);
+        Assert.Matches(@"Ping\(Clone\) \[Untagged\] at \(11\.5, 1, 23\.5\)", output);
+        Assert.Matches(@"Cross\(Clone\) \[Untagged\] at \(18\.5, 0\.8, 23\.5\)", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "^Detecting$", System.Text.RegularExpressions.RegexOptions.Multiline));
+        Assert.Contains("Sending cross hit to Monster_New(Clone)", output);
+        Assert.Contains("Doing percentage damage", output);
+    }
+
+    [Theory]
+    [InlineData(0, "HOWL STUNNED p1", "wolfHowlBW")]
+    [InlineData(1, "SCREAM is trying to do damage", "bansheeScreamBW")]
+    [InlineData(2, "DarkCloud(Clone)", "draculaDarkBW")]
+    public void MonsterAbilitiesReachTheInvestigators(int monster, string effect, string usedIcon)
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "hold D\nwait 1.6\nrelease D\nwait 8\n",
+            Client(monster) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nhold A\nwait 1.2\nrelease A\nkey Return\nwait 1\nkey R\nwait 1.5\nscreen\nobjects (Clone)\nwait 3\n", "--seed 7");
+        Assert.Equal(0, client.exitCode);
+        Assert.Contains(effect, server.output + client.output);
+        Assert.Contains("Box \"" + usedIcon + "\"", HostRun.LastScreen(client.output));
+    }
+
+    [Fact]
+    public void ChestOpensAndHandsOutLoot()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "hold S\nwait 1.15\nrelease S\nwait 0.3\nobjects InteractionPrompt\nkey Space\nwait 1\nobjects HealthPills\n",
+            Client(0) + "wait 5\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Contains("InteractionPrompt [Untagged] at (16.5, 0.8, 17.", server.output);
+        Assert.Contains("Audio: chestOpen at volume 1 on Chest(Clone)", server.output);
+        Assert.Matches(@"HealthPills\(Clone\) \[Untagged\] at \(16\.5, 0\.8, 17\.", server.output);
+    }
+
+    [Fact]
+    public void ArtifactBreaksUnderFireAndTheCountDrops()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "screen\nhold A\nwait 0.8\nrelease A\nhold F\nwait 6\nrelease F\nwait 1\nscreen\n",
+            Client(0) + "wait 11\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Contains("Audio: ArtifactHitSound", server.output);
+        Assert.Contains("REMOVING ARTIFACT WITH ID", server.output);
+        Assert.Contains("There are 2 remaining.", server.output);
+        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(server.output.Split("> screen")[1], "artifactIcon").Count / 2);
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(HostRun.LastScreen(server.output), "artifactIcon").Count / 2);
+    }
+}
