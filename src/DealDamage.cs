@@ -78,7 +78,7 @@ public class DealDamage : MonoBehaviour {
             Player player = other.GetComponent<Player>();
             if (player.gameObject != gameObject && !other.collider.isTrigger)
             {
-                hitInfo["entityID"] = transform.name;
+                hitInfo["entityID"] = GlobalData.GetMonster().GetPlayerId();
                 hitInfo["entityTag"] = transform.tag;
                 // Tell the player they are hit
                 other.BroadcastMessage("WeaponHit", hitInfo, SendMessageOptions.DontRequireReceiver);

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 15-18: abilities, items and evil artifacts on two peers (server seed 7, so the house and items are known).</summary>
+/// <summary>Jobs 15-18 and 20: abilities, items, evil artifacts and minions on two peers (server seed 7, so the house and items are known).</summary>
 [Collection("network")]
 public class AbilityItemTests
 {
@@ -71,5 +71,17 @@ public class AbilityItemTests
         Assert.Contains("There are 2 remaining.", server.output);
         Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(server.output.Split("> screen")[1], "artifactIcon").Count / 2);
         Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(HostRun.LastScreen(server.output), "artifactIcon").Count / 2);
+    }
+
+    [Fact]
+    public void MinionSpawnsAndHurtsTheInvestigatorItTouches()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "wait 16\nobjects Ghost\nhold D\nwait 1.7\nrelease D\nhold S\nwait 1.45\nrelease S\nwait 3\nobjects BloodSplat\n",
+            Client(0) + "wait 28\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Contains("Ghost(Clone) [NPC] at (25, 0.5, 16)", server.output);
+        Assert.Matches(@"BloodSplat\(Clone\) \[Untagged\] at \(25\.\d+, 0\.8, 16\.", server.output);
+        Assert.DoesNotContain("KeyNotFoundException", server.output);
     }
 }
