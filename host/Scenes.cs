@@ -30,6 +30,15 @@ static partial class Scenes
         Scene("NetworkPanel", NetworkPanel);
         Scene("Dungeon", Dungeon);
         Scene("HouseFrame", HouseFrame);
+        Scene("TestGui1", TestGui);
+        Scene("ControllMappingTest", ControllerMapping);
+        Scene("DebugTool", DebugTools);
+        GUISkin oguiSkin = new GUISkin { name = "DefaultSkin" };
+        Resources.Register("OGui/DefaultSkin", oguiSkin);
+        OGuiSettings ogui = ScriptableObject.CreateInstance<OGuiSettings>();
+        ogui.DefaultHeight = 1080;
+        ogui.DefaultSkin = oguiSkin;
+        Resources.Register("OGUI/OGuiSettings", ogui);
         Resources.Register("GUI/Credits/CreditsScroll", new Texture2D(1024, 4096) { name = "CreditsScroll" });
         Resources.Register("GUI/Credits/CloseImage", new Texture2D(64, 64) { name = "CloseImage" });
     }

@@ -206,6 +206,7 @@ public class OGui : MonoBehaviour {
 			var gui = OGui.guiElements[depth];
 			count = gui.Count;
 			for (Int32 i = count - 1; i >= 0; --i) {
+				gui[i].Update();
 				if (gui[i].Depth != depth) {
 					OGui.changedObjects.Add(new KeyValuePair<Int32, GuiObject>(depth, gui[i]));
 				}

@@ -134,9 +134,11 @@ namespace UnityEngine
 
         // ---- the host's side ----
 
+        /// <summary>The button goes down at once, so the next Update sees it held, and comes up with the click's events.</summary>
         public static void QueueClick(float x, float y)
         {
             Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+            Input.Press(KeyCode.Mouse0);
             queued.Enqueue(new Event { type = EventType.MouseDown, mousePosition = new Vector2(x, y) });
             queued.Enqueue(new Event { type = EventType.MouseUp, mousePosition = new Vector2(x, y) });
         }
@@ -159,7 +161,6 @@ namespace UnityEngine
             for (int i = 0; i < pending; i++)
             {
                 Event e = queued.Dequeue();
-                if (e.type == EventType.MouseDown) Input.Press(KeyCode.Mouse0);
                 if (e.type == EventType.MouseUp) Input.Release(KeyCode.Mouse0);
                 List<MonoBehaviour> order = new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(withGui, Depth));
                 Pass(order, new Event { type = EventType.Layout }, false);
