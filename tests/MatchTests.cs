@@ -24,7 +24,7 @@ public class MatchRuns
     }
 }
 
-/// <summary>Jobs 11 and 12: the house and the game setup on both peers.</summary>
+/// <summary>Jobs 11, 12 and 24: the house, the game setup and the match music on both peers.</summary>
 [Collection("network")]
 public class MatchTests : IClassFixture<MatchRuns>
 {
@@ -61,5 +61,12 @@ public class MatchTests : IClassFixture<MatchRuns>
         }
         Assert.Equal(16, Regex.Matches(runs.Server.output, @"^\w+\(Clone\) \[Untagged\] at \([\d.]+, 1, [\d.]+\) facing \d+$", RegexOptions.Multiline).Count);
         Assert.Contains("Audio: pickupSound at volume 1 on bansheeWave(Clone)", runs.Server.output);
+    }
+
+    [Fact]
+    public void MatchMusicStartsOnTheServerOnly()
+    {
+        Assert.Contains("Audio: matchMusic at volume 1 (loop) on MusicHandler", runs.Server.output);
+        Assert.DoesNotContain("Audio: matchMusic", runs.Client.output);
     }
 }

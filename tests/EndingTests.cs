@@ -1,0 +1,53 @@
+using Xunit;
+
+/// <summary>Jobs 21-23: the end of the match, leaving and pausing, and the HUD, on two peers (server seed 7).</summary>
+[Collection("network")]
+public class EndingTests
+{
+    const string OneInvestigator = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\nclick join\nwait 0.5\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
+    const string Client = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
+
+    [Fact]
+    public void MonsterDeathEndsTheMatchOnBothPeersThenMainMenuOrQuit()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "hold D\nwait 1.6\nrelease D\nhold F\nwait 5\nrelease F\nuntil Scene: GameOver 20\nwait 1\nscreen\nclick Main Menu\nuntil Scene: MainMenu 10\nwait 5\nscreen\n",
+            Client + "wait 0.3\nhold S\nwait 0.2\nrelease S\nuntil The Investigators Win! 30\nuntil Scene: GameOver 30\nwait 1\nclick Quit Game\nwait 3\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Equal(0, client.exitCode);
+        Assert.Contains("Audio: defeatSound", client.output);
+        Assert.Contains("Audio: VictoryMusic", server.output);
+        Assert.Contains("Button \"Quit Game\"", server.output.Split("> screen")[1]);
+        Assert.Contains("Button \"Enter\"", HostRun.LastScreen(server.output));
+        Assert.Contains("Application quit", client.output);
+    }
+
+    [Fact]
+    public void LeaveReturnsEveryPeerToTheMenuAndEscapePauses()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "key Backspace\nwait 0.5\nclick leaveImage\nuntil Scene: MainMenu 15\nwait 5\nscreen\n",
+            Client + "until Scene: MainMenu 30\nwait 5\nscreen\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        Assert.Equal(0, client.exitCode);
+        Assert.Contains("Scene: Initialization", client.output);
+        Assert.Contains("Button \"Enter\"", HostRun.LastScreen(server.output));
+        Assert.Contains("Button \"Enter\"", HostRun.LastScreen(client.output));
+        var (code, paused) = HostRun.Run("wait 1\nkey Escape\nuntil Scene: GameOver 5\n", "--scene NetworkedLevelGenerationTesting");
+        Assert.Equal(0, code);
+        Assert.Contains("game Over :GameOver", paused);
+    }
+
+    [Fact]
+    public void AbilityIconFadesOnUseAndReturnsAfterTheCooldown()
+    {
+        var (server, client) = HostRun.RunPair(
+            OneInvestigator + "screen\nkey Return\nwait 0.5\nscreen\nwait 11\nscreen\n",
+            Client + "wait 14\n", "--seed 7");
+        Assert.Equal(0, server.exitCode);
+        string[] screens = server.output.Split("> screen");
+        Assert.Contains("Texture \"abilityTexture\"", screens[1]);
+        Assert.DoesNotContain("abilityTexture", screens[2].Substring(0, screens[2].IndexOf("> wait")));
+        Assert.Contains("Texture \"abilityTexture\"", screens[3]);
+    }
+}
