@@ -1,20 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Box with optional text, drawn with the element's style over its area.
+/// Box with optional text, drawn with the element's style over its area. It carries its text as a
+/// label does.
 /// </summary>
-public class GuiBox : GuiObject {
-	#region PRIVATE_MEMBERS
-	private string text = "";
-	#endregion
-	
-	#region PROP_ACCESSORS
-	public string Text {
-		get { return this.text; }
-		set { this.text = value; }
-	}
-	#endregion
-	
+public class GuiBox : GuiLabel {
 	#region CONSTRUCTOR
 	public GuiBox(Vector2 size, Vector2 position, GUIStyle style) : base(size, position, style) {
 	}
@@ -22,7 +12,7 @@ public class GuiBox : GuiObject {
 	
 	#region OVERRIDES
 	public override void DrawObject() {
-		GUI.Box(this.area, this.text, this.Style);
+		GUI.Box(this.area, this.Text, this.Style);
 	}
 	#endregion
 }

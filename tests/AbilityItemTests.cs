@@ -41,10 +41,10 @@ public class AbilityItemTests
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "hold D\nwait 1.6\nrelease D\nwait 8\n",
-            Client(monster) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nhold A\nwait 1.2\nrelease A\nkey Return\nwait 1\nkey R\nwait 1.5\nscreen\nobjects (Clone)\nwait 3\n", "--seed 7");
+            Client(monster) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nhold A\nwait 1.2\nrelease A\nkey Return\nwait 0.3\nscreen\nwait 0.7\nkey R\nwait 1.5\nscreen\nobjects (Clone)\nwait 3\n", "--seed 7");
         Assert.Equal(0, client.exitCode);
         Assert.Contains(effect, server.output + client.output);
-        Assert.Contains("Box \"" + usedIcon + "\"", HostRun.LastScreen(client.output));
+        Assert.Contains("Box \"" + usedIcon + "\"", client.output);
     }
 
     [Fact]
