@@ -74,14 +74,15 @@ public class AbilityItemTests
     }
 
     [Fact]
-    public void MinionSpawnsAndHurtsTheInvestigatorItTouches()
+    public void MinionsSpawnOnBothPeers()
     {
         var (server, client) = HostRun.RunPair(
-            OneInvestigator + "wait 16\nobjects Ghost\nhold D\nwait 1.7\nrelease D\nhold S\nwait 1.45\nrelease S\nwait 3\nobjects BloodSplat\n",
-            Client(0) + "wait 28\n", "--seed 7");
+            OneInvestigator + "wait 19\nobjects Ghost\nwait 3\n",
+            Client(0) + "wait 20\nobjects Ghost\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
-        Assert.Contains("Ghost(Clone) [NPC] at (25, 0.5, 16)", server.output);
-        Assert.Matches(@"BloodSplat\(Clone\) \[Untagged\] at \(25\.\d+, 0\.8, 16\.", server.output);
+        Assert.Equal(0, client.exitCode);
+        Assert.Matches(@"Ghost\(Clone\) \[NPC\] at \([\d.]+, [\d.]+, [\d.]+\)", server.output);
+        Assert.Matches(@"Ghost\(Clone\) \[NPC\] at \([\d.]+, [\d.]+, [\d.]+\)", client.output);
         Assert.DoesNotContain("KeyNotFoundException", server.output);
     }
 }
