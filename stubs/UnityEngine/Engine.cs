@@ -389,13 +389,6 @@ namespace UnityEngine
                 comp.gameObject.components.Remove(comp);
             }
             else obj.destroyed = true;
-            StopCoroutinesOf(obj);
-        }
-
-        static void StopCoroutinesOf(Object obj)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.owner.destroyed || co.owner.gameObject.destroyed) co.finished = true;
         }
 
         static void RunDestroys()

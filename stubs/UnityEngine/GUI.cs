@@ -74,7 +74,6 @@ namespace UnityEngine
 
         public static GUIStyle none { get { return new GUIStyle(); } }
 
-        public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
     }
 
     public class GUISkin : Object
@@ -321,6 +320,5 @@ namespace UnityEngine
 
         internal static bool LayoutClicked(Rect position) { return Clicked(position); }
         internal static void LayoutRecord(string kind, Rect position, string text) { Record(kind, position, text); }
-        internal static string LayoutDescribe(GUIContent content) { return Describe(content); }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
         /// <summary>The host names the project's layers (8 to 31).</summary>
         public static void Define(int layer, string layerName) { names[layer] = layerName; }
 
-        public static string LayerToName(int layer) { return names[layer] ?? ""; }
-
         /// <summary>The layer's index, or -1 for a name no layer has.</summary>
         public static int NameToLayer(string layerName) { return System.Array.IndexOf(names, layerName); }
     }

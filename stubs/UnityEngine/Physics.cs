@@ -67,7 +67,6 @@ namespace UnityEngine
     {
         public Vector3 min;
         public Vector3 max;
-        public Vector3 center { get { return (min + max) * 0.5f; } }
 
         internal bool Overlaps(Bounds other)
         {

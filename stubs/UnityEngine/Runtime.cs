@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float startReal = -1f;
         static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float time { get; private set; }
@@ -18,7 +17,6 @@ namespace UnityEngine
 
         internal static void Advance(float realDelta)
         {
-            if (startReal < 0f) startReal = realtimeSinceStartup;
             deltaTime = realDelta * timeScale;
             time += deltaTime;
             frameCount++;
@@ -124,8 +122,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void Save() { }
     }
 
     public static class Screen

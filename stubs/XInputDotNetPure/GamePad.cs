@@ -48,7 +48,7 @@ namespace XInputDotNetPure
             return state.IsConnected ? state : new GamePadState();
         }
 
-        /// <summary>Only remembers the motor speeds; GetVibration reads them back.</summary>
+        /// <summary>Only remembers the motor speeds.</summary>
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
             motors[(int)playerIndex, 0] = leftMotor;
@@ -56,8 +56,6 @@ namespace XInputDotNetPure
         }
 
         // ---- the host's side; pads count from 1 ----
-
-        public static (float left, float right) GetVibration(int pad) { return (motors[pad - 1, 0], motors[pad - 1, 1]); }
 
         /// <summary>Pads 1 to count report connected from now on, the others not.</summary>
         public static void Connect(int count)
