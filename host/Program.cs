@@ -255,6 +255,12 @@ static class Program
             if (!go.activeInHierarchy || !go.name.Contains(filter)) continue;
             Vector3 p = go.transform.position;
             Console.WriteLine(string.Format("{0} [{1}] at ({2:0.##}, {3:0.##}, {4:0.##}) facing {5:0}", go.name, go.tag, p.x, p.y, p.z, go.transform.eulerAngles.y));
+            // What a player sees of a drawn object: the sprite-sheet cell its material shows and its tint.
+            if (go.renderer != null)
+            {
+                Material m = go.renderer.material;
+                Console.WriteLine(string.Format("  sprite ({0:0.##}, {1:0.##}) colour ({2:0.##}, {3:0.##}, {4:0.##})", m.mainTextureOffset.x, m.mainTextureOffset.y, m.color.r, m.color.g, m.color.b));
+            }
         }
     }
 }

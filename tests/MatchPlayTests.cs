@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -28,7 +29,7 @@ public class MatchPlayTests
     {
         var (server, client) = HostRun.RunPair(
             ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 stick L 0 1\nwait 1\npad 1 stick L 0 0\npad 1 stick R 1 0\nwait 0.5\npad 1 stick R 0 0\nobjects Detective\nobjects MultiplayerCamera\nwait 5\nobjects Monster_New\n",
-            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 1\nrelease D\nobjects Monster_New\nwait 6\n", "--seed 7 --pads 1");
+            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 0.8\nobjects Legs\nwait 0.2\nrelease D\nobjects Monster_New\nwait 6\n", "--seed 7 --pads 1");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         var detective = Place(server.output, "Detective");
@@ -38,6 +39,7 @@ public class MatchPlayTests
         var monster = Place(client.output, "Monster_New");
         Assert.True(monster.x > 37.5f, "D moved the monster east: " + monster);
         Assert.Equal(monster.x, Place(server.output, "Monster_New").x, 1);
+        Assert.Matches(@"Legs \[Untagged\] at [^\n]* facing 90\n  sprite \(0\.[257]", client.output);
         Assert.Matches(@"MultiplayerCamera \[MultiplayerCamera\] at \(16\.5, [\d.]+, 2[5-9]", server.output);
     }
 
@@ -51,12 +53,33 @@ public class MatchPlayTests
         Assert.Contains("Audio: pickupSound at volume 1 on tommyGun(Clone)", server.output);
         Assert.Contains("Audio: attackSound at volume 1 on tommyGun(Clone)", server.output);
         Assert.Contains("Audio: shellSound", server.output);
+        Assert.InRange(Regex.Matches(server.output, "attackSound at volume 1 on tommyGun").Count, 16, 41);
         Assert.Matches(@"tommyGun\(Clone\) \[Untagged\] at \(1[45]\.\d+, 0\.8,", server.output);
         Assert.Matches(@"baseballBat\(Clone\) \[Untagged\] at \(2\d\.\d+, 0\.8,", server.output);
         Assert.Contains("Label \"The Investigators Win!\"", HostRun.LastScreen(server.output));
         string clientScreen = HostRun.LastScreen(client.output);
         Assert.Contains("Texture \"fillTexture\" at 735,10 0x64", clientScreen);
         Assert.Contains("Label \"The Investigators Win!\"", clientScreen);
+    }
+
+    [Fact]
+    public void BatAndSaberHitThenLowHealthBlinksRumblesAndRegenerates()
+    {
+        string samples = "";
+        for (int i = 0; i < 10; i++) samples += "objects Detective\nwait 0.1\n";
+        var (server, client) = HostRun.RunPair(
+            ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 X\nwait 0.3\npad 1 stick L 1 0\nwait 1.6\npad 1 stick L 0 0\nwait 1.2\npad 1 RT\nwait 0.7\npad 1 RT\nwait 0.1\nscreen\nwait 1.5\n" + samples + "wait 12\n",
+            ClientStart.Replace("wait 3\nclick Confirm", "wait 3\nclick rightArrow\nwait 0.3\nclick rightArrow\nwait 0.3\nclick Confirm") + MonsterCloses + "wait 0.5\nhold F\nwait 2.5\nrelease F\nwait 14\n", "--seed 7 --pads 1");
+        Assert.Equal(0, server.exitCode);
+        Assert.Contains("Audio: attackSound at volume 1 on baseballBat(Clone)", server.output);
+        Assert.Matches(@"Texture ""fillTexture"" at 735,10 4[0-3]\dx64", server.output.Split("> screen")[1]);
+        Assert.Contains("Audio: attackSound at volume 1 on saber(Clone)", server.output);
+        Assert.Contains("Pad 1 rumbles 1, 1", server.output);
+        Assert.Matches(@"Detective\(Clone\) [^\n]*\n  sprite \([\d.]+, [\d.]+\) colour \(\d[.\d]*, 0\.[0-8]", server.output);
+        var lowHealth = new System.Collections.Generic.List<float>();
+        foreach (Match m in Regex.Matches(server.output, @"^Pad 1 rumbles (0\.\d+), ", RegexOptions.Multiline))
+            lowHealth.Add(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture));
+        Assert.True(lowHealth.Count > 2 && lowHealth[^1] < lowHealth.Max(), "regeneration softens the low-health rumble: " + string.Join(" ", lowHealth));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
@@ -12,6 +13,72 @@ public class PlayRuleTests
         player.id = id;
         player.startingHealth = startingHealth;
         return player;
+    }
+
+    /// <summary>A player with the children Player.Init looks up, so weapons can be handed to it.</summary>
+    static Player Armed(string id, string tag)
+    {
+        Player player = NewPlayer(id, 16);
+        player.tag = tag;
+        GameObject flashlight = new GameObject("flashlight");
+        flashlight.transform.parent = player.transform;
+        new GameObject("weaponpivot").transform.parent = flashlight.transform;
+        GameObject legs = new GameObject("Legs");
+        legs.transform.parent = player.transform;
+        legs.AddComponent<spriteSheetAnimation>();
+        player.gameObject.AddComponent<spriteSheetAnimation>();
+        player.gameObject.AddComponent<Rigidbody>();
+        player.gameObject.AddComponent<CapsuleCollider>();
+        player.Init();
+        return player;
+    }
+
+    class HitCounter : MonoBehaviour
+    {
+        public int hits;
+        void WeaponHit(Hashtable hitInfo) { hits++; }
+    }
+
+    [Fact]
+    public void ABluntedWeaponHitsNothingUntilItIsSharpAgain()
+    {
+        Player monster = Armed("p5", "Monster");
+        Player investigator = Armed("p1", "Player");
+        investigator.transform.position = new Vector3(10f, 0f, 0f);
+        HitCounter counter = investigator.gameObject.AddComponent<HitCounter>();
+        Projectile wave = new GameObject("wave").AddComponent<Projectile>();
+        wave.setInfo(monster.gameObject);
+        wave.Blunted(true);
+        Engine.Frame(0.016f);
+        wave.SendMessage("OnTriggerEnter", investigator.collider);
+        Assert.Equal(0, counter.hits);
+        wave.Blunted(false);
+        wave.SendMessage("OnTriggerEnter", monster.collider);
+        Assert.Equal(0, counter.hits);
+        wave.SendMessage("OnTriggerEnter", investigator.collider);
+        Assert.Equal(1, counter.hits);
+        Object.DestroyImmediate(monster.gameObject);
+        Object.DestroyImmediate(investigator.gameObject);
+    }
+
+    [Fact]
+    public void ShotSpreadWidensWithMovementAndIsCappedAtSixtyDegrees()
+    {
+        Player holder = Armed("p1", "Player");
+        holder.movementSpeed = 5f;
+        Ranged shotgun = new GameObject("shotgun").AddComponent<Ranged>();
+        shotgun.setInfo(holder.gameObject);
+        shotgun.shotSpreadAngleWhenStill = 30f;
+        shotgun.shotSpreadMovementPenalty = 10f;
+        Assert.Equal(15f, shotgun.GetMaxSpreadAngle());
+        holder.rigidbody.velocity = new Vector3(5f, 0f, 0f);
+        Assert.Equal(20f, shotgun.GetMaxSpreadAngle());
+        float angle = shotgun.applyShotSpread(90f);
+        Assert.InRange(angle, 70f, 110f);
+        shotgun.shotSpreadAngleWhenStill = 200f;
+        Assert.Equal(60f, shotgun.GetMaxSpreadAngle());
+        Object.DestroyImmediate(holder.gameObject);
+        Object.DestroyImmediate(shotgun.gameObject);
     }
 
     [Fact]

@@ -48,9 +48,11 @@ namespace XInputDotNetPure
             return state.IsConnected ? state : new GamePadState();
         }
 
-        /// <summary>Only remembers the motor speeds.</summary>
+        /// <summary>Remembers the motor speeds and prints each change, as a player feels it.</summary>
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
+            if (motors[(int)playerIndex, 0] != leftMotor || motors[(int)playerIndex, 1] != rightMotor)
+                Console.WriteLine(string.Format("Pad {0} rumbles {1:0.##}, {2:0.##}", (int)playerIndex + 1, leftMotor, rightMotor));
             motors[(int)playerIndex, 0] = leftMotor;
             motors[(int)playerIndex, 1] = rightMotor;
         }
