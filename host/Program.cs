@@ -261,6 +261,7 @@ static class Program
                 Material m = go.renderer.material;
                 Console.WriteLine(string.Format("  sprite ({0:0.##}, {1:0.##}) colour ({2:0.##}, {3:0.##}, {4:0.##})", m.mainTextureOffset.x, m.mainTextureOffset.y, m.color.r, m.color.g, m.color.b));
             }
+            if (go.light != null) Console.WriteLine(string.Format("  light range {0:0.##}", go.light.range));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Jobs 15-18 and 20: abilities, items, evil artifacts and minions on two peers (server seed 7, so the house and items are known).</summary>
@@ -47,16 +48,28 @@ public class AbilityItemTests
         Assert.Contains("Box \"" + usedIcon + "\"", client.output);
     }
 
+    /// <summary>The chest by the start, its pills, then the piano and fireplace east of it, then the clue in the west.</summary>
     [Fact]
-    public void ChestOpensAndHandsOutLoot()
+    public void ItemsOpenHealPlayLightAndSway()
     {
         var (server, client) = HostRun.RunPair(
-            OneInvestigator + "hold S\nwait 1.15\nrelease S\nwait 0.3\nobjects InteractionPrompt\nkey Space\nwait 1\nobjects HealthPills\n",
-            Client(0) + "wait 5\n", "--seed 7");
+            OneInvestigator + "objects HealthKit\nhold S\nwait 1.15\nrelease S\nwait 0.3\nobjects InteractionPrompt\nkey Space\nwait 1\nobjects HealthPills\nkey Space\nwait 0.5\nobjects HealthPills\n"
+                + "hold W\nwait 0.4\nrelease W\nhold D\nwait 2\nrelease D\nwait 0.3\nkey Space\nwait 0.3\nobjects Ping\nhold S\nwait 1.1\nrelease S\nwait 0.3\nkey Space\nwait 0.3\nobjects FireLight\nobjects HealthKit\n"
+                + "hold W\nwait 1.68\nrelease W\nhold A\nwait 4.2\nrelease A\nwait 0.3\nkey Space\nwait 0.5\n",
+            Client(0) + "wait 30\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
-        Assert.Contains("InteractionPrompt [Untagged] at (16.5, 0.8, 17.", server.output);
-        Assert.Contains("Audio: chestOpen at volume 1 on Chest(Clone)", server.output);
-        Assert.Matches(@"HealthPills\(Clone\) \[Untagged\] at \(16\.5, 0\.8, 17\.", server.output);
+        string output = server.output;
+        Assert.Contains("InteractionPrompt [Untagged] at (16.5, 0.8, 17.", output);
+        Assert.Contains("Audio: chestOpen at volume 1 on Chest(Clone)", output);
+        Assert.Matches(@"HealthPills\(Clone\) \[Untagged\] at \(16\.5, 0\.8, 17\.", output);
+        Assert.Contains("Audio: useSound at volume 1 on MultiplayerCamera", output);
+        Assert.Contains("> objects HealthPills\n> hold W", output);
+        Assert.Matches(@"Audio: pianoNote\d at volume 1 on Piano\(Clone\)", output);
+        Assert.Contains("Ping(Clone) [Untagged] at (26.5, 2, 19)", output);
+        Assert.Contains("FireLight(Clone) [Untagged] at (26.5, 2, 14)", output);
+        Assert.Contains("This is a clue", output);
+        var sway = Regex.Matches(output, @"HealthKit\(Clone\) \[Untagged\] at \(23\.5, 1, 17\.5\) facing (\d+)");
+        Assert.NotEqual(sway[0].Groups[1].Value, sway[1].Groups[1].Value);
     }
 
     [Fact]

@@ -82,6 +82,26 @@ public class PlayRuleTests
     }
 
     [Fact]
+    public void InspectWidensTheLanternWhileHeldThenShrinksBack()
+    {
+        GameObject changeling = new GameObject("Changeling");
+        GameObject footlight = new GameObject("footlight2");
+        footlight.transform.parent = changeling.transform;
+        Light lantern = footlight.AddComponent<Light>();
+        lantern.range = 4f;
+        InspectAbility inspect = changeling.AddComponent<InspectAbility>();
+        for (int i = 0; i < 100; i++)
+        {
+            inspect.UseAbility();
+            Engine.Frame(0.05f);
+        }
+        Assert.InRange(lantern.range, 5.99f, 6.1f);
+        for (int i = 0; i < 40; i++) Engine.Frame(0.05f);
+        Assert.Equal(4f, lantern.range);
+        Object.DestroyImmediate(changeling);
+    }
+
+    [Fact]
     public void HealthChangesStayBetweenZeroAndStartingHealth()
     {
         GameObject handler = new GameObject("HealthHandler");
