@@ -133,6 +133,7 @@ static partial class Scenes
             l.camera = cam;
             l.bloomEffect = bloom;
             l.lightningColor = Color.white;
+            l.thunder = AudioClip.Blank("thunder");
             l.targetBloomIntensity = 3f;
             l.flashRateMin = 1f;
             l.flashRateMax = 3f;

@@ -39,15 +39,21 @@ public class EndingTests
     }
 
     [Fact]
-    public void AbilityIconFadesOnUseAndReturnsAfterTheCooldown()
+    public void AbilityIconFadesLightningFlashesLightsFlickerAndTheCameraShakes()
     {
         var (server, client) = HostRun.RunPair(
-            OneInvestigator + "screen\nkey Return\nwait 0.5\nscreen\nwait 11\nscreen\n",
+            OneInvestigator + "screen\nkey Return\nwait 0.5\nscreen\nkey Semicolon\nobjects flashlight\nwait 0.4\nobjects flashlight\nwait 0.4\nobjects flashlight\nkey Equals\nwait 0.1\nobjects MultiplayerCamera\nwait 10\nscreen\n",
             Client + "wait 14\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         string[] screens = server.output.Split("> screen");
         Assert.Contains("Texture \"abilityTexture\"", screens[1]);
-        Assert.DoesNotContain("abilityTexture", screens[2].Substring(0, screens[2].IndexOf("> wait")));
+        Assert.DoesNotContain("abilityTexture", screens[2].Substring(0, screens[2].IndexOf("> key")));
         Assert.Contains("Texture \"abilityTexture\"", screens[3]);
+        Assert.Contains("Audio: thunder at volume 1 on MultiplayerCamera", server.output);
+        Assert.Contains("Audio: thunder at volume 1 on MultiplayerCamera", client.output);
+        var ranges = System.Text.RegularExpressions.Regex.Matches(server.output, @"^flashlight .*\n  light range ([\d.]+)", System.Text.RegularExpressions.RegexOptions.Multiline);
+        Assert.Equal(3, ranges.Count);
+        Assert.False(ranges[0].Groups[1].Value == ranges[1].Groups[1].Value && ranges[1].Groups[1].Value == ranges[2].Groups[1].Value, "the flashlight flickers");
+        Assert.DoesNotMatch(@"MultiplayerCamera \[MultiplayerCamera\] at \([\d.]+, 15, ", server.output.Substring(server.output.IndexOf("> key Equals")));
     }
 }

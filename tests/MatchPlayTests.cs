@@ -29,7 +29,7 @@ public class MatchPlayTests
     {
         var (server, client) = HostRun.RunPair(
             ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 stick L 0 1\nwait 1\npad 1 stick L 0 0\npad 1 stick R 1 0\nwait 0.5\npad 1 stick R 0 0\nobjects Detective\nobjects MultiplayerCamera\nwait 5\nobjects Monster_New\n",
-            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 0.8\nobjects Legs\nwait 0.2\nrelease D\nobjects Monster_New\nwait 6\n", "--seed 7 --pads 1");
+            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 0.8\nobjects Legs\nwait 0.2\nrelease D\nobjects Monster_New\nwait 6\nobjects MultiplayerCamera\n", "--seed 7 --pads 1");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         var detective = Place(server.output, "Detective");
@@ -41,6 +41,7 @@ public class MatchPlayTests
         Assert.Equal(monster.x, Place(server.output, "Monster_New").x, 1);
         Assert.Matches(@"Legs \[Untagged\] at [^\n]* facing 90\n  sprite \(0\.[257]", client.output);
         Assert.Matches(@"MultiplayerCamera \[MultiplayerCamera\] at \(16\.5, [\d.]+, 2[5-9]", server.output);
+        Assert.Matches(@"MultiplayerCamera \[MultiplayerCamera\] at \(3[89]\.", client.output);
     }
 
     [Fact]

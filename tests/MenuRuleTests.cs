@@ -74,4 +74,43 @@ public class MenuRuleTests
         Assert.Equal(1, GlobalData.numberOfInvestigators);
         GlobalData.SetNumberOfInvestigators(4);
     }
+    [Fact]
+    public void AudioHandlerTakesVolumeAndMuteFromGlobalDataAndMutesEverySource()
+    {
+        GlobalData.masterVolume = 0.4f;
+        GlobalData.mute = false;
+        AudioHandler.Singleton = null;
+        GameObject go = new GameObject("AudioHandler");
+        go.AddComponent<AudioSource>();
+        AudioHandler handler = go.AddComponent<AudioHandler>();
+        handler.exampleSoundTwo = AudioClip.Blank("exampleSoundTwo");
+        handler.Init();
+        Assert.Equal(0.4f, handler.speaker.volume);
+        handler.PlayLoopedExampleSoundTwo();
+        handler.MuteVolume(true);
+        Assert.True(GlobalData.mute);
+        Assert.All(go.GetComponents<AudioSource>(), source => Assert.True(source.mute));
+        Assert.Equal(2, go.GetComponents<AudioSource>().Length);
+        handler.TemporaryMuteVolume(false);
+        Assert.True(GlobalData.mute);
+        Assert.False(handler.speaker.mute);
+        GlobalData.mute = false;
+        AudioHandler.Singleton = null;
+        Object.DestroyImmediate(go);
+    }
+
+    [Fact]
+    public void TheMainDebugHandlerRemovesALaterOneOnLevelLoad()
+    {
+        GameObject first = new GameObject("DebugHandler") { tag = "DebugHandler" };
+        DebugHandler main = first.AddComponent<DebugHandler>();
+        GameObject second = new GameObject("DebugHandler") { tag = "DebugHandler" };
+        DebugHandler extra = second.AddComponent<DebugHandler>();
+        Assert.True(main.main);
+        Assert.False(extra.main);
+        first.SendMessage("OnLevelWasLoaded");
+        Assert.True(second == null);
+        Assert.Equal("DebugHandler", first.tag);
+        Object.DestroyImmediate(first);
+    }
 }
