@@ -69,7 +69,7 @@ public class MatchPlayTests
         string samples = "";
         for (int i = 0; i < 24; i++) samples += "objects Detective\nwait 0.05\n";
         var (server, client) = HostRun.RunPair(
-            ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 X\nwait 0.3\npad 1 stick L 1 0\nwait 1.6\npad 1 stick L 0 0\nwait 1.2\npad 1 RT\nwait 0.7\npad 1 RT\nwait 0.1\nscreen\nwait 1.5\n" + samples + "wait 12\nscreen\n",
+            ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 X\nwait 0.3\npad 1 stick L 1 0\nwait 1.6\npad 1 stick L 0 0\nwait 1.2\npad 1 RT\nwait 0.7\npad 1 RT\nwait 0.1\nscreen\nwait 1.5\n" + samples + "wait 12\nscreen\nobjects BloodSplat\n",
             ClientStart.Replace("wait 3\nclick Confirm", "wait 3\nclick rightArrow\nwait 0.3\nclick rightArrow\nwait 0.3\nclick Confirm") + MonsterCloses + "wait 0.5\nhold F\nwait 3\nrelease F\nwait 14\n", "--seed 7 --pads 1");
         Assert.Equal(0, server.exitCode);
         Assert.Contains("Audio: attackSound at volume 1 on baseballBat(Clone)", server.output);
@@ -77,6 +77,7 @@ public class MatchPlayTests
         Assert.Contains("Audio: attackSound at volume 1 on saber(Clone)", server.output);
         Assert.Contains("Texture \"fillTexture\" at 735,10 450x64", HostRun.LastScreen(server.output));
         Assert.Contains("Pad 1 rumbles 1, 1", server.output);
+        Assert.Contains("BloodSplat(Clone) [Untagged] at (2", server.output);
         Assert.Matches(@"Detective\(Clone\) [^\n]*\n  sprite \([\d.]+, [\d.]+\) colour \(\d[.\d]*, (0\.[0-8]|0\.9[0-4])", server.output);
         var lowHealth = new System.Collections.Generic.List<float>();
         foreach (Match m in Regex.Matches(server.output, @"^Pad 1 rumbles (0\.\d+), ", RegexOptions.Multiline))

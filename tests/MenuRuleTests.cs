@@ -100,7 +100,7 @@ public class MenuRuleTests
     }
 
     [Fact]
-    public void TheMainDebugHandlerRemovesALaterOneOnLevelLoad()
+    public void TheMainDebugHandlerRemovesALaterOneAndDebugToolSetsTheSwitch()
     {
         GameObject first = new GameObject("DebugHandler") { tag = "DebugHandler" };
         DebugHandler main = first.AddComponent<DebugHandler>();
@@ -111,6 +111,13 @@ public class MenuRuleTests
         first.SendMessage("OnLevelWasLoaded");
         Assert.True(second == null);
         Assert.Equal("DebugHandler", first.tag);
+        DebugTool tool = first.AddComponent<DebugTool>();
+        tool.setDebuggingOn = true;
+        tool.Start();
+        Assert.True(DebugTool.debuggingOn);
+        tool.setDebuggingOn = false;
+        tool.Start();
+        Assert.False(DebugTool.debuggingOn);
         Object.DestroyImmediate(first);
     }
 }
