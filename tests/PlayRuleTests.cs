@@ -36,7 +36,33 @@ public class PlayRuleTests
     class HitCounter : MonoBehaviour
     {
         public int hits;
-        void WeaponHit(Hashtable hitInfo) { hits++; }
+        public string attacker;
+        void WeaponHit(Hashtable hitInfo) { hits++; attacker = (string)hitInfo["entityID"]; }
+    }
+
+    [Fact]
+    public void AGhostsTouchHitsOnceEveryFifteenFramesInTheMonstersName()
+    {
+        Player investigator = Armed("p1", "Player");
+        Player monster = Armed("p2", "Monster");
+        monster.transform.position = new Vector3(20f, 0f, 0f);
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { investigator, monster });
+        HitCounter counter = investigator.gameObject.AddComponent<HitCounter>();
+        GameObject ghost = new GameObject("Ghost");
+        ghost.AddComponent<BoxCollider>();
+        ghost.AddComponent<Rigidbody>();
+        ghost.AddComponent<DealDamage>();
+        for (int i = 0; i < 3; i++) Engine.Frame(0.016f);
+        Assert.Equal(1, counter.hits);
+        Assert.Same(monster, GlobalData.GetPlayerObjFromId(counter.attacker));
+        for (int i = 0; i < 13; i++) Engine.Frame(0.016f);
+        Assert.Equal(1, counter.hits);
+        for (int i = 0; i < 3; i++) Engine.Frame(0.016f);
+        Assert.Equal(2, counter.hits);
+        Object.DestroyImmediate(ghost);
+        Object.DestroyImmediate(investigator.gameObject);
+        Object.DestroyImmediate(monster.gameObject);
     }
 
     [Fact]
