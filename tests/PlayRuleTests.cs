@@ -41,6 +41,35 @@ public class PlayRuleTests
     }
 
     [Fact]
+    public void AWaveStunsTheFirstInvestigatorItMeetsAndNoOther()
+    {
+        GameObject handler = new GameObject("HealthHandler");
+        handler.AddComponent<NetworkView>();
+        handler.AddComponent<HealthHandler>().Init();
+        Player first = Armed("p1", "Player"), second = Armed("p2", "Player"), monster = Armed("p3", "Monster");
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { first, second, monster });
+        foreach (Player p in new[] { first, second })
+        {
+            p.stunnedIndicator = new GameObject("StunnedIndicator");
+            p.stunnedIndicator.SetActive(false);
+        }
+        WaveStun weapon = new GameObject("bansheeWave").AddComponent<WaveStun>();
+        weapon.setInfo(monster.gameObject);
+        Wave wave = new GameObject("Wave").AddComponent<Wave>();
+        wave.speed = 5f;
+        wave.Init(weapon, 10f);
+        HitCounter firstHits = first.gameObject.AddComponent<HitCounter>(), secondHits = second.gameObject.AddComponent<HitCounter>();
+        wave.SendMessage("OnTriggerEnter", first.collider);
+        wave.SendMessage("OnTriggerEnter", second.collider);
+        Assert.True(first.stunnedIndicator.activeSelf);
+        Assert.False(second.stunnedIndicator.activeSelf);
+        Assert.Equal("p3", firstHits.attacker);
+        Assert.Equal(0, secondHits.hits);
+        foreach (GameObject go in new[] { handler, first.gameObject, second.gameObject, monster.gameObject, weapon.gameObject, wave.gameObject }) Object.DestroyImmediate(go);
+    }
+
+    [Fact]
     public void AGhostsTouchHitsOnceEveryFifteenFramesInTheMonstersName()
     {
         Player investigator = Armed("p1", "Player");
