@@ -114,6 +114,26 @@ static partial class Scenes
         Add<NetworkView>(leave);
         Add<LeaveGame>(leave, l => { l.leaveXPercent = 0.5f; l.leaveYPercent = 0.5f; l.leaveWidthPercent = 0.25f; });
         Add<PauseMenu>(Obj("PauseMenu"), p => p.gameOverMenu = "GameOver");
+
+        // The enemy prototypes nothing spawns, on the grounds in the south-west corner: the zombie and
+        // the rammer wake once four players are known and go for the investigators they can see; the
+        // NPC bleeds from weapon hits and dies after five.
+        Enemy("Zombie", 2.5f).AddComponent<ZombieAI>();
+        Enemy("Rammer", 4.5f).AddComponent<RammerAI>();
+        GameObject npc = Enemy("NPC", 6.5f);
+        npc.tag = "NPC";
+        Add<NetworkView>(npc);
+        Add<BasicNPC>(npc, b => b.splater = Match.BloodSplat());
+    }
+
+    static GameObject Enemy(string name, float x)
+    {
+        GameObject go = Obj(name, "enemy");
+        go.transform.position = new Vector3(x, 0.8f, 2.5f);
+        Add<MeshRenderer>(go);
+        Add<CapsuleCollider>(go);
+        Add<Rigidbody>(go, r => r.useGravity = false);
+        return go;
     }
 
     /// <summary>The top-down camera: it frames the players, shakes, flashes lightning with bloom, points guide arrows and plays the item sounds.</summary>

@@ -70,6 +70,49 @@ public class PlayRuleTests
     }
 
     [Fact]
+    public void AZombieWakesAtFourPlayersAndWalksAtTheNearestOneItSees()
+    {
+        Player[] players = { Armed("p1", "Player"), Armed("p2", "Player"), Armed("p3", "Player"), Armed("p4", "Monster") };
+        players[0].transform.position = new Vector3(0f, 0f, 8f);
+        players[1].transform.position = new Vector3(3f, 0f, 0f);
+        players[2].transform.position = new Vector3(-20f, 0f, 0f);
+        players[3].transform.position = new Vector3(0f, 0f, -20f);
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { players[0], players[1], players[2] });
+        GameObject zombie = new GameObject("Zombie");
+        zombie.AddComponent<CapsuleCollider>();
+        zombie.AddComponent<Rigidbody>();
+        zombie.AddComponent<ZombieAI>();
+        for (int i = 0; i < 10; i++) Engine.Frame(0.05f);
+        Assert.Equal(Vector3.zero, zombie.transform.position);
+        GlobalData.AddToPlayersDict(players[3]);
+        for (int i = 0; i < 10; i++) Engine.Frame(0.05f);
+        Assert.True(zombie.transform.position.x > 0.1f && Vector3.Distance(zombie.transform.position, players[1].transform.position) < 2.8f, "walks at p2: " + zombie.transform.position);
+        Object.DestroyImmediate(zombie);
+        foreach (Player p in players) Object.DestroyImmediate(p.gameObject);
+    }
+
+    [Fact]
+    public void ANpcBleedsAtEachHitAndDiesAtTheFifth()
+    {
+        GameObject npc = new GameObject("NPC");
+        npc.AddComponent<NetworkView>();
+        npc.AddComponent<BasicNPC>().splater = new GameObject("Splat");
+        Hashtable hit = new Hashtable { ["rotation"] = Quaternion.identity };
+        for (int i = 0; i < 4; i++) npc.SendMessage("WeaponHit", hit);
+        Engine.Frame(0.016f);
+        Assert.False(npc == null);
+        npc.SendMessage("WeaponHit", hit);
+        Engine.Frame(0.016f);
+        Engine.Frame(0.016f);
+        Assert.True(npc == null);
+        var splats = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Engine.AllObjects(), g => g.name == "Splat(Clone)"));
+        Assert.Equal(5, splats.Count);
+        splats.ForEach(Object.DestroyImmediate);
+        Object.DestroyImmediate(GameObject.Find("Splat"));
+    }
+
+    [Fact]
     public void AGhostsTouchHitsOnceEveryFifteenFramesInTheMonstersName()
     {
         Player investigator = Armed("p1", "Player");

@@ -1,7 +1,8 @@
 // Engine stand-in: physics, kept plain. A Rigidbody moves by its velocity each frame; colliders
 // (box, sphere, capsule, as world-axis boxes or spheres) report OnTriggerEnter/Stay/Exit and
 // OnCollisionEnter/Stay/Exit while they overlap, when one of the pair has a Rigidbody; ray and
-// line tests hit colliders on the layers of the mask. There is no solver: nothing is pushed apart.
+// line tests hit colliders on the layers of the mask (not one they start inside). There is no
+// solver: nothing is pushed apart.
 using System;
 using System.Collections.Generic;
 
@@ -71,6 +72,11 @@ namespace UnityEngine
         internal bool Overlaps(Bounds other)
         {
             return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
+        }
+
+        internal bool Contains(Vector3 p)
+        {
+            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
         }
 
         static float Axis(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
@@ -196,7 +202,10 @@ namespace UnityEngine
             foreach (Collider c in Live())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                float t = c.WorldBounds().Enter(origin, dir);
+                Bounds box = c.WorldBounds();
+                // As in the engine, a ray does not hit a collider it starts inside.
+                if (box.Contains(origin)) continue;
+                float t = box.Enter(origin, dir);
                 if (t < 0f || t > best) continue;
                 best = t;
                 hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t };
