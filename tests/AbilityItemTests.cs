@@ -1,21 +1,12 @@
 using System.Text.RegularExpressions;
 using Xunit;
+using static MatchScripts;
 
 /// <summary>Jobs 15-18 and 20: abilities, items, evil artifacts and minions on two peers (server seed 7, so the house and items are known).</summary>
 [Collection("network")]
 public class AbilityItemTests
 {
-    const string ServerStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\n";
-    const string Generated = "until Generator Coroutine complete 40\nwait 2\n";
-    const string OneInvestigator = ServerStart + "click join\nwait 0.5\nclick Confirm\n" + Generated;
     const string FourInvestigators = ServerStart + "click join\nwait 0.3\nclick join\nwait 0.3\nclick join\nwait 0.3\nclick join\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\nwait 0.3\nclick Confirm\n" + Generated;
-
-    static string Client(int monster)
-    {
-        string arrows = "";
-        for (int i = 0; i < monster; i++) arrows += "click rightArrow\nwait 0.3\n";
-        return "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\n" + arrows + "click Confirm\n" + Generated;
-    }
 
     [Fact]
     public void InvestigatorAbilitiesFlashDetectAndWardOnceEachCooldown()

@@ -1,18 +1,16 @@
 using Xunit;
+using static MatchScripts;
 
 /// <summary>Jobs 21-23: the end of the match, leaving and pausing, and the HUD, on two peers (server seed 7).</summary>
 [Collection("network")]
 public class EndingTests
 {
-    const string OneInvestigator = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\nclick join\nwait 0.5\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
-    const string Client = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
-
     [Fact]
     public void MonsterDeathEndsTheMatchOnBothPeersThenMainMenuOrQuit()
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "hold D\nwait 1.6\nrelease D\nhold F\nwait 5\nrelease F\nuntil Scene: GameOver 20\nwait 1\nscreen\nclick Main Menu\nuntil Scene: MainMenu 10\nwait 5\nscreen\n",
-            Client + "wait 0.3\nhold S\nwait 0.2\nrelease S\nuntil The Investigators Win! 30\nuntil Scene: GameOver 30\nwait 1\nclick Quit Game\nwait 3\n", "--seed 7");
+            Client(0) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nuntil The Investigators Win! 30\nuntil Scene: GameOver 30\nwait 1\nclick Quit Game\nwait 3\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         Assert.Contains("Audio: defeatSound", client.output);
@@ -27,7 +25,7 @@ public class EndingTests
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "key Backspace\nwait 0.5\nclick leaveImage\nuntil Scene: MainMenu 15\nwait 5\nscreen\n",
-            Client + "until Scene: MainMenu 30\nwait 5\nscreen\n", "--seed 7");
+            Client(0) + "until Scene: MainMenu 30\nwait 5\nscreen\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         Assert.Contains("Scene: Initialization", client.output);
@@ -43,7 +41,7 @@ public class EndingTests
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "screen\nkey Return\nwait 0.5\nscreen\nkey Semicolon\nobjects flashlight\nwait 0.4\nobjects flashlight\nwait 0.4\nobjects flashlight\nkey Equals\nwait 0.1\nobjects MultiplayerCamera\nwait 10\nscreen\n",
-            Client + "wait 14\n", "--seed 7");
+            Client(0) + "wait 14\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         string[] screens = server.output.Split("> screen");
         Assert.Contains("Texture \"abilityTexture\"", screens[1]);

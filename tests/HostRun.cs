@@ -67,3 +67,19 @@ static class HostRun
         return next < 0 ? rest : rest.Substring(0, next);
     }
 }
+
+/// <summary>The script openings the match tests share: the server starts with its investigators, the client joins it.</summary>
+static class MatchScripts
+{
+    public const string ServerStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\n";
+    public const string Generated = "until Generator Coroutine complete 40\nwait 2\n";
+    public const string OneInvestigator = ServerStart + "click join\nwait 0.5\nclick Confirm\n" + Generated;
+
+    /// <summary>The client joins 127.0.0.1 and picks the monster that many steps right of the werewolf.</summary>
+    public static string Client(int monster)
+    {
+        string arrows = "";
+        for (int i = 0; i < monster; i++) arrows += "click rightArrow\nwait 0.3\n";
+        return "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\n" + arrows + "click Confirm\n" + Generated;
+    }
+}

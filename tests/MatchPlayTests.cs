@@ -2,16 +2,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static MatchScripts;
 
 /// <summary>Jobs 13, 14 and 19: playing a match on two peers (server seed 7, so the house and items are known).</summary>
 [Collection("network")]
 public class MatchPlayTests
 {
-    const string ServerStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Server (Investigators)\nuntil Player Connected 30\nwait 1\n";
-    const string Generated = "until Generator Coroutine complete 40\nwait 2\n";
     const string TwoInvestigators = ServerStart + "click join\nwait 0.5\nclick rightArrow\nwait 0.3\nclick join\nwait 0.5\nclick Confirm\nwait 0.5\nclick Confirm\n" + Generated;
-    const string OneInvestigator = ServerStart + "click join\nwait 0.5\nclick Confirm\n" + Generated;
-    const string ClientStart = "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\nclick Confirm\nuntil Generator Coroutine complete 40\nwait 2\n";
     /// <summary>The werewolf steps into the investigators' row and walks west to meet them.</summary>
     const string MonsterCloses = "wait 0.3\nhold S\nwait 0.2\nrelease S\nhold A\nwait 1.5\nrelease A\n";
 
@@ -29,7 +26,7 @@ public class MatchPlayTests
     {
         var (server, client) = HostRun.RunPair(
             ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 stick L 0 1\nwait 1\npad 1 stick L 0 0\npad 1 stick R 1 0\nwait 0.5\npad 1 stick R 0 0\nobjects Detective\nobjects MultiplayerCamera\nwait 5\nobjects Monster_New\n",
-            ClientStart + "wait 4\nobjects Detective\nhold D\nwait 0.8\nobjects Legs\nwait 0.2\nrelease D\nobjects Monster_New\nwait 6\nobjects MultiplayerCamera\n", "--seed 7 --pads 1");
+            Client(0) + "wait 4\nobjects Detective\nhold D\nwait 0.8\nobjects Legs\nwait 0.2\nrelease D\nobjects Monster_New\nwait 6\nobjects MultiplayerCamera\n", "--seed 7 --pads 1");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         var detective = Place(server.output, "Detective");
@@ -49,7 +46,7 @@ public class MatchPlayTests
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "hold S\nwait 1\nrelease S\nhold A\nwait 0.2\nrelease A\nkey Space\nwait 0.5\nobjects tommyGun\nhold W\nwait 1\nrelease W\nhold D\nwait 1.8\nrelease D\nhold F\nwait 4\nrelease F\nkey R\nwait 0.5\nobjects baseballBat\nscreen\nwait 2\n",
-            ClientStart + "wait 0.3\nhold S\nwait 0.2\nrelease S\nwait 9\nscreen\n", "--seed 7");
+            Client(0) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nwait 9\nscreen\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Contains("Audio: pickupSound at volume 1 on tommyGun(Clone)", server.output);
         Assert.Contains("Audio: attackSound at volume 1 on tommyGun(Clone)", server.output);
@@ -70,7 +67,7 @@ public class MatchPlayTests
         for (int i = 0; i < 24; i++) samples += "objects Detective\nwait 0.05\n";
         var (server, client) = HostRun.RunPair(
             ServerStart + "pad 1 A\nwait 0.5\npad 1 A\n" + Generated + "pad 1 X\nwait 0.3\npad 1 stick L 1 0\nwait 1.6\npad 1 stick L 0 0\nwait 1.2\npad 1 RT\nwait 0.7\npad 1 RT\nwait 0.1\nscreen\nwait 1.5\n" + samples + "wait 12\nscreen\nobjects BloodSplat\n",
-            ClientStart.Replace("wait 3\nclick Confirm", "wait 3\nclick rightArrow\nwait 0.3\nclick rightArrow\nwait 0.3\nclick Confirm") + MonsterCloses + "wait 0.5\nhold F\nwait 3\nrelease F\nwait 14\n", "--seed 7 --pads 1");
+            Client(2) + MonsterCloses + "wait 0.5\nhold F\nwait 3\nrelease F\nwait 14\n", "--seed 7 --pads 1");
         Assert.Equal(0, server.exitCode);
         Assert.Contains("Audio: attackSound at volume 1 on baseballBat(Clone)", server.output);
         Assert.Matches(@"Texture ""fillTexture"" at 735,10 4[0-3]\dx64", server.output.Split("> screen")[1]);
@@ -90,7 +87,7 @@ public class MatchPlayTests
     {
         var (server, client) = HostRun.RunPair(
             TwoInvestigators + "hold D\nwait 1.6\nrelease D\nwait 7\nobjects DownedPlayer\nhold S\nwait 0.6\nrelease S\nhold Space\nuntil REVIVING p1 10\nrelease Space\nwait 0.5\nobjects Priest\n",
-            ClientStart + MonsterCloses + "hold F\nwait 5\nrelease F\nwait 12\n", "--seed 7");
+            Client(0) + MonsterCloses + "hold F\nwait 5\nrelease F\nwait 12\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Matches(@"DownedPlayer\(Clone\) \[Untagged\] at \(24\.\d+, 0, 23\.5\)", server.output);
         Assert.Contains("Removing arrow of Priest(Clone)", server.output);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
@@ -106,7 +107,7 @@ public class PlayRuleTests
         Engine.Frame(0.016f);
         Engine.Frame(0.016f);
         Assert.True(npc == null);
-        var splats = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Engine.AllObjects(), g => g.name == "Splat(Clone)"));
+        var splats = Engine.AllObjects().Where(g => g.name == "Splat(Clone)").ToList();
         Assert.Equal(5, splats.Count);
         splats.ForEach(Object.DestroyImmediate);
         Object.DestroyImmediate(GameObject.Find("Splat"));
