@@ -87,7 +87,7 @@ static partial class Scenes
                 player.corpse = Match.DownedPlayer();
                 Add<healthRegen>(go, r => r.regenRate = 5f);
                 GameObject flashlight = go.transform.Find("flashlight").gameObject;
-                Add<Light>(flashlight, l => { l.type = LightType.Spot; l.range = 8f; });
+                Add<Light>(flashlight, l => l.range = 8f);
                 Add<TwitchLight>(flashlight, t => { t.rangeFlickerPercent = 0.1f; t.twitchTimeIn = 0.3f; t.twitchTimeVariationPercent = 1f; });
             });
         }

@@ -135,6 +135,7 @@ static partial class Scenes
             n.CameraForClearingScreenBuffer = clearCamera;
             n.lobbyGUI = lobbyGUI;
             n.playerPrefab = Characters.InvestigatorPrefabs();
+            n.playerOrder = new[] { CharacterSelectGUI.CharacterName.DETECTIVE, CharacterSelectGUI.CharacterName.PSYCHIC, CharacterSelectGUI.CharacterName.PRIEST, CharacterSelectGUI.CharacterName.JOURNALIST };
             n.monsterPrefabs = Characters.MonsterPrefabs();
         });
     }

@@ -24,11 +24,6 @@ public class AStarPlanner
 	//or null if goal can't be reached from start
 	public List<GraphNode> FindPath(int start, int goal)
 	{
-		if(graph == null || !graph.IsValidIndex(start) || !graph.IsValidIndex(goal))
-		{
-			return null;
-		}
-
 		int count = graph.NumNodes;
 		double[] costSoFar = new double[count];	//cheapest known cost from start
 		int[] parent = new int[count];			//node before this one on that cheapest path
@@ -63,7 +58,6 @@ public class AStarPlanner
 				{
 					costSoFar[next] = newCost;
 					parent[next] = current;
-					closed[next] = false;
 					open.Push(next, newCost + Heuristic(next, goal));
 				}
 			}

@@ -161,14 +161,14 @@ public class DataPackageForGame : MonoBehaviour
 			Destroy (this.gameObject);
 		} else {
 			Debug.Log("Level has loaded");
-			// A started client sends LoadLevel back to the other peers. Otherwise
-			// ActivateStateManager is broadcast to everyone.
+			// A started client sends LoadLevel back to the other peers. A started server
+			// broadcasts ActivateStateManager to everyone.
 			if (gameStarted && Network.isClient)
 			{
 				Debug.Log ("Sending loadlevel message to server");
 				networkView.RPC("LoadLevel", RPCMode.Others, mainLevelName);
 			}
-			else
+			else if (gameStarted)
 			{
 				networkView.RPC("ActivateStateManager", RPCMode.All, new object[]{});
 			}

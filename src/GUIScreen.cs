@@ -14,7 +14,7 @@ public abstract class GUIScreen : GUIObject {
 	public static Rect ScreenBounds = new Rect(0, 0, targetWidth, targetHeight);
 
 	public GUISkin skin;
-	public int depth;
+	public int depth = 10;
 	public bool displayed;
 	public bool transitioning;
 
@@ -28,19 +28,17 @@ public abstract class GUIScreen : GUIObject {
 		float transformAmt = Mathf.Min(Screen.width / targetWidth, Screen.height / targetHeight);
 		resolutionTransform = new Vector3(transformAmt, transformAmt, 1);
 		displacement = new Vector2((Screen.width/transformAmt - targetWidth)/2, (Screen.height/transformAmt - targetHeight)/2);
-		isRendering = true;
 	}
 
 	/// <summary>
 	/// Screens draw themselves in OnGUI under their own matrix, so they are not registered with
-	/// GUIHandler; Init only turns rendering on.
+	/// GUIHandler.
 	/// </summary>
 	public override void Init () {
-		isRendering = true;
 	}
 
 	void OnGUI () {
-		if (displayed && isRendering) {
+		if (displayed) {
 			if (skin != null) {
 				GUI.skin = skin;
 			}

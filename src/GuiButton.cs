@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Button drawn with the element's style and text over its area. Hover and press states come from
-/// GuiSelectable's polling; a click that GUI.Button reports activates the button as Activate does,
-/// and it stays active until Deactivate.
+/// Button drawn with the element's style and text over its area. Hover, press and activation come
+/// from GuiSelectable's polling of the mouse.
 /// </summary>
 public class GuiButton : GuiSelectable {
 	#region PRIVATE_MEMBERS
@@ -24,13 +23,10 @@ public class GuiButton : GuiSelectable {
 	
 	#region OVERRIDES
 	/// <summary>
-	/// OGui renders only on Repaint, where GUI.Button draws and never reports a click, so in play the
-	/// return value is normally false.
+	/// OGui renders only on Repaint, where GUI.Button draws and never reports a click.
 	/// </summary>
 	public override void DrawObject() {
-		if (GUI.Button(this.area, this.text, this.Style)) {
-			this.Activate();
-		}
+		GUI.Button(this.area, this.text, this.Style);
 	}
 	#endregion
 }

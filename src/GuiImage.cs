@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Texture stretched to fill the element's area, so scaling the element stretches the image (the
 /// health bar fill relies on this). Drawn in GUI.color, which Render sets from Tint and Alpha. The
-/// style is not used; OGui.Image passes null. Nothing is drawn while Image is null.
+/// style is not used; OGui.Image passes null.
 /// </summary>
 public class GuiImage : GuiObject {
 	#region PRIVATE_MEMBERS
@@ -24,9 +24,7 @@ public class GuiImage : GuiObject {
 	
 	#region OVERRIDES
 	public override void DrawObject() {
-		if (this.image != null) {
-			GUI.DrawTexture(this.area, this.image, ScaleMode.StretchToFill);
-		}
+		GUI.DrawTexture(this.area, this.image, ScaleMode.StretchToFill);
 	}
 	#endregion
 }

@@ -137,7 +137,7 @@ public class MainMenu : MonoBehaviour {
 		{
 			// RPCMode.All also runs the call on this host, so every peer stores the tuned values
 			// before the level load starts.
-			networkView.RPC("SetPlaytestData", RPCMode.All);
+			networkView.RPC("SetPlaytestData", RPCMode.All, monsterHealth, playerHealth, monsterSpeed, playerSpeed);
 			StartGame();
 		}
 		
@@ -274,7 +274,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	[RPC]
-	public void SetPlaytestData()
+	public void SetPlaytestData(int monsterHealth, int playerHealth, float monsterSpeed, float playerSpeed)
 	{
 		GlobalData.SetGameValues(monsterHealth, playerHealth, monsterSpeed, playerSpeed);
 	}
@@ -335,22 +335,22 @@ public class MainMenu : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Alpha1))
 		{
 			Debug.Log("ONE INVESTIGATOR");
-			networkView.RPC("ChangeNumberOfInvestigators", RPCMode.All, 1);
+			networkInit.AdjustLengthOfPlayersList(1 + 1);
 		}
 		else if(Input.GetKeyDown(KeyCode.Alpha2))
 		{
 			Debug.Log("TWO INVESTIGATOR");
-			networkView.RPC("ChangeNumberOfInvestigators", RPCMode.All, 2);
+			networkInit.AdjustLengthOfPlayersList(2 + 1);
 		}
 		else if(Input.GetKeyDown(KeyCode.Alpha3))
 		{
 			Debug.Log("THREE INVESTIGATOR");
-			networkView.RPC("ChangeNumberOfInvestigators", RPCMode.All, 3);
+			networkInit.AdjustLengthOfPlayersList(3 + 1);
 		}
 		else if(Input.GetKeyDown(KeyCode.Alpha4))
 		{
 			Debug.Log("FOUR INVESTIGATOR");
-			networkView.RPC("ChangeNumberOfInvestigators", RPCMode.All, 4);
+			networkInit.AdjustLengthOfPlayersList(4 + 1);
 		}
 		
 		//monster selection

@@ -119,6 +119,7 @@ public class Menu_GUI : MonoBehaviour {
 		else if(closeInstruct == true)
 		{
 			instructionsOpen = false;
+			closeInstruct = false;
 		}
 		else if(creditsButton == true)
 		{

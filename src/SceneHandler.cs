@@ -7,7 +7,7 @@ public class SceneHandler : MonoBehaviour {
 
 	public enum Scenes {
 		Initialization,
-		MainMenu,
+		MainMenu
 	}
 
 	private Scenes requestedScene;

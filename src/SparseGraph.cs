@@ -42,15 +42,6 @@ public class SparseGraph
 	//Add an edge leading from -> to. If that edge is already there only its cost is changed.
 	public void AddEdge(int from, int to, double cost)
 	{
-		if(!IsValidIndex(from))
-		{
-			throw new System.ArgumentOutOfRangeException("from", from, "No node with this index in the graph.");
-		}
-		if(!IsValidIndex(to))
-		{
-			throw new System.ArgumentOutOfRangeException("to", to, "No node with this index in the graph.");
-		}
-
 		GraphEdge edge = edges[from].GetEdgeLeadingToIndex(to);
 		if(edge != null)
 		{
@@ -62,24 +53,16 @@ public class SparseGraph
 		}
 	}
 
-	//Return the node at index, or null if there is none
+	//Return the node at index
 	public GraphNode GetNode(int index)
 	{
-		if(!IsValidIndex(index)) return null;
 		return nodes[index];
 	}
 
-	//Return the edges leading from the node at index, or null if there is no such node.
-	//Walk them from Head through GraphEdge.Next.
+	//Return the edges leading from the node at index. Walk them from Head through GraphEdge.Next.
 	public EdgeList GetEdges(int index)
 	{
-		if(!IsValidIndex(index)) return null;
 		return edges[index];
-	}
-
-	public bool IsValidIndex(int index)
-	{
-		return index >= 0 && index < nodes.Count;
 	}
 	#endregion
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Values follow declaration order, FLOOR=0 to GRASS=4.
+/// Values follow declaration order, FLOOR=0 to EXIT=5.
 /// </summary>
 public enum TileType{ FLOOR, WALL, DOOR, NONE, GRASS, EXIT } ;

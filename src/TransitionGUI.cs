@@ -3,11 +3,11 @@ using System.Collections;
 
 /// <summary>
 /// Fades the whole screen to black, then quits or loads a level. The overlay object is made on the
-/// first fade and goes away with the scene.
+/// first fade, runs the fade as its own coroutine and goes away with the scene.
 /// </summary>
 public class TransitionGUI : MonoBehaviour {
 
-	private const float defaultFadeTime = 1f;
+	private const float DEFAULT_FADE_TIME = 1f;
 
 	private static TransitionGUI overlay;
 
@@ -27,32 +27,36 @@ public class TransitionGUI : MonoBehaviour {
 	}
 
 	public static IEnumerator Exit (float time) {
-		yield return FadeToBlack(time, false);
+		yield return Fade(time, false);
 		Application.Quit();
 	}
 
 	public static IEnumerator SwitchLevel (string level, float time) {
-		yield return FadeToBlack(time, false);
+		yield return Fade(time, false);
 		Application.LoadLevel(level);
 	}
 
 	/// <summary>
-	/// Fades for the default time, in real time when realTime is set, so a paused game still fades.
+	/// Fades for the default time, in real time when realTime is set.
 	/// </summary>
 	public static IEnumerator SwitchLevel (string level, bool realTime) {
-		yield return FadeToBlack(defaultFadeTime, realTime);
+		yield return Fade(DEFAULT_FADE_TIME, realTime);
 		Application.LoadLevel(level);
 	}
 
-	private static IEnumerator FadeToBlack (float time, bool realTime) {
+	private static Coroutine Fade (float time, bool realTime) {
 		if (overlay == null) {
 			overlay = new GameObject("TransitionGUI").AddComponent<TransitionGUI>();
 		}
+		return overlay.StartCoroutine(overlay.FadeToBlack(time, realTime));
+	}
+
+	private IEnumerator FadeToBlack (float time, bool realTime) {
 		Timer fadeTimer = new Timer(time, realTime);
 		while (!fadeTimer.IsFinished()) {
-			overlay.alpha = fadeTimer.Percent();
+			alpha = fadeTimer.Percent();
 			yield return 0;
 		}
-		overlay.alpha = 1;
+		alpha = 1;
 	}
 }

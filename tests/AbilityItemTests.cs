@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static MatchScripts;
@@ -12,7 +13,7 @@ public class AbilityItemTests
     public void InvestigatorAbilitiesFlashDetectAndWardOnceEachCooldown()
     {
         var (server, client) = HostRun.RunPair(
-            FourInvestigators + "wait 5.5\nkey Return\nwait 0.5\nobjects Ping\nobjects Cross\nkey Return\nwait 8\n",
+            FourInvestigators + "wait 5.5\nkey Return\nwait 0.5\nobjects Ping\nobjects Cross\nkey Return\nuntil Sending cross hit 8\nwait 1.5\nobjects CrossBurst\nwait 3\n",
             Client(0) + "hold W\nwait 1\nrelease W\nhold A\nwait 3\nrelease A\nwait 4\nhold S\nwait 1.3\nrelease S\nwait 3\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         string output = server.output;
@@ -22,6 +23,7 @@ public class AbilityItemTests
         Assert.Matches(@"Cross\(Clone\) \[Untagged\] at \(18\.5, 0\.8, 23\.5\)", output);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "^Detecting$", System.Text.RegularExpressions.RegexOptions.Multiline));
         Assert.Contains("Sending cross hit to Monster_New(Clone)", output);
+        Assert.Contains("CrossBurst(Clone) [Untagged] at (18.5, 0.8, 23.5)", output);
         Assert.Contains("Doing percentage damage", output);
     }
 
@@ -44,7 +46,7 @@ public class AbilityItemTests
     public void ItemsOpenHealPlayLightAndSway()
     {
         var (server, client) = HostRun.RunPair(
-            OneInvestigator + "objects HealthKit\nhold S\nwait 1.15\nrelease S\nwait 0.3\nobjects InteractionPrompt\nkey Space\nwait 1\nobjects HealthPills\nkey Space\nwait 0.5\nobjects HealthPills\n"
+            OneInvestigator + "objects HealthKit\nwait 1\nobjects HealthKit\nhold S\nwait 1.15\nrelease S\nwait 0.3\nobjects InteractionPrompt\nkey Space\nwait 1\nobjects HealthPills\nkey Space\nwait 0.5\nobjects HealthPills\n"
                 + "hold W\nwait 0.4\nrelease W\nhold D\nwait 2\nrelease D\nwait 0.3\nkey Space\nwait 0.3\nobjects Ping\nhold S\nwait 1.1\nrelease S\nwait 0.3\nkey Space\nwait 0.3\nobjects FireLight\nobjects HealthKit\n"
                 + "hold W\nwait 1.68\nrelease W\nhold A\nwait 4.2\nrelease A\nwait 0.3\nkey Space\nwait 0.5\n",
             Client(0) + "wait 30\n", "--seed 7");
@@ -60,7 +62,9 @@ public class AbilityItemTests
         Assert.Contains("FireLight(Clone) [Untagged] at (26.5, 2, 14)", output);
         Assert.Contains("This is a clue", output);
         var sway = Regex.Matches(output, @"HealthKit\(Clone\) \[Untagged\] at \(23\.5, 1, 17\.5\) facing (\d+)");
-        Assert.NotEqual(sway[0].Groups[1].Value, sway[1].Groups[1].Value);
+        // A swing lasts 3 s, so of three samples two of them a second apart, not all can face alike.
+        Assert.Equal(3, sway.Count);
+        Assert.True(sway.Select(m => m.Groups[1].Value).Distinct().Count() > 1, output);
     }
 
     [Fact]

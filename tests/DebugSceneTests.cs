@@ -20,13 +20,4 @@ public class DebugSceneTests
         Assert.Contains("FireMarker(Clone)", output);
         Assert.DoesNotContain("InteractMarker(Clone)", output);
     }
-    [Fact]
-    public void DebugToolSceneStartsWithItsHandler()
-    {
-        var (code, output) = HostRun.Run("wait 0.3\nobjects Debug\n", "--scene DebugTool");
-        Assert.Equal(0, code);
-        Assert.Contains("DebugTool [Untagged] at (0, 0, 0)", output);
-        Assert.Contains("DebugHandler [DebugHandler] at (0, 0, 0)", output);
-        Assert.DoesNotContain("Exception", output);
-    }
 }

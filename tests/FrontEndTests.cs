@@ -21,8 +21,9 @@ public class FrontEndTests
     {
         var (code, output) = HostRun.Run(MenuShown + "click Rules\nwait 1\nscreen\nclick Back\nwait 1\nscreen\n");
         Assert.Equal(0, code);
-        string rules = output.Substring(output.IndexOf("> click Rules"));
-        Assert.Contains("Texture \"rulesTexture\"", rules.Substring(0, rules.IndexOf("> click Back")));
+        string rules = output.Split("> screen")[1];
+        // The screen lists back to front: the rules page comes after the background's moon and manor.
+        Assert.True(rules.IndexOf("Texture \"rulesTexture\"") > rules.IndexOf("Texture \"manor\""), rules);
         string menu = HostRun.LastScreen(output);
         Assert.DoesNotContain("rulesTexture", menu);
         Assert.Contains("Button \"Rules\"", menu);
@@ -53,10 +54,11 @@ public class FrontEndTests
     [Fact]
     public void ExitFadesOutAndQuits()
     {
-        var (code, output) = HostRun.Run(MenuShown + "click Exit\nwait 5\nscreen\n");
+        var (code, output) = HostRun.Run(MenuShown + "click Exit\nwait 0.3\nscreen\nwait 5\nscreen\n");
         Assert.Equal(0, code);
+        Assert.Matches("Texture \"\" at 0,0 1920x1080 alpha 0\\.[1-9]", HostRun.LastScreen(output));
         Assert.Contains("Application quit", output);
-        Assert.DoesNotContain("> screen", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "> screen"));
     }
 
     [Fact]
@@ -81,11 +83,12 @@ public class FrontEndTests
     [Fact]
     public void GameOverMainMenuSwitchesLevel()
     {
-        var (code, output) = HostRun.Run("wait 0.5\nscreen\nclick Main Menu\nuntil Scene: MainMenu 5\n", "--scene GameOver");
+        var (code, output) = HostRun.Run("wait 0.5\nscreen\nclick Main Menu\nwait 0.3\nscreen\nuntil Scene: MainMenu 5\n", "--scene GameOver");
         Assert.Equal(0, code);
-        string screen = output.Split("> screen")[1];
-        Assert.Contains("Button \"Main Menu\"", screen);
-        Assert.Contains("Button \"Quit Game\"", screen);
+        string[] screens = output.Split("> screen");
+        Assert.Contains("Button \"Main Menu\"", screens[1]);
+        Assert.Contains("Button \"Quit Game\"", screens[1]);
+        Assert.Matches("Texture \"\" at 0,0 1920x1080 alpha 0\\.[1-9]", screens[2]);
     }
 
     [Fact]

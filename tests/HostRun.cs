@@ -83,3 +83,14 @@ static class MatchScripts
         return "until Exit 20\nwait 1.5\nclick Enter\nwait 1\nclick Client (Monster)\nwait 1\ntype 127.0.0.1\nclick Confirm\nwait 3\n" + arrows + "click Confirm\n" + Generated;
     }
 }
+
+/// <summary>Runs an in-process test as a server with no clients, so RPCs to All run on this peer as in the engine.</summary>
+static class Online
+{
+    public static void AsServer(System.Action test)
+    {
+        UnityEngine.Network.InitializeServer(1, 0, false);
+        try { test(); }
+        finally { UnityEngine.Network.Disconnect(); }
+    }
+}

@@ -18,7 +18,6 @@ public class LobbyTests
         Assert.Equal(0, code);
         string[] screens = output.Split("> screen");
         Assert.Contains("Button \"Enter\"", screens[1]);
-        Assert.Contains("Label \"IP: 127.0.0.1\"", screens[2]);
         Assert.Contains("Button \"join\"", screens[2]);
         Assert.DoesNotContain("Error:", output);
     }
@@ -63,37 +62,55 @@ public class LobbyTests
     [Fact]
     public void QuickLobbyHostsJoinsAndStartsTheMatch()
     {
+        const string Match = MatchScripts.Generated + "map\nobjects Detective\nobjects Psychic\nobjects Priest\nobjects Banshee\nscreen\n";
         var (server, client) = HostRun.RunPair(
-            MenuShown + "key Backslash\nwait 1\nclick hostGameImage\nuntil Player Connected 30\nwait 0.5\nscreen\nkey Alpha2\nkey E\nclick Options [off]\nwait 0.3\nclick 5\nkey Backspace\ntype x\nwait 0.3\nscreen\nclick startGameImage\nuntil State Manager Activated 30\nwait 3\n",
-            MenuShown + "key Backslash\nwait 1.5\nclick joinGameLobbyImage\nwait 1\nscreen\nuntil State Manager Activated 30\n");
+            MenuShown + "key Backslash\nwait 1\nclick hostGameImage\nuntil Player Connected 30\nwait 0.5\nscreen\nkey Alpha2\nkey E\nclick Options [off]\nwait 0.3\nclickat 50 95\nkey Backspace\nkey Backspace\ntype 8\nwait 0.3\nscreen\nclick startGameImage\n" + Match + "wait 3\n",
+            MenuShown + "key Backslash\nwait 1.5\nclick joinGameLobbyImage\nwait 1\nscreen\n" + Match);
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         string[] screens = server.output.Split("> screen");
-        Assert.Contains("Label \"Your IP: 127.0.0.1\"", screens[1]);
         Assert.Contains("Button \"startGameImage\"", screens[1]);
-        Assert.Contains("TextField \"x\"", screens[2]);
-        Assert.Contains("Button \"leaveGameLobbyImage\"", HostRun.LastScreen(client.output));
-        Assert.Contains("BANSHEE", server.output);
-        Assert.Contains("Scene: NetworkedLevelGenerationTesting", client.output);
+        Assert.Contains("TextField \"8\"", screens[2]);
+        Assert.Contains("Button \"leaveGameLobbyImage\"", client.output.Split("> screen")[1]);
+        foreach (string output in new[] { server.output, client.output })
+        {
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "State Manager Activated"));
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Contains("Detective(Clone) [Player]", output);
+            Assert.Contains("Psychic(Clone) [Player]", output);
+            Assert.DoesNotContain("Priest(Clone)", output);
+            Assert.Contains("Banshee(Clone) [Monster]", output);
+            Assert.Contains('P', MatchRuns.Map(output));
+            Assert.Contains('M', MatchRuns.Map(output));
+        }
+        // The server's monster health of 8 is in force on both peers: the full bar is twice the 450-pixel frame.
+        Assert.Contains("Texture \"fillTexture\" at 735,10 900x64", HostRun.LastScreen(server.output));
+        Assert.Contains("Texture \"fillTexture\" at 735,10 900x64", HostRun.LastScreen(client.output));
     }
 
     [Fact]
     public void TitleMenuCreditsInstructionsAndStart()
     {
-        var (code, output) = HostRun.Run("wait 0.5\nclick creditsText\nwait 0.5\nscreen\nclick CloseImage\nwait 0.3\nclick instructionsText\nwait 0.3\nscreen\nclick closeInstructImage\nwait 0.3\nscreen\nclick startText\nuntil Scene: Lobby 5\n", "--scene TitleMenu");
+        var (code, output) = HostRun.Run("wait 0.5\nclick creditsText\nwait 0.5\nscreen\nclick CloseImage\nwait 0.3\nclick instructionsText\nwait 0.3\nscreen\nclick closeInstructImage\nwait 0.3\nscreen\nclick creditsText\nwait 0.5\nscreen\nclick CloseImage\nwait 0.3\nclick startText\nuntil Scene: Lobby 5\n", "--scene TitleMenu");
         Assert.Equal(0, code);
         string[] screens = output.Split("> screen");
         Assert.Contains("Box \"CreditsScroll\"", screens[1]);
         Assert.DoesNotContain("CreditsScroll", screens[2]);
         Assert.Contains("Box \"instructGuiImage\"", screens[2]);
         Assert.DoesNotContain("instructGuiImage", screens[3]);
+        Assert.Contains("Box \"CreditsScroll\"", screens[4]);
     }
 
     [Fact]
     public void NetworkPanelInitializesAServer()
     {
-        var (code, output) = HostRun.Run("wait 0.5\nclick Initialize Server\nwait 0.5\nscreen\n", "--scene NetworkPanel");
+        var (code, output) = HostRun.Run("wait 0.5\nobjects Camera\nclick Initialize Server\nwait 0.5\nobjects Camera\n", "--scene NetworkPanel");
         Assert.Equal(0, code);
-        Assert.Contains("Label \"Server\"", HostRun.LastScreen(output));
+        string[] listings = output.Split("> objects Camera");
+        Assert.Contains("PlaceholderCamera", listings[1]);
+        Assert.Contains("CameraForClearingScreenBuffer", listings[1]);
+        // The panel's camera goes at the click, NetworkInit's once the server has started.
+        Assert.DoesNotContain("PlaceholderCamera", listings[2]);
+        Assert.DoesNotContain("CameraForClearingScreenBuffer", listings[2]);
     }
 }

@@ -86,11 +86,12 @@ public class MatchPlayTests
     public void InvestigatorGoesDownAndATeammateRevivesThem()
     {
         var (server, client) = HostRun.RunPair(
-            TwoInvestigators + "hold D\nwait 1.6\nrelease D\nwait 7\nobjects DownedPlayer\nhold S\nwait 0.6\nrelease S\nhold Space\nuntil REVIVING p1 10\nrelease Space\nwait 0.5\nobjects Priest\n",
+            TwoInvestigators + "hold D\nwait 1.6\nrelease D\nwait 7\nobjects DownedPlayer\nhold S\nwait 0.6\nrelease S\nhold Space\nuntil REVIVING p1 10\nrelease Space\nwait 0.5\nobjects Priest\nwait 1\nobjects ReviveEffect\n",
             Client(0) + MonsterCloses + "hold F\nwait 5\nrelease F\nwait 12\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Matches(@"DownedPlayer\(Clone\) \[Untagged\] at \(24\.\d+, 0, 23\.5\)", server.output);
         Assert.Contains("Removing arrow of Priest(Clone)", server.output);
         Assert.Contains("Priest(Clone) [Player] at (24", server.output);
+        Assert.Contains("ReviveEffect(Clone) [Untagged] at (24", server.output);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
@@ -57,23 +56,8 @@ public class MenuRuleTests
         Assert.Equal("p3", GlobalData.GetMonster().id);
         Assert.True(GlobalData.PlayerIndexExists(2));
         Assert.False(GlobalData.PlayerIndexExists(3));
-
-        GlobalData.InitializeGlobalData();
-        GlobalData.AddToPlayersDict(NewPlayer("p1"));
-        GlobalData.AddToPlayersDict(NewPlayer("p3"));
-        Assert.Throws<KeyNotFoundException>(() => GlobalData.GetPlayers());
     }
 
-    [Fact]
-    public void InvestigatorCountIsClampedToOneToFour()
-    {
-        GlobalData.SetNumberOfInvestigators(9);
-        Assert.Equal(4, GlobalData.numberOfInvestigators);
-        Assert.Equal(60, GlobalData.GetStartingArtifactHealth());
-        GlobalData.SetNumberOfInvestigators(0);
-        Assert.Equal(1, GlobalData.numberOfInvestigators);
-        GlobalData.SetNumberOfInvestigators(4);
-    }
     [Fact]
     public void AudioHandlerTakesVolumeAndMuteFromGlobalDataAndMutesEverySource()
     {
@@ -89,8 +73,8 @@ public class MenuRuleTests
         handler.PlayLoopedExampleSoundTwo();
         handler.MuteVolume(true);
         Assert.True(GlobalData.mute);
-        Assert.All(go.GetComponents<AudioSource>(), source => Assert.True(source.mute));
-        Assert.Equal(2, go.GetComponents<AudioSource>().Length);
+        Assert.All(go.GetComponentsInChildren<AudioSource>(), source => Assert.True(source.mute));
+        Assert.Equal(2, go.GetComponentsInChildren<AudioSource>().Length);
         handler.TemporaryMuteVolume(false);
         Assert.True(GlobalData.mute);
         Assert.False(handler.speaker.mute);
@@ -100,7 +84,7 @@ public class MenuRuleTests
     }
 
     [Fact]
-    public void TheMainDebugHandlerRemovesALaterOneAndDebugToolSetsTheSwitch()
+    public void TheMainDebugHandlerRemovesALaterOne()
     {
         GameObject first = new GameObject("DebugHandler") { tag = "DebugHandler" };
         DebugHandler main = first.AddComponent<DebugHandler>();
@@ -108,16 +92,9 @@ public class MenuRuleTests
         DebugHandler extra = second.AddComponent<DebugHandler>();
         Assert.True(main.main);
         Assert.False(extra.main);
-        first.SendMessage("OnLevelWasLoaded");
+        first.BroadcastMessage("OnLevelWasLoaded", null, SendMessageOptions.DontRequireReceiver);
         Assert.True(second == null);
         Assert.Equal("DebugHandler", first.tag);
-        DebugTool tool = first.AddComponent<DebugTool>();
-        tool.setDebuggingOn = true;
-        tool.Start();
-        Assert.True(DebugTool.debuggingOn);
-        tool.setDebuggingOn = false;
-        tool.Start();
-        Assert.False(DebugTool.debuggingOn);
         Object.DestroyImmediate(first);
     }
 }

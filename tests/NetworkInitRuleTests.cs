@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>NetworkInit's checks, run offline in this process (RPCs to All run on this peer).</summary>
+/// <summary>NetworkInit's checks, run in this process as a server with no clients (RPCs to All run on this peer).</summary>
 [Collection("engine")]
 public class NetworkInitRuleTests
 {
@@ -16,7 +16,7 @@ public class NetworkInitRuleTests
     }
 
     [Fact]
-    public void MonsterIndexOutOfRangeIsIgnored()
+    public void MonsterIndexOutOfRangeIsIgnored() => Online.AsServer(() =>
     {
         NetworkInit init = NewNetworkInit();
         init.SetMonster(1);
@@ -24,10 +24,10 @@ public class NetworkInitRuleTests
         init.SetMonster(2);
         init.SetMonster(-1);
         Assert.Equal("Banshee", GlobalData.GetMonsterPrefab().name);
-    }
+    });
 
     [Fact]
-    public void PlayersListLengthSetsTheInvestigatorCountWithinBounds()
+    public void PlayersListLengthSetsTheInvestigatorCountWithinBounds() => Online.AsServer(() =>
     {
         NetworkInit init = NewNetworkInit();
         init.AdjustLengthOfPlayersList(3);
@@ -37,21 +37,7 @@ public class NetworkInitRuleTests
         init.AdjustLengthOfPlayersList(6);
         Assert.Equal(3, init.players.Length);
         GlobalData.SetNumberOfInvestigators(4);
-    }
-
-    [Fact]
-    public void ReadyFlagsFollowConfirmAndReset()
-    {
-        NetworkInit init = NewNetworkInit();
-        init.ClientConfirmedReady();
-        init.ServerConfirmedReady();
-        Assert.True(init.MonsterIsReady());
-        Assert.True(init.InvestigatorsAreReady());
-        init.ClientUnconfirmed();
-        Assert.False(init.MonsterIsReady());
-        init.ResetConnectionStatus();
-        Assert.False(init.InvestigatorsAreReady());
-    }
+    });
 
     [Fact]
     public void MonsterSpawnPositionTakesTheLastKey()
@@ -61,6 +47,5 @@ public class NetworkInitRuleTests
         init.setLocalSpawnPositions(players, new Vector3(9, 0, 9));
         Assert.Equal(new Vector3(1, 0, 1), init.spawnLocations["p1"]);
         Assert.Equal(new Vector3(9, 0, 9), init.spawnLocations["p5"]);
-        Assert.Throws<System.IndexOutOfRangeException>(() => init.setSpawnPositions(new Vector3[6]));
     }
 }

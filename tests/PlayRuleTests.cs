@@ -4,7 +4,7 @@ using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
 
-/// <summary>The rules that moving, fighting and health rest on, run offline in this process.</summary>
+/// <summary>The rules that moving, fighting and health rest on, run in this process.</summary>
 [Collection("engine")]
 public class PlayRuleTests
 {
@@ -34,6 +34,15 @@ public class PlayRuleTests
         return player;
     }
 
+    /// <summary>Moves mover off, then onto target, so the frame's physics step reports the trigger as the engine does.</summary>
+    static void Touch(Component mover, Component target)
+    {
+        mover.transform.position = new Vector3(-50f, 0f, -50f);
+        Engine.Frame(0.016f);
+        mover.transform.position = target.transform.position;
+        Engine.Frame(0.016f);
+    }
+
     class HitCounter : MonoBehaviour
     {
         public int hits;
@@ -42,12 +51,14 @@ public class PlayRuleTests
     }
 
     [Fact]
-    public void AWaveStunsTheFirstInvestigatorItMeetsAndNoOther()
+    public void AWaveStunsTheFirstInvestigatorItMeetsAndNoOther() => Online.AsServer(() =>
     {
         GameObject handler = new GameObject("HealthHandler");
         handler.AddComponent<NetworkView>();
         handler.AddComponent<HealthHandler>().Init();
         Player first = Armed("p1", "Player"), second = Armed("p2", "Player"), monster = Armed("p3", "Monster");
+        first.transform.position = new Vector3(0f, 0f, 3f);
+        second.transform.position = new Vector3(0f, 0f, 6f);
         GlobalData.InitializeGlobalData();
         GlobalData.AddPlayers(new[] { first, second, monster });
         foreach (Player p in new[] { first, second })
@@ -58,17 +69,18 @@ public class PlayRuleTests
         WaveStun weapon = new GameObject("bansheeWave").AddComponent<WaveStun>();
         weapon.setInfo(monster.gameObject);
         Wave wave = new GameObject("Wave").AddComponent<Wave>();
+        wave.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         wave.speed = 5f;
         wave.Init(weapon, 10f);
         HitCounter firstHits = first.gameObject.AddComponent<HitCounter>(), secondHits = second.gameObject.AddComponent<HitCounter>();
-        wave.SendMessage("OnTriggerEnter", first.collider);
-        wave.SendMessage("OnTriggerEnter", second.collider);
+        // The wave travels north through the monster, then the first investigator, then the second.
+        for (int i = 0; i < 100; i++) Engine.Frame(0.016f);
         Assert.True(first.stunnedIndicator.activeSelf);
         Assert.False(second.stunnedIndicator.activeSelf);
         Assert.Equal("p3", firstHits.attacker);
         Assert.Equal(0, secondHits.hits);
         foreach (GameObject go in new[] { handler, first.gameObject, second.gameObject, monster.gameObject, weapon.gameObject, wave.gameObject }) Object.DestroyImmediate(go);
-    }
+    });
 
     [Fact]
     public void AZombieWakesAtFourPlayersAndWalksAtTheNearestOneItSees()
@@ -94,16 +106,16 @@ public class PlayRuleTests
     }
 
     [Fact]
-    public void ANpcBleedsAtEachHitAndDiesAtTheFifth()
+    public void ANpcBleedsAtEachHitAndDiesAtTheFifth() => Online.AsServer(() =>
     {
         GameObject npc = new GameObject("NPC");
         npc.AddComponent<NetworkView>();
         npc.AddComponent<BasicNPC>().splater = new GameObject("Splat");
         Hashtable hit = new Hashtable { ["rotation"] = Quaternion.identity };
-        for (int i = 0; i < 4; i++) npc.SendMessage("WeaponHit", hit);
+        for (int i = 0; i < 4; i++) npc.BroadcastMessage("WeaponHit", hit, SendMessageOptions.DontRequireReceiver);
         Engine.Frame(0.016f);
         Assert.False(npc == null);
-        npc.SendMessage("WeaponHit", hit);
+        npc.BroadcastMessage("WeaponHit", hit, SendMessageOptions.DontRequireReceiver);
         Engine.Frame(0.016f);
         Engine.Frame(0.016f);
         Assert.True(npc == null);
@@ -111,7 +123,7 @@ public class PlayRuleTests
         Assert.Equal(5, splats.Count);
         splats.ForEach(Object.DestroyImmediate);
         Object.DestroyImmediate(GameObject.Find("Splat"));
-    }
+    });
 
     [Fact]
     public void AGhostsTouchHitsOnceEveryFifteenFramesInTheMonstersName()
@@ -146,15 +158,15 @@ public class PlayRuleTests
         investigator.transform.position = new Vector3(10f, 0f, 0f);
         HitCounter counter = investigator.gameObject.AddComponent<HitCounter>();
         Projectile wave = new GameObject("wave").AddComponent<Projectile>();
+        wave.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         wave.setInfo(monster.gameObject);
         wave.Blunted(true);
-        Engine.Frame(0.016f);
-        wave.SendMessage("OnTriggerEnter", investigator.collider);
+        Touch(wave, investigator);
         Assert.Equal(0, counter.hits);
         wave.Blunted(false);
-        wave.SendMessage("OnTriggerEnter", monster.collider);
+        Touch(wave, monster);
         Assert.Equal(0, counter.hits);
-        wave.SendMessage("OnTriggerEnter", investigator.collider);
+        Touch(wave, investigator);
         Assert.Equal(1, counter.hits);
         Object.DestroyImmediate(monster.gameObject);
         Object.DestroyImmediate(investigator.gameObject);
@@ -201,7 +213,7 @@ public class PlayRuleTests
     }
 
     [Fact]
-    public void HealthChangesStayBetweenZeroAndStartingHealth()
+    public void HealthChangesStayBetweenZeroAndStartingHealth() => Online.AsServer(() =>
     {
         GameObject handler = new GameObject("HealthHandler");
         handler.AddComponent<NetworkView>();
@@ -216,7 +228,7 @@ public class PlayRuleTests
         Assert.Equal(3, HealthHandler.GetHealth(investigator));
         HealthHandler.PlayerHeal(investigator, 40);
         Assert.Equal(16, HealthHandler.GetHealth(investigator));
-    }
+    });
 
     [Fact]
     public void ButtonEdgesHoldForTheWholeFrameThenClear()

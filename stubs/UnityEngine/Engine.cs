@@ -1,6 +1,6 @@
 // Engine stand-in: the player loop. It keeps the live objects, sends the engine's messages
 // (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded),
-// steps coroutines and Invoke timers, destroys objects at the end of the frame and loads scenes
+// steps coroutines, destroys objects at the end of the frame and loads scenes
 // through the builders the host registers. The host drives it with Frame().
 using System;
 using System.Collections;
@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
         static readonly List<Component> pendingAwake = new List<Component>();
@@ -101,14 +100,19 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            if (!(c is MonoBehaviour || c is AudioSource) || !c.gameObject.activeInHierarchy) return;
+            if (!(c is MonoBehaviour || c is AudioSource || c is ParticleSystem) || !c.gameObject.activeInHierarchy) return;
             if (deferAwake > 0) pendingAwake.Add(c);
             else Wake(c);
         }
 
-        /// <summary>A script gets Awake and OnEnable; a sound set to play on awake starts.</summary>
+        /// <summary>A script gets Awake and OnEnable; a sound set to play on awake and a particle system start.</summary>
         static void Wake(Component c)
         {
+            if (c is ParticleSystem particles)
+            {
+                particles.Play();
+                return;
+            }
             if (c is AudioSource source)
             {
                 if (source.playOnAwake && source.clip != null) source.Play();
@@ -136,7 +140,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        StopCoroutines(mb, co => true);
+                        StopCoroutines(mb);
                         if (mb.awoken && mb.enabled) Call(mb, "OnDisable");
                     }
                 }
@@ -201,20 +205,17 @@ namespace UnityEngine
         internal static void Call(Component target, string name)
         {
             object result = Invoke(target, name, null, false, out bool found);
-            if (found && result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, name);
+            if (found && result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
         }
 
-        internal static bool Send(GameObject go, string name, object arg, bool withArg)
+        internal static void Send(GameObject go, string name, object arg, bool withArg)
         {
-            bool received = false;
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || c.destroyed) continue;
                 object result = Invoke(mb, name, arg, withArg, out bool found);
-                if (found && result is IEnumerator e) StartCoroutine(mb, e, name);
-                received |= found;
+                if (found && result is IEnumerator e) StartCoroutine(mb, e);
             }
-            return received;
         }
 
         /// <summary>Sends a message to every script on every active object (as the engine does for its own events).</summary>
@@ -230,7 +231,7 @@ namespace UnityEngine
                 {
                     if (!(c is MonoBehaviour mb) || c.destroyed || !mb.enabled) continue;
                     object result = Invoke(mb, name, arg, withArg, out bool found);
-                    if (found && result is IEnumerator e) StartCoroutine(mb, e, name);
+                    if (found && result is IEnumerator e) StartCoroutine(mb, e);
                 }
             }
         }
@@ -252,20 +253,20 @@ namespace UnityEngine
             return !mb.destroyed && !mb.gameObject.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine(owner, routine, methodName);
+            Coroutine co = new Coroutine(owner, routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == (object)owner && match(co)) co.finished = true;
+                if (co.owner == (object)owner) co.finished = true;
         }
 
         /// <summary>Runs the coroutine until its next yield and records what it waits for.</summary>
@@ -273,11 +274,10 @@ namespace UnityEngine
         {
             if (co.finished) return;
             if (co.owner.destroyed || co.owner.gameObject.destroyed) { co.finished = true; return; }
-            IEnumerator current = co.stack.Peek();
             bool more;
             try
             {
-                more = current.MoveNext();
+                more = co.routine.MoveNext();
             }
             catch (Exception e)
             {
@@ -287,12 +287,10 @@ namespace UnityEngine
             }
             if (!more)
             {
-                co.stack.Pop();
-                if (co.stack.Count == 0) { co.finished = true; return; }
-                Step(co);
+                co.finished = true;
                 return;
             }
-            object y = current.Current;
+            object y = co.routine.Current;
             co.waitUntil = -1f;
             co.waitFor = null;
             co.endOfFrame = false;
@@ -301,7 +299,6 @@ namespace UnityEngine
             else if (y is Coroutine inner) co.waitFor = inner;
             else if (y is WaitForEndOfFrame) co.endOfFrame = true;
             else if (y is AsyncOperation op) co.waitAsync = op;
-            else if (y is IEnumerator nested) { co.stack.Push(nested); Step(co); }
         }
 
         static void StepCoroutines(bool endOfFrame)
@@ -316,41 +313,6 @@ namespace UnityEngine
                 Step(co);
             }
             coroutines.RemoveAll(c => c.finished);
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeat)
-        {
-            invokes.Add(new InvokeTimer { owner = owner, methodName = methodName, due = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invokes.Exists(i => i.owner == (object)owner && i.methodName == methodName);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeTimer timer in invokes.ToArray())
-            {
-                if (Time.time < timer.due || !invokes.Contains(timer)) continue;
-                if (timer.owner.destroyed || timer.owner.gameObject.destroyed) { invokes.Remove(timer); continue; }
-                if (timer.repeat > 0f) timer.due += timer.repeat;
-                else invokes.Remove(timer);
-                if (timer.owner.gameObject.activeInHierarchy) Call(timer.owner, timer.methodName);
-            }
-        }
-
-        class InvokeTimer
-        {
-            public MonoBehaviour owner;
-            public string methodName;
-            public float due;
-            public float repeat;
         }
 
         // ---- destroy ----
@@ -452,7 +414,6 @@ namespace UnityEngine
             Physics.Step();
             foreach (MonoBehaviour mb in ActiveScripts())
                 if (mb.started && Alive(mb)) Invoke(mb, "Update", null, false, out _);
-            RunInvokes();
             StepCoroutines(false);
             foreach (MonoBehaviour mb in ActiveScripts())
                 if (mb.started && Alive(mb)) Invoke(mb, "LateUpdate", null, false, out _);
@@ -477,8 +438,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly string methodName;
+        internal readonly IEnumerator routine;
         internal readonly int startedFrame;
         internal bool finished;
         internal float waitUntil = -1f;
@@ -486,20 +446,16 @@ namespace UnityEngine
         internal bool endOfFrame;
         internal AsyncOperation waitAsync;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.methodName = methodName;
-            stack.Push(routine);
+            this.routine = routine;
             startedFrame = Time.frameCount;
         }
-
-        internal bool Holds(IEnumerator routine) { return stack.Contains(routine); }
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        internal bool isDone;
     }
 }

@@ -37,16 +37,13 @@ namespace UnityEngine
     {
         public string text;
         public Texture image;
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
     }
 
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture2D background;
     }
 
     public class GUIStyle
@@ -54,10 +51,7 @@ namespace UnityEngine
         public string name = "";
         public int fontSize;
         public TextAnchor alignment;
-        public bool wordWrap;
         public GUIStyleState normal = new GUIStyleState();
-        public GUIStyleState hover = new GUIStyleState();
-        public GUIStyleState active = new GUIStyleState();
 
         public GUIStyle() { }
 
@@ -66,10 +60,7 @@ namespace UnityEngine
             name = other.name;
             fontSize = other.fontSize;
             alignment = other.alignment;
-            wordWrap = other.wordWrap;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-            hover = new GUIStyleState { textColor = other.hover.textColor, background = other.hover.background };
-            active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
+            normal = new GUIStyleState { textColor = other.normal.textColor };
         }
 
         public static GUIStyle none { get { return new GUIStyle(); } }
@@ -126,7 +117,6 @@ namespace UnityEngine
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static Color color = Color.white;
         public static int depth;
-        public static bool enabled = true;
 
         /// <summary>The controls drawn in the last frame.</summary>
         public static List<DrawnControl> LastFrame { get; private set; } = new List<DrawnControl>();
@@ -233,7 +223,7 @@ namespace UnityEngine
         {
             Event e = Event.current;
             int index = controlIndex++;
-            if (e == null || !enabled) return false;
+            if (e == null) return false;
             if (e.type != EventType.MouseDown && e.type != EventType.MouseUp) return false;
             if (!ToScreen(position).Contains(e.mousePosition)) return false;
             bool up = e.type == EventType.MouseUp;
@@ -242,17 +232,14 @@ namespace UnityEngine
             return up;
         }
 
+
+
         public static void Label(Rect position, string text) { Record("Label", position, text); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text); }
-        public static void Label(Rect position, GUIContent content) { Record("Label", position, Describe(content)); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, Describe(content)); }
-        public static void Label(Rect position, Texture image) { Record("Label", position, image != null ? image.name : ""); }
 
-        public static void Box(Rect position, string text) { Record("Box", position, text); }
         public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text); }
         public static void Box(Rect position, Texture image) { Record("Box", position, image != null ? image.name : ""); }
         public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", position, image != null ? image.name : ""); }
-        public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, Describe(content)); }
 
         public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }

@@ -93,8 +93,6 @@ namespace UnityEngine
 
         public static void Space(float pixels) { Advance(Top(), Top().horizontal ? pixels : 0f, Top().horizontal ? 0f : pixels); }
 
-        public static void Label(string text, params GUILayoutOption[] options) { Label(text, null, options); }
-
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
         {
             GUI.LayoutRecord("Label", Place(text, style, options), text);
@@ -103,13 +101,6 @@ namespace UnityEngine
         public static void Box(Texture image, params GUILayoutOption[] options)
         {
             GUI.LayoutRecord("Box", Place("", null, options), image != null ? image.name : "");
-        }
-
-        public static bool Button(string text, params GUILayoutOption[] options)
-        {
-            Rect r = Place(text, null, options);
-            GUI.LayoutRecord("Button", r, text);
-            return GUI.LayoutClicked(r);
         }
 
         public static bool Button(Texture image, params GUILayoutOption[] options)

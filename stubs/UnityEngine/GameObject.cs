@@ -16,8 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -53,8 +51,6 @@ namespace UnityEngine
             if (!isAsset && wasActive != activeInHierarchy) Engine.ActiveChanged(this, !wasActive);
         }
 
-        public bool CompareTag(string other) { return tag == other; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -73,21 +69,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>() where T : class
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-                if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>() where T : class
@@ -114,31 +95,13 @@ namespace UnityEngine
                 Collect(child.gameObject, list, includeInactive);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = Engine.Send(this, methodName, value, value != null);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
+        /// <summary>Calls the method on every script of this object and its active children (the game only sends with DontRequireReceiver).</summary>
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
-            bool received = Broadcast(this, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static bool Broadcast(GameObject go, string methodName, object value)
-        {
-            bool received = Engine.Send(go, methodName, value, value != null);
-            foreach (Transform child in go.transform.children.ToArray())
-                if (child.gameObject.activeInHierarchy) received |= Broadcast(child.gameObject, methodName, value);
-            return received;
+            Engine.Send(this, methodName, value, value != null);
+            foreach (Transform child in transform.children.ToArray())
+                child.gameObject.BroadcastMessage(methodName, value, options);
         }
 
         public static GameObject Find(string name)
@@ -167,14 +130,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
-
         public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -185,5 +140,5 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 }

@@ -6,14 +6,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        Semicolon, Equals, Minus, Comma, Period, Slash, Backslash, Quote, LeftBracket, RightBracket, BackQuote,
-        LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        Mouse0, Mouse1, Mouse2
+        None, Backspace, Return, Escape, Space, Alpha1, Alpha2, Alpha3, Alpha4,
+        A, B, D, E, F, M, N, R, S, T, V, W, UpArrow, DownArrow, RightArrow, LeftArrow,
+        Semicolon, Equals, Backslash, LeftShift, Mouse0
     }
 
     public static class Input
@@ -55,8 +50,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 
         public static float GetAxis(string axisName)
         {
@@ -65,8 +58,6 @@ namespace UnityEngine
             if (axisName == "Vertical") return Keys(KeyCode.UpArrow, KeyCode.W) - Keys(KeyCode.DownArrow, KeyCode.S);
             return value;
         }
-
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         static float Keys(KeyCode a, KeyCode b) { return held.Contains(a) || held.Contains(b) ? 1f : 0f; }
 

@@ -58,11 +58,6 @@ namespace UnityEngine
             return from + (to - from) * Clamp01(t);
         }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-
         // Smooth 2D gradient noise, about 0..1, the same for the same point.
         public static float PerlinNoise(float x, float y)
         {

@@ -73,16 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 Scale(Vector3 v)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = v.x;
-            m.m11 = v.y;
-            m.m22 = v.z;
-            m.m33 = 1f;
-            return m;
-        }
-
         // Scales, then rotates, then moves.
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -117,17 +107,6 @@ namespace UnityEngine
                 }
             }
             return r;
-        }
-
-        // Transforms a point, dividing by w for projective matrices.
-        public Vector3 MultiplyPoint(Vector3 v)
-        {
-            float x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-            float y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-            float z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-            float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-            w = 1f / w;
-            return new Vector3(x * w, y * w, z * w);
         }
 
         // Transforms a point by the affine part only (no projection).

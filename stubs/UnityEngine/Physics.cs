@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool freezeRotation;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
     }
 
     public class Collider : Component
@@ -106,14 +105,10 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -124,15 +119,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
-
-        public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
-
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
-        {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
-            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
-        }
 
         static List<Collider> Live()
         {
@@ -164,7 +150,7 @@ namespace UnityEngine
                 for (int j = 0; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || ignored.Contains((a, b))) continue;
+                    if (a.gameObject == b.gameObject) continue;
                     if (j < i && b.attachedRigidbody != null) continue;
                     if (bounds[i].Overlaps(bounds[j])) now.Add((a, b));
                 }
@@ -188,8 +174,6 @@ namespace UnityEngine
             if (!b.destroyed && !a.destroyed) Engine.Send(b.gameObject, "OnCollision" + phase, new Collision { collider = a }, true);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(origin, direction, out _, maxDistance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
 
@@ -208,7 +192,7 @@ namespace UnityEngine
                 float t = box.Enter(origin, dir);
                 if (t < 0f || t > best) continue;
                 best = t;
-                hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }

@@ -35,25 +35,18 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = Vector2.one;
         public int renderQueue = 2000;
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public void SetTextureOffset(string propertyName, Vector2 offset) { if (propertyName == "_MainTex") mainTextureOffset = offset; }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         Material materialValue;
-        public Material sharedMaterial;
 
         public Material material
         {
-            get
-            {
-                if (materialValue == null) materialValue = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null) { name = "Default" };
-                return materialValue;
-            }
+            get { return materialValue ??= new Material((Shader)null) { name = "Default" }; }
             set { materialValue = value; }
         }
     }
@@ -62,17 +55,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public readonly List<Vector3> positions = new List<Vector3>();
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
+        public void SetPosition(int index, Vector3 position) { }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            while (positions.Count <= index) positions.Add(Vector3.zero);
-            positions[index] = position;
-        }
-
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public void SetColors(Color start, Color end) { }
     }
 
     public class Mesh : Object
@@ -136,24 +121,19 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType { Spot, Directional, Point }
-
     public class Light : Behaviour
     {
-        public Color color = Color.white;
-        public float intensity = 1f;
         public float range = 10f;
-        public LightType type = LightType.Point;
     }
 
+    /// <summary>Plays on awake and stops once its duration and its particles' lifetime have passed.</summary>
     public class ParticleSystem : Component
     {
         public float duration = 1f;
         public float startLifetime = 1f;
-        public bool isPlaying;
-        public bool isStopped { get { return !isPlaying; } }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        float endsAt;
+        internal void Play() { endsAt = Time.time + duration + startLifetime; }
+        public bool isStopped { get { return Time.time >= endsAt; } }
     }
 
     public class AudioClip : Object
@@ -173,7 +153,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
@@ -190,8 +169,6 @@ namespace UnityEngine
         public void Stop() { endsAt = -1f; }
 
         public void PlayOneShot(AudioClip oneShot) { Announce(oneShot, volume); }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { Announce(oneShot, volume * volumeScale); }
 
         void Announce(AudioClip played, float atVolume)
         {

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
-        public static int loadedLevel { get { return Engine.loadedLevel; } }
-
         public static string loadedLevelName { get { return Engine.loadedLevel >= 0 ? Engine.scenes[Engine.loadedLevel].Key : ""; } }
 
         public static void LoadLevel(int index) { Engine.RequestLoad(index); }
@@ -85,14 +83,6 @@ namespace UnityEngine
             }
             return registered.TryGetValue(path, out Object obj) ? obj : null;
         }
-
-        public static Object Load(string path, Type type)
-        {
-            Object obj = Load(path);
-            return type.IsInstanceOfType(obj) ? obj : null;
-        }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class Debug
@@ -101,14 +91,9 @@ namespace UnityEngine
         public static Action<string> sink = Console.WriteLine;
 
         public static void Log(object message) { sink(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { sink("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { sink("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     /// <summary>Kept in memory for the run.</summary>
@@ -117,10 +102,8 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
     }
 
