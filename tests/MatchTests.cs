@@ -55,6 +55,8 @@ public class MatchTests : IClassFixture<MatchRuns>
             Assert.Contains("Psychic(Clone) was added to the global data class", output);
             Assert.Contains("Banshee(Clone) was added to the global data class", output);
             Assert.Contains("Camera Player Array Length: 3", output);
+            // The spawns and the control schemes the server sends in one frame arrive in one frame.
+            Assert.DoesNotContain("Exception:", output);
             Assert.Equal(2, MatchRuns.Map(output).Count(c => c == 'P'));
             Assert.Equal(1, MatchRuns.Map(output).Count(c => c == 'M'));
             Assert.Equal(2, Regex.Matches(output, @"^handgun\(Clone\) .* at \(16\.5, 0\.8, 2\d\.8\) facing \d+$", RegexOptions.Multiline).Count);

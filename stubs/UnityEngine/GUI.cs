@@ -8,9 +8,9 @@ namespace UnityEngine
 {
     public enum EventType { MouseDown, MouseUp, KeyDown, KeyUp, Repaint, Layout, Used }
 
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill, ScaleToFit }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleLeft, MiddleCenter, MiddleRight }
 
     public class Event
     {
