@@ -232,8 +232,6 @@ namespace UnityEngine
             return up;
         }
 
-
-
         public static void Label(Rect position, string text) { Record("Label", position, text); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text); }
 
