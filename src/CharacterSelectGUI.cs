@@ -248,16 +248,16 @@ public class CharacterSelectGUI : GamepadGUI {
 			GUI.EndGroup();
 
 			GUI.BeginGroup(p3Rect);
-				PortraitControls(2);
 				GUI.DrawTexture(backgroundRect, playerBackground);
+				PortraitControls(2);
 				GUI.DrawTexture(frameRect, redFrame);
 				GUI.DrawTexture(faceplateRect, faceplate);
 				ArrowControls(2);
 			GUI.EndGroup();
 
 			GUI.BeginGroup(p4Rect);
-				PortraitControls(3);
 				GUI.DrawTexture(backgroundRect, playerBackground);
+				PortraitControls(3);
 				GUI.DrawTexture(frameRect, purpleFrame);
 				GUI.DrawTexture(faceplateRect, faceplate);
 				ArrowControls(3);
@@ -439,12 +439,14 @@ public class CharacterSelectGUI : GamepadGUI {
 					CheckConfirm();
 				}
 
-				// With the mouse, leaving slot 1, 2 or 3 also clears every later slot. This keeps
-				// the joined slots contiguous from slot 0.
+				// With the mouse, leaving slot 1, 2 or 3 also clears every later slot, releasing the
+				// characters they locked. This keeps the joined slots contiguous from slot 0.
 				if (!isGamepad && index != 0 && GamepadMappedButton(joinRect, exit, "back", index,joinRect, false) )
 				{
 					for (int i = index; i < 4; i++)
 					{
+						if (finalized[i])
+							finalizedCharacters[characterChoices[i]] = false;
 						playersJoined[i] = false;
 						finalized[i] = false;
 					}

@@ -20,8 +20,8 @@ public class Credits {
 	float screenYPercent			= 0.9f;
 	string pathToCreditsImageFromResourcesFolder = "GUI/Credits/CreditsScroll";
 	/// <summary>
-	/// GUI pixels per second. At 10, a 6912-high image in a 972-high area finishes after (6912 -
-	/// 972) / 10 = 594 s.
+	/// GUI pixels per second. At 10, a 6635.52-high image in a 972-high area finishes after
+	/// (6635.52 - 972) / 10 = 566 s.
 	/// </summary>
 	float scrollSpeed = 10.0f;
 	float closeButtonPercentX	= 0.95f;
@@ -46,8 +46,8 @@ public class Credits {
 		//Calculate How the credits image should be scaled based on the credits area width
 		imageDisplayWidth = creditsRect.width*0.96f;
 		// The image must load from Resources, since its size sets the scroll length. With a
-		// 1728-wide area, a 1024x4096 image gives 1728 / 1024 * 4096 = 6912.
-		imageDisplayHeight = (creditsRect.width / creditsImage.width) * creditsImage.height;
+		// 1728-wide area, a 1024x4096 image drawn 1658.88 wide gives 1658.88 / 1024 * 4096 = 6635.52.
+		imageDisplayHeight = (imageDisplayWidth / creditsImage.width) * creditsImage.height;
 		
 		//Load Close Image
 		closeImage	= Resources.Load(pathToCloseImageFromResourcesFolder) as Texture2D;
@@ -92,8 +92,9 @@ public class Credits {
 		GUILayout.EndArea();
 		
 		
-		//Move Scroll Down
-		creditsScroll.y += scrollSpeed*Time.deltaTime;
+		//Move Scroll Down, once a frame
+		if(Event.current.type == EventType.Repaint)
+			creditsScroll.y += scrollSpeed*Time.deltaTime;
 		
 		//Credits Done
 		if( (creditsScroll.y+creditsRect.height) >= imageDisplayHeight)

@@ -38,6 +38,7 @@ public class CreditsGUI : GamepadGUI {
 
 		// A new CreditsText is added on each Enable and destroyed in MainMen.
 		credits = gameObject.AddComponent<CreditsText>();
+		CreditsText shown = credits;
 		credits.skin = skin;
 		credits.totalTime = 15f;
 
@@ -48,8 +49,9 @@ public class CreditsGUI : GamepadGUI {
 			yield return 0;
 		}
 
-		// Skips the automatic return if Back already left the screen while the credits played.
-		if (displayed)
+		// Skips the automatic return if Back already left the screen while the credits played,
+		// or if these credits were replaced by a later Enable.
+		if (displayed && credits == shown)
 		{
 			StartCoroutine(MainMen());
 		}

@@ -92,7 +92,9 @@ public class DataPackageForGame : MonoBehaviour
 			GUI.DrawTexture(gearRect, currentGearImg);
 			GUI.DrawTexture(textRect, loadingInstructions[instructionIndex], ScaleMode.ScaleToFit);
 			
-			currentTime += Time.deltaTime;
+			// Counted once a frame, on the repaint.
+			if(Event.current.type == EventType.Repaint)
+				currentTime += Time.deltaTime;
 			if(currentTime > gearSwitchTime)
 			{
 				currentTime = 0;

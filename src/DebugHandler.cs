@@ -29,7 +29,7 @@ public class DebugHandler : MonoBehaviour {
 	/// </summary>
 	private void DebugObjectCheck () {
 		//sign before the check, so other handlers of same kind (that needs to be gone) is considered present.
-		tag = string.Empty; //so we dont find itself
+		tag = "Untagged"; //so we dont find itself
 		GameObject debugHandler = GlobalData.Get(GlobalData.Tags.DebugHandler); //finds the tagged objects(2 wanted object and 1 me)
 		// The found object must carry a DebugHandler, or GetComponent returns null and this
 		// throws.
@@ -42,7 +42,7 @@ public class DebugHandler : MonoBehaviour {
 	
 	private void MainObjectCheck () {
 		//sign before the check, so other handlers of same kind (that needs to be gone) is considered present.
-		tag = string.Empty;
+		tag = "Untagged";
 		GameObject debugHandler = GlobalData.Get(GlobalData.Tags.DebugHandler);
 		if (debugHandler == null) { 
 			main = true; //is the only (and therefore the main) one, so set main to true

@@ -18,6 +18,7 @@ public class DramaticEnding : MonoBehaviour {
 	
 	Player player;
 	bool effectSpent = false;
+	bool loadingNext = false;
 	public GUIStyle myGUIStyle;
 	
 	public GameObject defeatMusic;
@@ -61,8 +62,9 @@ public class DramaticEnding : MonoBehaviour {
 		}
 		
 		
-		// The timer falls only while ending, so this cannot fire before BeginingOfTheEnd.
-		if(endingTimer < 0)
+		// The timer falls only while ending, so this cannot fire before BeginingOfTheEnd. The
+		// level switch starts once.
+		if(endingTimer < 0 && !loadingNext)
 			LoadNext();
 		
 	}
@@ -127,6 +129,7 @@ public class DramaticEnding : MonoBehaviour {
 	//load the game over level
 	void LoadNext()
 	{
+		loadingNext = true;
 		StartCoroutine(TransitionGUI.SwitchLevel("GameOver", true));
 	}
 	

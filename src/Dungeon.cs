@@ -29,8 +29,8 @@ public class Dungeon : MonoBehaviour {
 		Debug.Log("Generating dungeon.");
 
         levelBase = Instantiate(levelBasePrefab, Vector3.zero, Quaternion.identity) as GameObject;
-        levelBase.transform.FindChild("Floor").position = new Vector3(rows / 2f - 0.5f, 0, cols / 2f - 0.5f);
-        levelBase.transform.FindChild("Floor").localScale = new Vector3(rows, 0.5f, cols);
+        levelBase.transform.FindChild("Floor").position = new Vector3(cols / 2f - 0.5f, 0, rows / 2f - 0.5f);
+        levelBase.transform.FindChild("Floor").localScale = new Vector3(cols, 0.5f, rows);
 
 		//Initialize full wall map
 		tiles = new TileType[cols, rows];
@@ -61,7 +61,7 @@ public class Dungeon : MonoBehaviour {
             if (Random.Range(0,100) < 95) {
                 addRectRoom();
             }
-			percentageDone = (float)loop / (float)iterations;
+			percentageDone = (float)loop / (float)(iterations/8);
 		}
 
 
@@ -310,7 +310,7 @@ public class Dungeon : MonoBehaviour {
     private Vector2 getHallBuildLocation() {
         List<Vector2> wallLocs = getTileLocsByType(TileType.WALL);
         while (wallLocs.Count > 0) {
-            int randomIndex = Random.Range(0, wallLocs.Count - 1);
+            int randomIndex = Random.Range(0, wallLocs.Count);
             Vector2 tileLoc = wallLocs[randomIndex];
             if (tileLoc.x > 0 && tileLoc.x < cols - 1 && tileLoc.y > 0 && tileLoc.y < rows - 1) {
                 int tileX = (int)tileLoc.x;
@@ -329,7 +329,7 @@ public class Dungeon : MonoBehaviour {
     private Vector2 getRoomBuildLocation() {
         List<Vector2> wallLocs = getTileLocsByType(TileType.WALL);
         while (wallLocs.Count > 0) {
-            int randomIndex = Random.Range(0, wallLocs.Count - 1);
+            int randomIndex = Random.Range(0, wallLocs.Count);
             Vector2 tileLoc = wallLocs[randomIndex];
             if (tileLoc.x >= 1 && tileLoc.x <= cols - 2 && tileLoc.y >= 1 && tileLoc.y <= rows - 2) {
                 int tileX = (int)tileLoc.x;
@@ -489,6 +489,6 @@ public class Dungeon : MonoBehaviour {
 
     public Vector2 GetRandomTileOfType(TileType type) {
         List<Vector2> locs = getTileLocsByType(type);
-        return locs[Random.Range(0, locs.Count - 1)];
+        return locs[Random.Range(0, locs.Count)];
     }
 }

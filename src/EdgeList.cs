@@ -45,15 +45,16 @@ public class EdgeList
 	
 	public bool Delete(){
 		if(Head == null) return false;
-		GraphEdge temp = Head.Next;
-		Head.Next = temp.Next;
+		GraphEdge temp = Head;
+		Head = temp.Next;
 		size--;
 		return true;
 	}
 	
 	public bool Delete(int position){
 		if(Retrieve(position) == null) return false;
-		Retrieve(position-1).Next = Retrieve(position+1);
+		if(position == 0) Head = Head.Next;
+		else Retrieve(position-1).Next = Retrieve(position+1);
 		size--;
 		return true;
 	}

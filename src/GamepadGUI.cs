@@ -168,7 +168,7 @@ public abstract class GamepadGUI : GUIScreen {
                     return true;
                 } else if (interactPressed && !transitioning) {
                     GUI.Button(position, content, clickedStyle);
-                    return true;
+                    return false;
                 } else {
                     GUI.Button(position, content, hoverStyle);
                     return false;

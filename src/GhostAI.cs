@@ -83,7 +83,7 @@ public class GhostAI : Minion
 	{
 		// Compares yaw only. With the ghost at 10 degrees and the player at 185, the difference is
 		// 175, so the player counts as facing the ghost.
-		if (Mathf.Abs(player.transform.rotation.eulerAngles.y - transform.rotation.eulerAngles.y) > 170)
+		if (Mathf.Abs(Mathf.DeltaAngle(player.transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.y)) > 170)
 		{
 			return true;
 		}
@@ -98,9 +98,9 @@ public class GhostAI : Minion
 	}
 
 	float targetClosestPlayer() {
-		// Starting at 11 means only players nearer than 11 can become the target. If none is, 11
-		// is returned and the previous target is kept.
-		float closestPlayerDistance = 11f; // just greater than aggro distance
+		// Starting just past aggroDistance means only players nearer than that can become the
+		// target. If none is, that value is returned and the previous target is kept.
+		float closestPlayerDistance = aggroDistance + 1f; // just greater than aggro distance
 
 		// find closest living player
 

@@ -325,10 +325,10 @@ public abstract class GuiObject {
 	}
 	
 	public bool ContainsGuiPoint(Vector2 guiPoint) {
-		// The point is rotated the other way around the centre so the unrotated rect can be
-		// tested.
+		// The point is rotated the other way around the anchor point, the pivot Render turns the
+		// element about, so the unrotated rect can be tested.
 		if (Rotation != 0.0) {
-			guiPoint = RotatePoint(guiPoint, area.center, -this.Rotation);
+			guiPoint = RotatePoint(guiPoint, new Vector2(this.area.x, this.area.y) - this.localAnchorOffset, -this.Rotation);
 		}
 		return this.area.Contains(guiPoint);
 	}
@@ -490,6 +490,7 @@ public abstract class GuiObject {
 		}
 		// Snaps exactly to one, since the last step inside the loop can fall short.
 		this.animationScale = Vector3.one;
+		this.RecalculateArea();
 	}
 	
 	public IEnumerator FadeIn (float time) {

@@ -88,6 +88,7 @@ public abstract class GuiSelectable : GuiObject {
 	public void Deactivate() {
 		this.manualActivate = false;
 		this.Deselect();
+		this.selfDeactivate();
 	}
 	
 	private void selfActivate() {

@@ -36,9 +36,10 @@ public class HouseFrame : MonoBehaviour {
 		tiles = new TileType[cols, rows];
 		generateFrame();
 		levelBase = (GameObject)Instantiate(levelBasePrefab, Vector3.zero, Quaternion.identity);
-		// For 100 rows, 49.5 puts the floor edges at -0.5 and 99.5, around tile centres 0 to 99.
-		levelBase.transform.FindChild("Floor").position = new Vector3(rows/2f - 0.5f, 0.0f, cols/2f - 0.5f);
-		levelBase.transform.FindChild("Floor").localScale = new Vector3(rows, 0.5f, cols);
+		// Tiles stand at x = column and z = row. For 100 columns, 49.5 puts the floor edges at -0.5
+		// and 99.5, around tile centres 0 to 99.
+		levelBase.transform.FindChild("Floor").position = new Vector3(cols/2f - 0.5f, 0.0f, rows/2f - 0.5f);
+		levelBase.transform.FindChild("Floor").localScale = new Vector3(cols, 0.5f, rows);
 		for (int i = 0; i < cols; i++) {
 			for (int j = 0; j < rows; j++) {
 				Transform parent = levelBase.transform.FindChild("Tiles");

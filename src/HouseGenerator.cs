@@ -84,7 +84,7 @@ public class HouseGenerator : MonoBehaviour
 		90,180,270,180,270,180,0,180,0,180,270,180,270,180,0,180,0,180,270,180,
 		270,180,90,90,90,90,270,90,270,90,90,90,90,90,90,90,270,90,0,0,0,0,270,
 		90,270,180,0,0,0,0,270,180,270,180,90,90,90,90,90,90,270,90,90,90,90,90,
-		90,90,90,90,0,0,0,0,270,90,270,90,0,0,0,0,270,0,270,90
+		90,90,90,90,0,0,0,0,270,90,270,90,0,0,0,0,270,0,270,90,270,0
 	};
 	
 	private float percentageDone; //Ranges from 0 to 1
@@ -640,10 +640,11 @@ public class HouseGenerator : MonoBehaviour
         {
             for(int k = 1; k < rows-1; k++)
             {
-                // Only walls added outside templates, with exactly two floor neighbours, are
-                // candidates.
+                // Only walls added outside templates, with exactly two floor neighbours on
+                // opposite sides, are candidates.
                 if(!tiles[j,k].isPermanent && tiles[j,k].type == TileType.WALL 
-                    && getCardinalTilesByType(j,k,TileType.FLOOR) == 2)
+                    && getCardinalTilesByType(j,k,TileType.FLOOR) == 2
+                    && (tiles[j-1,k].type == TileType.FLOOR) == (tiles[j+1,k].type == TileType.FLOOR))
                 {
                     int iOrigin, jOrigin;
                     // A floor on the left pairs the tiles along x. Otherwise the tiles above and

@@ -76,6 +76,7 @@ public class InputHandler : MonoBehaviour {
 
         
 		if(monsterControl == null || !monsterControl.IsConnected) {
+			Destroy(monsterControl);
 			monsterControl = gameObject.AddComponent<KeyboardController>();
 			monsterControl.Init(0);
 		}

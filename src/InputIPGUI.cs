@@ -65,7 +65,9 @@ public class InputIPGUI : GamepadGUI {
 
 
 		if (connectionAttempted) {
-			timer += Time.deltaTime;
+			// Counted once a frame, on the repaint.
+			if (Event.current.type == EventType.Repaint)
+				timer += Time.deltaTime;
 
 			// Gives up after 5 seconds. On failure the flag is cleared so the player can try
 			// again.
@@ -77,6 +79,7 @@ public class InputIPGUI : GamepadGUI {
 					gameObject.GetComponent<CharacterSelectGUI>().hostIP = hostIP;
 					StartCoroutine (gameObject.GetComponent<CharacterSelectGUI>().Enable (1f));
 					StartCoroutine(Disable(0.3f));
+					connectionAttempted = false;
 				} else {
 					Debug.Log("Could Not Connect to Server");
 					connectionAttempted = false;

@@ -25,6 +25,9 @@ public class IpAddressUtil : MonoBehaviour
         // Keeps the text after the first ":" and before the next "<". For "Address: x</b>" the
         // result is " x", leading space included.
         rawAddress = rawAddress.Substring(rawAddress.IndexOf(":") + 1);
+        // A failed request or a reply with no "<" sets no address.
+        if (rawAddress.IndexOf("<") < 0)
+            yield break;
         rawAddress = rawAddress.Substring(0, rawAddress.IndexOf("<"));
         globalIpAddress = rawAddress;
     }

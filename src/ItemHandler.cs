@@ -87,12 +87,13 @@ public class ItemHandler : MonoBehaviour {
     }
 
     public static void SpawnEvilArtifact(Vector3 position, Vector3 rotation, Vector3 localScale) {
-        networking.RPC("SpawnEvilArtifactInternal", RPCMode.Server, nextId, position, rotation, localScale);
-        nextId++;
+        networking.RPC("SpawnEvilArtifactInternal", RPCMode.Server, position, rotation, localScale);
     }
 
+    // The server numbers every item, so items spawned from different peers never share an id.
     [RPC]
-    private void SpawnEvilArtifactInternal(int id, Vector3 position, Vector3 rotation, Vector3 localScale) {
+    private void SpawnEvilArtifactInternal(Vector3 position, Vector3 rotation, Vector3 localScale) {
+        int id = nextId++;
         InteractionObject evilArtifact = InstantiateItem("EvilArtifact", position, rotation, localScale);
         AddItem(evilArtifact, id);
         AddEvilArtifact(evilArtifact, id);
@@ -113,12 +114,12 @@ public class ItemHandler : MonoBehaviour {
     //   Downed Body
     //  ==================================
     public static void SpawnDownedPlayer(InteractionObject item, Vector3 position, Vector3 rotation, string playerId) {
-        networking.RPC("SpawnDownedPlayerInternal", RPCMode.Server, item.prefabId, nextId, position, rotation, playerId);
-        nextId ++;
+        networking.RPC("SpawnDownedPlayerInternal", RPCMode.Server, item.prefabId, position, rotation, playerId);
     }
 
     [RPC]
-    public void SpawnDownedPlayerInternal(string itemPrefabId, int id, Vector3 position, Vector3 rotation, string playerId) {
+    public void SpawnDownedPlayerInternal(string itemPrefabId, Vector3 position, Vector3 rotation, string playerId) {
+        int id = nextId++;
         if (!IsKnownPrefab(itemPrefabId)) {
             return;
         }
@@ -142,12 +143,12 @@ public class ItemHandler : MonoBehaviour {
     }
 
     public static void Spawn(string itemPrefabId, Vector3 position, Vector3 rotation, Vector3 scaleVector) {
-        networking.RPC("SpawnInternal", RPCMode.Server, itemPrefabId, nextId, position, rotation, scaleVector);
-        nextId ++;
+        networking.RPC("SpawnInternal", RPCMode.Server, itemPrefabId, position, rotation, scaleVector);
     }
 
     [RPC]
-    public void SpawnInternal(string itemPrefabId, int id, Vector3 position, Vector3 rotation, Vector3 scaleVector) {
+    public void SpawnInternal(string itemPrefabId, Vector3 position, Vector3 rotation, Vector3 scaleVector) {
+        int id = nextId++;
         if (!IsKnownPrefab(itemPrefabId)) {
             return;
         }

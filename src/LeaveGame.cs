@@ -40,6 +40,7 @@ public class LeaveGame : MonoBehaviour {
 			// RPCMode.All includes the sender, so every player loads scene 0. This needs a
 			// NetworkView on this object.
 			networkView.RPC("ReturnToMainMenu", RPCMode.All);
+			leaveGame = false;
 		}
 	}
 	
@@ -49,7 +50,8 @@ public class LeaveGame : MonoBehaviour {
 		//and the player clicks the button, the leaveGame bool will be true.
 		if (leaveOptionOpen) {
 			
-			leaveGame = GUI.Button(leaveGameRect, leaveImage);
+			if (GUI.Button(leaveGameRect, leaveImage))
+				leaveGame = true;
 			
 			
 		

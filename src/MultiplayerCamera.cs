@@ -246,8 +246,11 @@ public class MultiplayerCamera : MonoBehaviour {
 	{
 		originPosition = transform.position;
 		originRotation = transform.rotation;
-		// Calls add up. Intensity 0.5 over length 2 adds a decay of 0.25 per second, so on its own
-		// the shake fades in 2 s.
+		// Calls add up while a shake runs; one after the last has ended starts its decay afresh.
+		// Intensity 0.5 over length 2 adds a decay of 0.25 per second, so on its own the shake
+		// fades in 2 s.
+		if (shakeIntensity <= 0f)
+			shakeDecay = 0f;
 		shakeIntensity += intensity;
 		shakeDecay += intensity / length;
 	}

@@ -342,8 +342,8 @@ public class NetworkInit : MonoBehaviour
     }
 
     [RPC]
-    private void ClientSetSpawnPositions(Vector3[] playerPositions, Vector3 monsterPosition) {
-        setLocalSpawnPositions(playerPositions, monsterPosition);
+    private void ClientSetSpawnPositions(Vector3 p1Position, Vector3 p2Position, Vector3 p3Position, Vector3 p4Position, Vector3 monsterPosition) {
+        setLocalSpawnPositions(new Vector3[] { p1Position, p2Position, p3Position, p4Position }, monsterPosition);
         Debug.Log("Client has received spawn locations from server and set them locally");
     }
 
@@ -353,8 +353,9 @@ public class NetworkInit : MonoBehaviour
 
         setLocalSpawnPositions(playerPositions, monsterPosition);
 
-        // The sender has already set its own positions, so only the other peers need the RPC.
-        networkView.RPC("ClientSetSpawnPositions", RPCMode.Others, playerPositions, monsterPosition);
+        // The sender has already set its own positions, so only the other peers need the RPC. An
+        // RPC carries no arrays, so the four player positions go one by one.
+        networkView.RPC("ClientSetSpawnPositions", RPCMode.Others, playerPositions[0], playerPositions[1], playerPositions[2], playerPositions[3], monsterPosition);
     }
 
  
@@ -375,9 +376,9 @@ public class NetworkInit : MonoBehaviour
         // Returning to level 0 after any earlier load tears down the session; the very first load
         // skips this.
         if(level == 0 && lastLevelId != 99) {
-            // This object's tag is blanked during the lookup so that only another object tagged
+            // This object is untagged during the lookup so that only another object tagged
             // NetworkInit is found and destroyed. The tag is then restored.
-            this.tag = string.Empty;
+            this.tag = "Untagged";
             GameObject networkingInit = GlobalData.Get(GlobalData.Tags.NetworkInit);
             if(networkingInit != null) {
                 DestroyImmediate(networkingInit);

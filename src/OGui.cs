@@ -226,8 +226,8 @@ public class OGui : MonoBehaviour {
 	private void OnGUI() {
 		// A high depth keeps this OnGUI behind other OnGUI scripts.
 		GUI.depth = int.MaxValue - 100;
-		// Only draws on Repaint; input comes from Input polling in GuiSelectable.
-		if (Event.current.type == EventType.Repaint) {
+		// Only the main instance draws, on Repaint; input comes from Input polling in GuiSelectable.
+		if (!this.isEventHandler && Event.current.type == EventType.Repaint) {
 			GUI.matrix = OGui.guiTransform;
 			Render();
 		}

@@ -92,6 +92,7 @@ public class Player : MonoBehaviour
 				Actions ();
 				TurnInput(false);
 				ConditionChecks();
+				transform.rigidbody.velocity = Vector3.zero;
 			}
 			else
 			{
@@ -259,9 +260,9 @@ public class Player : MonoBehaviour
 		// over 45° in one frame adds angle/360, so a 90° turn adds 0.25.
 		dizziness = Mathf.Lerp (dizziness, 0.0f, Time.deltaTime * 0.7f);
 
-		if ( Mathf.Abs( this.transform.eulerAngles.y - previousYangle ) > 45.0f )
+		if ( Mathf.Abs( Mathf.DeltaAngle( previousYangle, this.transform.eulerAngles.y ) ) > 45.0f )
 		{
-			dizziness += Mathf.Abs (this.transform.eulerAngles.y - previousYangle) / 360.0f;
+			dizziness += Mathf.Abs (Mathf.DeltaAngle( previousYangle, this.transform.eulerAngles.y )) / 360.0f;
 		}
 		
 		previousYangle = this.transform.eulerAngles.y;

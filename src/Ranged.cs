@@ -122,7 +122,7 @@ public class Ranged : Weapon {
 
 		if (Network.isClient) {
 			// Use the server NetworkID on the clients
-			projectileType.networkView.viewID = viewID;
+			a.networkView.viewID = viewID;
 		}
 		
 		Weapon aWeapon = a.GetComponent<Weapon>();

@@ -146,8 +146,7 @@ public class Scream : Ability {
     }
 
     private void GrowAttackCone(float newConeScale){
-        // A buffered RPC is also replayed to clients that connect later.
-        networkView.RPC("GrowAttackConeInternal", RPCMode.AllBuffered, newConeScale);
+        networkView.RPC("GrowAttackConeInternal", RPCMode.All, newConeScale);
     }
 
     [RPC]

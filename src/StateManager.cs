@@ -136,8 +136,7 @@ public class StateManager : MonoBehaviour{
         HealthHandler.RetrieveHealths();
     }
     private IEnumerator ReceiveClientInitConfirmation() {
-        if (clientInitComplete) yield return null;
-        else yield break;
+        while (!clientInitComplete) yield return null;
     }
     private void ConfirmInitCompletion() {
         // Sent by a client with RPCMode.Others, so the flag is set on the other peers, including
@@ -154,11 +153,11 @@ public class StateManager : MonoBehaviour{
 	}
     
     /// <summary>
-    /// The tag is cleared first so the lookup cannot return this object. Another object still
-    /// tagged StateManager is destroyed, then this one takes the tag back.
+    /// The tag is set to Untagged first so the lookup cannot return this object. Another object
+    /// still tagged StateManager is destroyed, then this one takes the tag back.
     /// </summary>
     private void OnLevelWasLoaded() {
-        tag = string.Empty;
+        tag = "Untagged";
         GameObject stateManager = GlobalData.Get(GlobalData.Tags.StateManager);
         if (stateManager != null) {
             DestroyImmediate(stateManager.gameObject);

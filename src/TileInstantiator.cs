@@ -22,7 +22,7 @@ public class TileInstantiator : MonoBehaviour
 	/// </summary>
 	public GameObject InstantiateTile(int prefabIndex, Vector3 pos, Quaternion rot)
 	{
-		if(prefabIndex < prefabs.Length - 1 && prefabs[prefabIndex] != null)
+		if(prefabIndex < prefabs.Length && prefabs[prefabIndex] != null)
 		{
 			return Instantiate(prefabs[prefabIndex], pos, rot) as GameObject;
 		}

@@ -27,7 +27,7 @@ public class TileMaterialManager : MonoBehaviour
 			// Reads the atlas as 10 tiles per row with 1-based indices. Index 23 gives row 2, col
 			// 2 and offset (0.2, -0.3).
 			int row = (tileIndex - 1) / 10;
-			int col = tileIndex % 10 - 1;
+			int col = (tileIndex - 1) % 10;
 			Material newMat = new Material(Shader.Find ("2DVLS/Diffuse"));
 			newMat.mainTexture = tileMap;
 			newMat.mainTextureOffset = new Vector2(.1f * col, (row + 1) * -.1f);

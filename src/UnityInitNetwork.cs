@@ -43,7 +43,7 @@ public class UnityInitNetwork : InitNetwork {
             tempHosts = MasterServer.PollHostList();
             // Only frame time is counted. A timeoutLength of 0 stops after the first empty poll.
             timer += Time.deltaTime;
-            if(timer > timeoutLength) {
+            if(tempHosts.Length == 0 && timer > timeoutLength) {
                 connectionTimeoutOccurred = true;
                 yield break;
             }
@@ -64,6 +64,8 @@ public class UnityInitNetwork : InitNetwork {
     }
 
     public override void DestroyServer() {
+        Network.Disconnect();
+        serverInitialized = false;
         MasterServer.UnregisterHost();
         connectedPlayers.Clear();
         serverRegisteredWithMasterServer = false;

@@ -77,8 +77,8 @@ public class ZombieAI: MonoBehaviour {
 	bool targetClosestPlayer()
 	{
 		bool rElement = false;
-	    // The first non-null slot becomes the baseline target. Later slots win only if nearer and
-	    // visible, and 4 means no slot is filled.
+	    // The first non-null slot becomes the baseline target. Later slots win if visible and
+	    // either nearer or the baseline is not visible, and 4 means no slot is filled.
 	    int startLocation = 4;
 	    
 	    for(int i = 0; i < 4; i++)
@@ -97,7 +97,7 @@ public class ZombieAI: MonoBehaviour {
 
 	    for(int i = startLocation; i < 4; i++)
 	    {
-	        if(players[i] != null && Vector3.Distance(transform.position, targettedPlayer.transform.position) > Vector3.Distance(transform.position, players[i].transform.position) && canSeePlayer(players[i]))
+	        if(players[i] != null && (!rElement || Vector3.Distance(transform.position, targettedPlayer.transform.position) > Vector3.Distance(transform.position, players[i].transform.position)) && canSeePlayer(players[i]))
 	        {
 	            targettedPlayer = players[i];
 	            rElement = true;

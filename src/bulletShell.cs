@@ -18,8 +18,7 @@ public class bulletShell : MonoBehaviour {
 	void Start () {
 		
 		forceDirection = new Vector3(Random.Range(0.1f,1.0f), 0, Random.Range(0.1f,1.0f))*forceFactor;
-		// The integer overload yields only -1 or 0.
-		rotationSpeed = new Vector3(0,Random.Range(-1,1),0)*rotationFactor;
+		rotationSpeed = new Vector3(0,Random.Range(-1f,1f),0)*rotationFactor;
 		// The default 0.5 s becomes 0.4 to 0.6 s.
 		timerMax *= Random.Range(0.8f,1.2f);
 	}

@@ -73,10 +73,11 @@ public class gamepadInput : MonoBehaviour {
 		
 		lookFinalV.y = yHeight;
 		
-		// Zeroed coordinates mean no aim input, so the facing falls back to the movement vector.
+		// Zeroed coordinates mean no aim input, so the facing falls back to the movement vector,
+		// and with neither stick held it is kept.
 		if ( lookFinalV.x != 0 && lookFinalV.z != 0 ) {
 			transform.LookAt(lookFinalV);
-		} else {
+		} else if ( moveFinalV.x != 0 || moveFinalV.z != 0 ) {
 			transform.rotation = Quaternion.LookRotation(moveFinalV);
 		}
 		

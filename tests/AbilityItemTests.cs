@@ -77,8 +77,8 @@ public class AbilityItemTests
         Assert.Contains("Audio: ArtifactHitSound", server.output);
         Assert.Contains("REMOVING ARTIFACT WITH ID", server.output);
         Assert.Contains("There are 2 remaining.", server.output);
-        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(server.output.Split("> screen")[1], "artifactIcon").Count / 2);
-        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(HostRun.LastScreen(server.output), "artifactIcon").Count / 2);
+        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(server.output.Split("> screen")[1], "artifactIcon").Count);
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(HostRun.LastScreen(server.output), "artifactIcon").Count);
     }
 
     [Fact]

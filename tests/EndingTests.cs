@@ -10,7 +10,7 @@ public class EndingTests
     {
         var (server, client) = HostRun.RunPair(
             OneInvestigator + "hold D\nwait 1.6\nrelease D\nhold F\nwait 5\nrelease F\nuntil Scene: GameOver 20\nwait 1\nscreen\nclick Main Menu\nuntil Scene: MainMenu 10\nwait 5\nscreen\n",
-            Client(0) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nuntil The Investigators Win! 30\nuntil Scene: GameOver 30\nwait 1\nclick Quit Game\nwait 3\n", "--seed 7");
+            Client(0) + "wait 0.3\nhold S\nwait 0.2\nrelease S\nuntil The Investigators Win! 30\nwait 10.5\nscreen\nuntil Scene: GameOver 30\nwait 1\nclick Quit Game\nwait 3\n", "--seed 7");
         Assert.Equal(0, server.exitCode);
         Assert.Equal(0, client.exitCode);
         Assert.Contains("Audio: defeatSound", client.output);
@@ -18,6 +18,9 @@ public class EndingTests
         Assert.Contains("Button \"Quit Game\"", server.output.Split("> screen")[1]);
         Assert.Contains("Button \"Enter\"", HostRun.LastScreen(server.output));
         Assert.Contains("Application quit", client.output);
+        // Half way through the one-second fade to GameOver the screen is darkening, not starting the fade again each frame.
+        var fade = System.Text.RegularExpressions.Regex.Match(HostRun.LastScreen(client.output), @"Texture """" at 0,0 1920x1080 alpha ([\d.]+)");
+        Assert.True(fade.Success && float.Parse(fade.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) > 0.2f, "fade: " + fade.Value);
     }
 
     [Fact]

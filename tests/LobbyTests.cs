@@ -14,11 +14,14 @@ public class LobbyTests
     [Fact]
     public void HostAGameOpensCharacterSelectAsServerAndBackReturns()
     {
-        var (code, output) = HostRun.Run(MenuShown + "click Enter\nwait 1\nclick Back\nwait 1.5\nscreen\n" + "click Enter\nwait 1\nclick Server (Investigators)\nwait 1.5\nscreen\n");
+        var (code, output) = HostRun.Run(MenuShown + "click Enter\nwait 1\nclick Back\nwait 1.5\nscreen\n" + "click Enter\nwait 1\nclick Server (Investigators)\nwait 1.5\nscreen\n"
+            // Three slots join and the third locks the Priest; the second leaves, which also clears the third, and both join again.
+            + "click join\nwait 0.5\nclick join\nwait 0.5\nclick join\nwait 0.5\nclickat 1187 155\nwait 0.5\nclickat 912 130\nwait 0.5\nclickat 912 130\nwait 0.5\nclickat 1365 130\nwait 0.5\nscreen\n");
         Assert.Equal(0, code);
         string[] screens = output.Split("> screen");
         Assert.Contains("Button \"Enter\"", screens[1]);
         Assert.Contains("Button \"join\"", screens[2]);
+        Assert.Contains("Label \"Priest\" at 1018,650", screens[3]);
         Assert.DoesNotContain("Error:", output);
     }
 

@@ -63,6 +63,7 @@ public class MatchTests : IClassFixture<MatchRuns>
         }
         Assert.Equal(16, Regex.Matches(runs.Server.output, @"^\w+\(Clone\) \[Untagged\] at \([\d.]+, 1, [\d.]+\) facing \d+$", RegexOptions.Multiline).Count);
         Assert.Contains("Audio: pickupSound at volume 1 on bansheeWave(Clone)", runs.Server.output);
+        Assert.Contains("Client has received spawn locations", runs.Client.output);
     }
 
     [Fact]

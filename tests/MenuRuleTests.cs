@@ -97,4 +97,69 @@ public class MenuRuleTests
         Assert.Equal("DebugHandler", first.tag);
         Object.DestroyImmediate(first);
     }
+
+    class TextureButtonScreen : GamepadGUI
+    {
+        public int clicks;
+        protected override void Awake() { skin = new GUISkin(); base.Awake(); }
+        public override void Render() { DrawGUI(); }
+        protected override void DrawGUI() { if (GamepadButton(new Rect(0, 0, 100, 100), Texture2D.Blank("button"), 0)) clicks++; }
+    }
+
+    [Fact]
+    public void AHeldPadButtonClicksATextureButtonOnceOnRelease()
+    {
+        GamePad.Connect(1);
+        Input.joystickNames = new[] { "pad" };
+        GameObject menu = new GameObject("menu");
+        menu.AddComponent<MenuInputManager>();
+        TextureButtonScreen screen = menu.AddComponent<TextureButtonScreen>();
+        screen.displayed = true;
+        GamePad.SetButton(1, "A", true);
+        for (int i = 0; i < 3; i++) Engine.Frame(0.016f);
+        Assert.Equal(0, screen.clicks);
+        GamePad.SetButton(1, "A", false);
+        for (int i = 0; i < 3; i++) Engine.Frame(0.016f);
+        Assert.Equal(1, screen.clicks);
+        Object.DestroyImmediate(menu);
+        Input.joystickNames = new string[0];
+        GamePad.Connect(0);
+    }
+
+    [Fact]
+    public void ARotatedButtonIsHitWhereItIsDrawnAndLetsGoWhenDeactivated()
+    {
+        GuiButton button = new GuiButton(new Vector2(200, 100), new Vector2(500, 500), null);
+        button.Rotation = 90f;
+        // Turned a quarter clockwise about its top-left corner, it covers x 400 to 500 and y 500 to 700.
+        Assert.True(button.ContainsGuiPoint(new Vector2(450, 600)));
+        Assert.False(button.ContainsGuiPoint(new Vector2(650, 550)));
+        button.Activate();
+        button.Deactivate();
+        Input.mousePosition = Vector3.zero;
+        button.Update();
+        Assert.False(button.IsActive);
+    }
+
+    class CreditsRoll : MonoBehaviour
+    {
+        public Credits credits;
+        public bool complete;
+        void OnGUI() { if (credits.RenderCredits()) complete = true; }
+    }
+
+    [Fact]
+    public void CreditsScrollAtTheirSpeedHoweverManyGuiPassesAFrameHas()
+    {
+        Resources.Register("GUI/Credits/CreditsScroll", new Texture2D(1024, 1200));
+        Resources.Register("GUI/Credits/CloseImage", new Texture2D(64, 64));
+        CreditsRoll roll = new GameObject("credits").AddComponent<CreditsRoll>();
+        roll.credits = new Credits();
+        // At 10 pixels a second, the 1944-high image leaves a 972-high area after 97 s.
+        for (int i = 0; i < 1800; i++) Engine.Frame(0.05f);
+        Assert.False(roll.complete);
+        for (int i = 0; i < 200; i++) Engine.Frame(0.05f);
+        Assert.True(roll.complete);
+        Object.DestroyImmediate(roll.gameObject);
+    }
 }

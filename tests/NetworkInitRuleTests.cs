@@ -48,4 +48,17 @@ public class NetworkInitRuleTests
         Assert.Equal(new Vector3(1, 0, 1), init.spawnLocations["p1"]);
         Assert.Equal(new Vector3(9, 0, 9), init.spawnLocations["p5"]);
     }
+
+    [Fact]
+    public void DestroyingTheServerStopsIt()
+    {
+        UnityInitNetwork network = new GameObject("UnityInitNetwork").AddComponent<UnityInitNetwork>();
+        network.Init(null);
+        network.CreateServer();
+        Assert.True(Network.isServer);
+        network.DestroyServer();
+        Assert.False(Network.isServer);
+        Network.Disconnect();
+        Object.DestroyImmediate(network.gameObject);
+    }
 }

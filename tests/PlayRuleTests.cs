@@ -268,4 +268,142 @@ public class PlayRuleTests
         GamePad.Connect(0);
         Object.DestroyImmediate(handler);
     }
+
+    /// <summary>An investigator this peer controls, on pad 1, with the interaction prompt its update reads, and a monster.</summary>
+    static (Player, GameObject[]) LocalInvestigator()
+    {
+        GamePad.Connect(1);
+        Player player = Armed("p1", "Player"), monster = Armed("p2", "Monster");
+        GameObject prompt = new GameObject("prompt");
+        prompt.transform.parent = player.transform;
+        prompt.AddComponent<LineRenderer>();
+        prompt.AddComponent<InteractionPrompt>();
+        player.Init();
+        player.AssignNetworkControl(true);
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { player, monster });
+        GameObject handler = new GameObject("InputHandler");
+        handler.AddComponent<InputHandler>().SetupControlSchemes();
+        return (player, new[] { player.gameObject, monster.gameObject, handler });
+    }
+
+    static void Clear(GameObject[] objects)
+    {
+        GamePad.SetStick(1, false, 0f, 0f);
+        GamePad.Connect(0);
+        foreach (GameObject go in objects) Object.DestroyImmediate(go);
+    }
+
+    [Fact]
+    public void TurningSlowlyAcrossNorthAddsNoDizziness() => Online.AsServer(() =>
+    {
+        var (player, objects) = LocalInvestigator();
+        GamePad.SetStick(1, false, -0.05f, 1f);
+        Engine.Frame(0.016f);
+        Engine.Frame(0.016f);
+        GamePad.SetStick(1, false, 0.05f, 1f);
+        Engine.Frame(0.016f);
+        Engine.Frame(0.016f);
+        Assert.InRange(player.transform.eulerAngles.y, 2f, 4f);
+        Assert.True(player.GetDizziness() < 0.01f, "dizziness " + player.GetDizziness());
+        Clear(objects);
+    });
+
+    [Fact]
+    public void AStunnedPlayerWithSecondSightStandsStill() => Online.AsServer(() =>
+    {
+        var (player, objects) = LocalInvestigator();
+        player.secondSight = true;
+        player.stunnedIndicator = new GameObject("StunnedIndicator");
+        player.Stun(5f);
+        player.rigidbody.velocity = new Vector3(5f, 0f, 0f);
+        Engine.Frame(0.016f);
+        Assert.Equal(Vector3.zero, player.rigidbody.velocity);
+        Clear(objects);
+        Object.DestroyImmediate(player.stunnedIndicator);
+    });
+
+    [Fact]
+    public void AGhostChasesAPlayerWhoLooksTheSameWayAcrossNorth() => Online.AsServer(() =>
+    {
+        GameObject handler = new GameObject("HealthHandler");
+        handler.AddComponent<NetworkView>();
+        handler.AddComponent<HealthHandler>().Init();
+        Player investigator = Armed("p1", "Player"), monster = Armed("p2", "Monster");
+        investigator.transform.position = new Vector3(0f, 0f, 5f);
+        investigator.transform.rotation = Quaternion.Euler(0f, 355f, 0f);
+        monster.transform.position = new Vector3(0f, 0f, -50f);
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { investigator, monster });
+        HealthHandler.playerHealths[investigator] = 16;
+        HealthHandler.playerHealths[monster] = 20;
+        GameObject ghost = new GameObject("Ghost");
+        ghost.AddComponent<NetworkView>();
+        ghost.AddComponent<MeshRenderer>();
+        ghost.AddComponent<spriteSheetAnimation>();
+        ghost.transform.rotation = Quaternion.Euler(0f, 5f, 0f);
+        ghost.AddComponent<GhostAI>().Init();
+        for (int i = 0; i < 30; i++) Engine.Frame(0.05f);
+        Assert.True(ghost.transform.position.z > 0.3f, "chases: " + ghost.transform.position);
+        foreach (GameObject go in new[] { handler, investigator.gameObject, monster.gameObject, ghost }) Object.DestroyImmediate(go);
+    });
+
+    [Fact]
+    public void AZombieWalksAtAFartherPlayerItSeesWhenTheFirstIsHidden()
+    {
+        Player[] players = { Armed("p1", "Player"), Armed("p2", "Player"), Armed("p3", "Player"), Armed("p4", "Monster") };
+        players[0].transform.position = new Vector3(3f, 0f, 0f);
+        players[1].transform.position = new Vector3(0f, 0f, 4f);
+        players[2].transform.position = new Vector3(-20f, 0f, 0f);
+        players[3].transform.position = new Vector3(0f, 0f, -20f);
+        GameObject wall = new GameObject("Wall");
+        wall.AddComponent<BoxCollider>();
+        wall.transform.position = new Vector3(1.5f, 0f, 0f);
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(players);
+        GameObject zombie = new GameObject("Zombie");
+        zombie.AddComponent<CapsuleCollider>();
+        zombie.AddComponent<Rigidbody>();
+        zombie.AddComponent<ZombieAI>();
+        for (int i = 0; i < 10; i++) Engine.Frame(0.05f);
+        Assert.True(zombie.transform.position.z > 0.1f, "walks at p2: " + zombie.transform.position);
+        Object.DestroyImmediate(zombie);
+        Object.DestroyImmediate(wall);
+        foreach (Player p in players) Object.DestroyImmediate(p.gameObject);
+    }
+
+    [Fact]
+    public void ACameraShakeAfterAnEndedOneLastsItsWholeLength()
+    {
+        MultiplayerCamera cam = new GameObject("MultiplayerCamera").AddComponent<MultiplayerCamera>();
+        cam.ShakeStart(1f, 2f);
+        for (int i = 0; i < 150; i++) { Engine.Frame(0.02f); cam.ShakeEffect(); }
+        cam.ShakeStart(1f, 2f);
+        for (int i = 0; i < 75; i++) { Engine.Frame(0.02f); cam.ShakeEffect(); }
+        Vector3 before = cam.transform.position;
+        Engine.Frame(0.02f);
+        cam.ShakeEffect();
+        Assert.NotEqual(before, cam.transform.position);
+        Object.DestroyImmediate(cam.gameObject);
+    }
+
+    [Fact]
+    public void AGamepadInputKeepsItsFacingOnceBothSticksAreReleased()
+    {
+        GameObject body = new GameObject("body");
+        body.transform.position = new Vector3(5f, 0f, 5f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<spriteSheetAnimation>();
+        GameObject legs = new GameObject("legs");
+        legs.AddComponent<spriteSheetAnimation>();
+        body.AddComponent<gamepadInput>().legs = legs;
+        Input.SetAxis("HorizontalLook_p1", 1f);
+        Engine.Frame(0.016f);
+        Assert.InRange(body.transform.eulerAngles.y, 89f, 91f);
+        Input.SetAxis("HorizontalLook_p1", 0f);
+        Engine.Frame(0.016f);
+        Assert.InRange(body.transform.eulerAngles.y, 89f, 91f);
+        Object.DestroyImmediate(body);
+        Object.DestroyImmediate(legs);
+    }
 }

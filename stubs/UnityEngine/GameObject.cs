@@ -13,7 +13,14 @@ namespace UnityEngine
         bool activeSelfValue = true;
         Transform transformValue;
 
-        public string tag = "Untagged";
+        string tagValue = "Untagged";
+
+        /// <summary>As in the engine, a tag must be defined; this stand-in keeps no tag list and refuses only the empty one.</summary>
+        public string tag
+        {
+            get { return tagValue; }
+            set { if (value == "") throw new ArgumentException("Tag:  is not defined."); tagValue = value; }
+        }
         public int layer;
 
         public GameObject(string name)

@@ -47,6 +47,15 @@ namespace UnityEngine
             return value;
         }
 
+        // The shortest signed turn from current to target, in degrees, -180..180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (float)((target - current) % 360.0);
+            if (delta > 180f) delta -= 360f;
+            if (delta < -180f) delta += 360f;
+            return delta;
+        }
+
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
