@@ -139,9 +139,11 @@ public class MainMenu : MonoBehaviour {
 			// before the level load starts.
 			networkView.RPC("SetPlaytestData", RPCMode.All, monsterHealth, playerHealth, monsterSpeed, playerSpeed);
 			StartGame();
+			startGame = false;
 		}
 		
-		// Each flag is cleared after its call so one click triggers one network action.
+		// Each flag is set by a click in OnGUI and cleared after its call, so one click triggers one
+		// network action.
 		if(joinGame == true)
 		{
 			networkInit.connectClient(serverIpAddress);
@@ -206,18 +208,23 @@ public class MainMenu : MonoBehaviour {
 			{
 				// Nothing here clears clientsConnected, so it stays true after the first client
 				// connects.
-				startGame = GUI.Button(startGameRect, startGameImage);
+				if(GUI.Button(startGameRect, startGameImage))
+					startGame = true;
 			}
-			dropLobby = GUI.Button(dropHostRect, stopHostingImage);
+			if(GUI.Button(dropHostRect, stopHostingImage))
+				dropLobby = true;
 		}
 		else if (Network.isClient == false)
 		{
-			joinGame = GUI.Button(joinLobbyRect, joinGameLobbyImage);
-			startLobby = GUI.Button(hostRect, hostGameImage);
+			if(GUI.Button(joinLobbyRect, joinGameLobbyImage))
+				joinGame = true;
+			if(GUI.Button(hostRect, hostGameImage))
+				startLobby = true;
 			serverIpAddress = GUI.TextField(serverIpRect, serverIpAddress);
 		}
 		else{
-			leaveLobby = GUI.Button(leaveLobbyRect, leaveGameLobbyImage);
+			if(GUI.Button(leaveLobbyRect, leaveGameLobbyImage))
+				leaveLobby = true;
 		}
 		
 				

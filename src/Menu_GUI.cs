@@ -86,9 +86,13 @@ public class Menu_GUI : MonoBehaviour {
 	void OnGUI()
 	{
 		{
-			startButton = GUI.Button(startRect, startText);
-			instructButton = GUI.Button(instructionsRect, instructionsText);
-			creditsButton = GUI.Button(creditsRect, creditsText);
+			GUI.DrawTexture(titleRect, titleText);
+			if(GUI.Button(startRect, startText))
+				startButton = true;
+			if(GUI.Button(instructionsRect, instructionsText))
+				instructButton = true;
+			if(GUI.Button(creditsRect, creditsText))
+				creditsButton = true;
 			
 			if(instructionsOpen == true)
 			{
@@ -108,13 +112,16 @@ public class Menu_GUI : MonoBehaviour {
 	void CheckInput()
 	{
 		// The else-if chain handles one action per frame, and Start takes priority over the rest.
+		// Each flag is set by a click in OnGUI and cleared once handled.
 		if(startButton == true)
 		{
 		Application.LoadLevel(startSceneDest);
+			startButton = false;
 		}
 		else if(instructButton == true)
 		{
 			instructionsOpen = true;
+			instructButton = false;
 		}
 		else if(closeInstruct == true)
 		{
@@ -126,6 +133,7 @@ public class Menu_GUI : MonoBehaviour {
 			creditsOpen = true;
 			// Reset on every open so the credits begin again.
 			credits.Reset();
+			creditsButton = false;
 		}
 	}
 	
@@ -142,7 +150,8 @@ public class Menu_GUI : MonoBehaviour {
 		// This area is nested inside the instructions area, so closeInstructRect is relative to
 		// instructionGuiRect. The End calls must close in reverse order.
 		GUILayout.BeginArea(closeInstructRect);
-		closeInstruct = GUILayout.Button(closeInstructImage, GUILayout.Width(closeInstructRect.width), GUILayout.Height(closeInstructRect.height));
+		if(GUILayout.Button(closeInstructImage, GUILayout.Width(closeInstructRect.width), GUILayout.Height(closeInstructRect.height)))
+			closeInstruct = true;
 		GUILayout.EndArea();
 		GUILayout.EndArea();
 	}
