@@ -69,8 +69,8 @@ public class InputIPGUI : GamepadGUI {
 			if (Event.current.type == EventType.Repaint)
 				timer += Time.deltaTime;
 
-			// Gives up after 5 seconds. On failure the flag is cleared so the player can try
-			// again.
+			// Gives up after 5 seconds. Either way the attempt ends and the flag is cleared, so a
+			// failed one can be tried again.
 			if (timer >= 5.0f || networkInit.ConnectionConfirmedByServer()) {
 
 				if (networkInit.ConnectionConfirmedByServer()) {
@@ -79,11 +79,10 @@ public class InputIPGUI : GamepadGUI {
 					gameObject.GetComponent<CharacterSelectGUI>().hostIP = hostIP;
 					StartCoroutine (gameObject.GetComponent<CharacterSelectGUI>().Enable (1f));
 					StartCoroutine(Disable(0.3f));
-					connectionAttempted = false;
 				} else {
 					Debug.Log("Could Not Connect to Server");
-					connectionAttempted = false;
 				}
+				connectionAttempted = false;
 			}
 		}
 

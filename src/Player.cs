@@ -260,9 +260,10 @@ public class Player : MonoBehaviour
 		// over 45° in one frame adds angle/360, so a 90° turn adds 0.25.
 		dizziness = Mathf.Lerp (dizziness, 0.0f, Time.deltaTime * 0.7f);
 
-		if ( Mathf.Abs( Mathf.DeltaAngle( previousYangle, this.transform.eulerAngles.y ) ) > 45.0f )
+		float turn = Mathf.Abs( Mathf.DeltaAngle( previousYangle, this.transform.eulerAngles.y ) );
+		if ( turn > 45.0f )
 		{
-			dizziness += Mathf.Abs (Mathf.DeltaAngle( previousYangle, this.transform.eulerAngles.y )) / 360.0f;
+			dizziness += turn / 360.0f;
 		}
 		
 		previousYangle = this.transform.eulerAngles.y;

@@ -82,20 +82,33 @@ public class PlayRuleTests
         foreach (GameObject go in new[] { handler, first.gameObject, second.gameObject, monster.gameObject, weapon.gameObject, wave.gameObject }) Object.DestroyImmediate(go);
     });
 
-    [Fact]
-    public void AZombieWakesAtFourPlayersAndWalksAtTheNearestOneItSees()
+    /// <summary>Three investigators and the monster; the first two where given, the others far off.</summary>
+    static Player[] FourPlayers(Vector3 first, Vector3 second)
     {
         Player[] players = { Armed("p1", "Player"), Armed("p2", "Player"), Armed("p3", "Player"), Armed("p4", "Monster") };
-        players[0].transform.position = new Vector3(0f, 0f, 8f);
-        players[1].transform.position = new Vector3(3f, 0f, 0f);
+        players[0].transform.position = first;
+        players[1].transform.position = second;
         players[2].transform.position = new Vector3(-20f, 0f, 0f);
         players[3].transform.position = new Vector3(0f, 0f, -20f);
-        GlobalData.InitializeGlobalData();
-        GlobalData.AddPlayers(new[] { players[0], players[1], players[2] });
+        return players;
+    }
+
+    static GameObject NewZombie()
+    {
         GameObject zombie = new GameObject("Zombie");
         zombie.AddComponent<CapsuleCollider>();
         zombie.AddComponent<Rigidbody>();
         zombie.AddComponent<ZombieAI>();
+        return zombie;
+    }
+
+    [Fact]
+    public void AZombieWakesAtFourPlayersAndWalksAtTheNearestOneItSees()
+    {
+        Player[] players = FourPlayers(new Vector3(0f, 0f, 8f), new Vector3(3f, 0f, 0f));
+        GlobalData.InitializeGlobalData();
+        GlobalData.AddPlayers(new[] { players[0], players[1], players[2] });
+        GameObject zombie = NewZombie();
         for (int i = 0; i < 10; i++) Engine.Frame(0.05f);
         Assert.Equal(Vector3.zero, zombie.transform.position);
         GlobalData.AddToPlayersDict(players[3]);
@@ -351,20 +364,13 @@ public class PlayRuleTests
     [Fact]
     public void AZombieWalksAtAFartherPlayerItSeesWhenTheFirstIsHidden()
     {
-        Player[] players = { Armed("p1", "Player"), Armed("p2", "Player"), Armed("p3", "Player"), Armed("p4", "Monster") };
-        players[0].transform.position = new Vector3(3f, 0f, 0f);
-        players[1].transform.position = new Vector3(0f, 0f, 4f);
-        players[2].transform.position = new Vector3(-20f, 0f, 0f);
-        players[3].transform.position = new Vector3(0f, 0f, -20f);
+        Player[] players = FourPlayers(new Vector3(3f, 0f, 0f), new Vector3(0f, 0f, 4f));
         GameObject wall = new GameObject("Wall");
         wall.AddComponent<BoxCollider>();
         wall.transform.position = new Vector3(1.5f, 0f, 0f);
         GlobalData.InitializeGlobalData();
         GlobalData.AddPlayers(players);
-        GameObject zombie = new GameObject("Zombie");
-        zombie.AddComponent<CapsuleCollider>();
-        zombie.AddComponent<Rigidbody>();
-        zombie.AddComponent<ZombieAI>();
+        GameObject zombie = NewZombie();
         for (int i = 0; i < 10; i++) Engine.Frame(0.05f);
         Assert.True(zombie.transform.position.z > 0.1f, "walks at p2: " + zombie.transform.position);
         Object.DestroyImmediate(zombie);
