@@ -164,13 +164,13 @@ public class Scream : Ability {
 
 
         // Scale is capped at 1. From 0.1 at coneGrowRate 3.5 it reaches 1 in about 0.26 s, then
-        // stays until attackLinger drops below 0. The sent scale grows on past 1, so every peer
-        // reads the same linger from it and finishes on the same call as the server.
+        // stays for attackLinger seconds. The sent scale grows on past 1, so every peer reads the
+        // same time lingered from it and finishes on the same call as the server.
         if(newConeScale > 1){
-            attackLinger = 0.75f - (newConeScale - 1) / coneGrowRate;
+            float lingered = (newConeScale - 1) / coneGrowRate;
             newConeScale = 1;
 
-            if (attackLinger < 0)
+            if (lingered > attackLinger)
             {
                 AttackFinished();
             }

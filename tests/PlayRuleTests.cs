@@ -405,8 +405,7 @@ public class PlayRuleTests
         scream.cooldownMax = 6f;
         scream.firing = true;
         // The engine hands each of the server's sends to the RPC here; the server's frames were slow, so 0.8 s of linger lies between its last three.
-        System.Reflection.MethodInfo grow = typeof(Scream).GetMethod("GrowAttackConeInternal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        foreach (float scale in new[] { 1.2f, 2.5f, 3.8f }) { Engine.Frame(0.016f); grow.Invoke(scream, new object[] { scale }); }
+        foreach (float scale in new[] { 1.2f, 2.5f, 3.8f }) { Engine.Frame(0.016f); banshee.BroadcastMessage("GrowAttackConeInternal", scale, SendMessageOptions.DontRequireReceiver); }
         Assert.False(scream.firing);
         Assert.Equal(6f, scream.GetCooldown());
         foreach (Transform t in new[] { banshee.transform, scream.damageCone, scream.chargeTemplate }) Object.DestroyImmediate(t.gameObject);
