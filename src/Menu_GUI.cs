@@ -172,7 +172,8 @@ public class Menu_GUI : MonoBehaviour {
 		startRect = new Rect(0, 0, startText.width * imageSizeAdj * screenSizeAdjX * 0.8f, startText.height * imageSizeAdj * screenSizeAdjY);
 		startRect.center = new Vector2(Screen.width * startXPercent, Screen.height * startYPercent);
 		
-		credits = new Credits();
+		if(creditsOpen == false)	//a live edit keeps an open panel's state
+			credits = new Credits();
 		creditsRect = new Rect(0, 0, creditsText.width * imageSizeAdj * screenSizeAdjX * 0.8f, creditsText.height * imageSizeAdj * screenSizeAdjY);
 		creditsRect.center = new Vector2(Screen.width * creditsXPercent, Screen.height * creditsYPercent);
 		
@@ -186,7 +187,8 @@ public class Menu_GUI : MonoBehaviour {
 		// Example: a 500-wide area gives 480; for a 960x540 image that is 270, doubled to 540.
 		instructImageHeight = ((instructImageWidth / instructGuiImage.width) * instructGuiImage.height) * 2.0f;
 		
-		scrollVector = new Vector2(0, 0f);
+		if(instructionsOpen == false)
+			scrollVector = new Vector2(0, 0f);
 		
 		// The button is square, sized from the instructions text width.
 		closeInstructRect = new Rect(0, 0, instructionsRect.width * closeInstructSizePercent, instructionsRect.width * closeInstructSizePercent);

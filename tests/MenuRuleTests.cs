@@ -162,4 +162,26 @@ public class MenuRuleTests
         Assert.True(roll.complete);
         Object.DestroyImmediate(roll.gameObject);
     }
+
+    [Fact]
+    public void TitleMenuCreditsRollToTheirEndWhileTheLayoutIsEditedLive()
+    {
+        Resources.Register("GUI/Credits/CreditsScroll", new Texture2D(1024, 1200) { name = "CreditsScroll" });
+        Resources.Register("GUI/Credits/CloseImage", new Texture2D(64, 64));
+        Menu_GUI menu = new GameObject("title").AddComponent<Menu_GUI>();
+        menu.titleText = menu.startText = menu.instructionsText = menu.instructGuiImage = new Texture2D(64, 64);
+        menu.creditsText = new Texture2D(64, 64);
+        menu.imageSizeAdj = 1f;
+        menu.creditsXPercent = menu.creditsYPercent = 0.5f;
+        menu.editRealTime = true;
+        Engine.Frame(0.05f);
+        GUI.QueueClick(960, 540);
+        Engine.Frame(0.05f);
+        Engine.Frame(0.05f);
+        Assert.Contains(GUI.LastFrame, c => c.text == "CreditsScroll");
+        // At 10 pixels a second, the 1944-high image leaves a 972-high area after 97 s; the panel then closes.
+        for (int i = 0; i < 2000; i++) Engine.Frame(0.05f);
+        Assert.DoesNotContain(GUI.LastFrame, c => c.text == "CreditsScroll");
+        Object.DestroyImmediate(menu.gameObject);
+    }
 }
