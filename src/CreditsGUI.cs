@@ -36,7 +36,7 @@ public class CreditsGUI : GamepadGUI {
 	{
 		StartCoroutine(base.Enable(time));		
 
-		// A new CreditsText is added on each Enable and destroyed in MainMen.
+		// A new CreditsText is added on each Enable and destroyed in BackToMainMenu.
 		credits = gameObject.AddComponent<CreditsText>();
 		CreditsText shown = credits;
 		credits.skin = skin;
@@ -53,7 +53,7 @@ public class CreditsGUI : GamepadGUI {
 		// or if these credits were replaced by a later Enable.
 		if (displayed && credits == shown)
 		{
-			StartCoroutine(MainMen());
+			StartCoroutine(BackToMainMenu());
 		}
 	}
 
@@ -72,16 +72,16 @@ public class CreditsGUI : GamepadGUI {
 
 		if (GamepadButton(backRect, "Back", 0)) 
 		{
-			StartCoroutine(MainMen());
+			StartCoroutine(BackToMainMenu());
 		}
 
 		if (GamepadMappedButton(new Rect(0,0,0,0), null, "back", -1, new Rect(0,0,0,0), false) )
 		{
-			StartCoroutine(MainMen());
+			StartCoroutine(BackToMainMenu());
 		}
 	}
 
-	IEnumerator MainMen()
+	IEnumerator BackToMainMenu()
 	{
 		StartCoroutine(credits.Disable(0.3f));
 		yield return StartCoroutine(Disable(0.3f));

@@ -44,8 +44,8 @@ class CreditsText : GUIScreen {
     // keep the inherited color.
     singleTitleStyle.normal.textColor = Color.red;
 
-    // The roll starts 400 px above targetHeight and moves up from there; MainMen resets it to the
-    // same value.
+    // The roll starts 400 px above targetHeight and moves up from there; BackToMainMenu resets it
+    // to the same value.
     progress = targetHeight - 400;
     creditsRect = new Rect(203, progress, 700, height);
 
@@ -120,7 +120,7 @@ class CreditsText : GUIScreen {
   /// Waits for Disable to finish before rewinding, so the roll restarts from the bottom the next
   /// time it is shown.
   /// </summary>
-  IEnumerator MainMen() {
+  IEnumerator BackToMainMenu() {
     yield return StartCoroutine(Disable(0.3f));
     progress = targetHeight - 400;
   }
