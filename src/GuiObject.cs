@@ -372,11 +372,11 @@ public abstract class GuiObject {
 	/// </summary>
 	private void UpdateParentPosition() {
 		if (this.Parent != null) {
-			GuiObject position = this.Parent.Parent;
+			GuiObject ancestor = this.Parent.Parent;
 			this.parentPosition = this.Parent.Position;
-			while (position != null) {
-				this.parentPosition += position.Position;
-				position = position.Parent;
+			while (ancestor != null) {
+				this.parentPosition += ancestor.Position;
+				ancestor = ancestor.Parent;
 			}
 		}
 	}
@@ -398,12 +398,12 @@ public abstract class GuiObject {
 	
 	private void UpdateParentScale() {
 		if (this.Parent != null) {
-			GuiObject scale = this.Parent.Parent;
+			GuiObject ancestor = this.Parent.Parent;
 			this.parentScale = this.Parent.Scale;
-			while (scale != null) {
-				this.parentScale.x *= scale.Scale.x;
-				this.parentScale.y *= scale.Scale.y;
-				scale = scale.Parent;
+			while (ancestor != null) {
+				this.parentScale.x *= ancestor.Scale.x;
+				this.parentScale.y *= ancestor.Scale.y;
+				ancestor = ancestor.Parent;
 			}
 		}
 	}
