@@ -189,10 +189,10 @@ public class MainMenu : MonoBehaviour {
 		
 		// Black is drawn first, under the background image.
 		GUI.DrawTexture(backgroundRect, black);
-		DrawGUI2();
+		DrawMenu();
 	}
 	
-	protected void DrawGUI2()
+	protected void DrawMenu()
 	{
 		GUI.DrawTexture(backgroundRect, backgroundImage);	
 		GUI.Label(ipAddressFieldRect, "Your IP: " + networkInit.getIP(), myGUIStyle);
