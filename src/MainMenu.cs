@@ -299,8 +299,8 @@ public class MainMenu : MonoBehaviour {
 		GameObject dataPackageObj;
 		// Instantiate appends "(Clone)". The split restores the name, e.g.
 		// "MainMenuDataPackage(Clone)" becomes "MainMenuDataPackage".
-		Object dataPackageObject = Resources.Load("Prefabs/PersistentData/MainMenuDataPackage") as GameObject;
-		dataPackageObj = (GameObject)Instantiate(dataPackageObject);
+		Object dataPackagePrefab = Resources.Load("Prefabs/PersistentData/MainMenuDataPackage") as GameObject;
+		dataPackageObj = (GameObject)Instantiate(dataPackagePrefab);
 		dataPackageObj.name = dataPackageObj.name.Split(new string[] {"(Clone)"}, System.StringSplitOptions.None)[0];
 		dataPackage = dataPackageObj.GetComponent<DataPackageForGame>();
 		dataPackage.menuReference = this;
