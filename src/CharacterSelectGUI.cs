@@ -27,7 +27,7 @@ public class CharacterSelectGUI : GamepadGUI {
 
 	private Rect backRect, ipRect;
 
-	private Rect p1Rect, p2Rect, p3Rect, p4Rect, monsterRect, monsterRect2;
+	private Rect p1Rect, p2Rect, p3Rect, p4Rect, monsterRect, monsterPanelRect;
 	private Rect arrow1Rect, arrow2Rect, bigArrow1Rect, bigArrow2Rect;
 
 	private Rect backgroundRect, monsterBackgroundRect;
@@ -145,7 +145,7 @@ public class CharacterSelectGUI : GamepadGUI {
 		// its middle half, so the portrait area matches an investigator panel.
 		width = width * 2;
 
-		monsterRect2 = new Rect(GUIScreen.screenCenter.x - 0.5f * width, top, width, height);
+		monsterPanelRect = new Rect(GUIScreen.screenCenter.x - 0.5f * width, top, width, height);
 		monsterRect = new Rect(0.25f*width, 0, 0.5f*width, height);
 		monsterDescriptRect = new Rect(30, 690, width - 60, height - 710);
 		monsterBackgroundRect = new Rect(20, 20, width - 40, height - 100);
@@ -265,7 +265,7 @@ public class CharacterSelectGUI : GamepadGUI {
 		}
 		else
 		{
-			GUI.BeginGroup(monsterRect2);
+			GUI.BeginGroup(monsterPanelRect);
 				GUI.DrawTexture(monsterBackgroundRect, playerBackground);
 				GUI.BeginGroup(monsterRect);
 					PortraitControls(0);
