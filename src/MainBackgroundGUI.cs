@@ -46,15 +46,15 @@ public class MainBackgroundGUI : GUIScreen {
 			StartCoroutine ( gameObject.GetComponent <MainMenuGUI>().Enable(1f));
 			yield return StartCoroutine (gameObject.GetComponent <TitleGUI>().Enable(1f));
 		} else {
-			CharacterSelectGUI cs = gameObject.GetComponent <CharacterSelectGUI>();
+			CharacterSelectGUI characterSelect = gameObject.GetComponent <CharacterSelectGUI>();
 			// A saved "server" of 1 makes this the server and 0 a client. If it is missing (-1),
 			// isServer is left as set.
 			if (PlayerPrefs.GetInt("server", -1) == 1) {
-				cs.isServer = true;
+				characterSelect.isServer = true;
 			} else if (PlayerPrefs.GetInt("server", -1) == 0) {
-				cs.isServer = false;
+				characterSelect.isServer = false;
 			}
-			yield return StartCoroutine (cs.Enable (1));
+			yield return StartCoroutine (characterSelect.Enable (1));
 			// Cleared only after character select has finished enabling, so a later Enable shows
 			// the title again.
 			toCharSelect = false;
