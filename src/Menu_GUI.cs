@@ -100,9 +100,8 @@ public class Menu_GUI : MonoBehaviour {
 			}
 			if(creditsOpen == true)
 			{
-				bool ret = credits.RenderCredits();
 				// A true return closes the credits panel.
-				if(ret == true)	{
+				if(credits.RenderCredits() == true)	{
 					creditsOpen = false;
 				}
 			}
