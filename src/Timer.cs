@@ -31,7 +31,7 @@ public class Timer{
 	}
 	
 	public float Percent() {
-		this.percentDone = Mathf.Clamp01(((float) this.GetTime() - this.startTime)/this.interval);
+		this.percentDone = Mathf.Clamp01((this.GetTime() - this.startTime)/this.interval);
 		return percentDone;
 	}
 
