@@ -145,7 +145,7 @@ public abstract class GamepadGUI : GUIScreen {
                 // updated.
                 for (int i = 0; i < Input.GetJoystickNames().Length; i++) {
                     if (GamePadAxis(axis, i))
-                        return true && !transitioning;
+                        return !transitioning;
                 }
                 return false;
             } else {
