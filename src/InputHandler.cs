@@ -108,7 +108,7 @@ public class InputHandler : MonoBehaviour {
 
         if (Network.isServer)
         {
-            int keyboardNumberz = 1;
+            int keyboardNumber = 1;
             for(int i = 0; i < GlobalData.numberOfInvestigators; i++)
             {
                 // The first pads go to the first investigators, and the rest get keyboards
@@ -121,8 +121,8 @@ public class InputHandler : MonoBehaviour {
                 }
                 else
                 {
-                    inputAxisNames[i] = "Keyboard " + keyboardNumberz;
-                    if(keyboardNumberz == 1)
+                    inputAxisNames[i] = "Keyboard " + keyboardNumber;
+                    if(keyboardNumber == 1)
                     {
                         isPlayerUsingMouse[i] = true;
                     }
@@ -130,7 +130,7 @@ public class InputHandler : MonoBehaviour {
                     {
                         isPlayerUsingMouse[i] = false;
                     }
-                    keyboardNumberz++;
+                    keyboardNumber++;
                 }
             }
         }
