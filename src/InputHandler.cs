@@ -260,7 +260,7 @@ public class InputHandler : MonoBehaviour {
     static int GetPlayerIndex(string id)
     {
         int i;
-        bool success = int.TryParse(id[1].ToString(), out i);
+        int.TryParse(id[1].ToString(), out i);
         return i - 1;
     }
     /// <summary>
