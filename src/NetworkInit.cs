@@ -292,7 +292,6 @@ public class NetworkInit : MonoBehaviour
 
     public Player[] RequestPlayers() {
         // Returns the live array, not a copy, so later spawns show up in it.
-        Player[] players = this.players;
         return players;
     }
 
