@@ -277,7 +277,7 @@ public class NetworkInit : MonoBehaviour
     private void spawnMonsterPlayer() {
         // Clients only. Network.Instantiate creates the monster on every peer under the caller's
         // ownership.
-        Transform t = (Transform)Network.Instantiate(monsterPrefab, spawnLocations[playerIds[4]], monsterPrefab.rotation, 0);
+        Network.Instantiate(monsterPrefab, spawnLocations[playerIds[4]], monsterPrefab.rotation, 0);
         incrementPlayerId();
     }
 
