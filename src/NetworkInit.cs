@@ -96,10 +96,10 @@ public class NetworkInit : MonoBehaviour
     }
 
     private void DataPackageInit() {
-        GameObject dataPackage = Instantiate(dataPackagePrefab) as GameObject;
-        dataPackage.name = "DataPackageForGame";
+        GameObject dataPackageObject = Instantiate(dataPackagePrefab) as GameObject;
+        dataPackageObject.name = "DataPackageForGame";
 
-        this.dataPackage = dataPackage.GetComponent<DataPackageForGame>();
+        dataPackage = dataPackageObject.GetComponent<DataPackageForGame>();
     }
 
     #endregion  
