@@ -95,10 +95,10 @@ public static class GlobalData
     public static Player[] GetPlayers()
     {
         // With N players, p1 to pN must all exist or the lookup throws KeyNotFoundException.
-        Player[] playersa = new Player[(players.Count)];
+        Player[] playerArray = new Player[(players.Count)];
         for (int i = 0; i < players.Count; i++)
-            playersa[i] = players[playerIds[i]];
-        return playersa;
+            playerArray[i] = players[playerIds[i]];
+        return playerArray;
     }
 
     //gets every player but the last
