@@ -29,7 +29,7 @@ public class DataPackageForGame : MonoBehaviour
 	private Rect gearRect;
 	private Rect textRect;
 	private float currentTime;
-	private bool imageBool;
+	private bool showingSecondGear;
 
 	public Texture[] loadingInstructions; 
 	private int instructionIndex;
@@ -98,10 +98,10 @@ public class DataPackageForGame : MonoBehaviour
 			if(currentTime > gearSwitchTime)
 			{
 				currentTime = 0;
-				imageBool = !imageBool;
+				showingSecondGear = !showingSecondGear;
 				// Convert.ToInt32 turns the bool into 0 or 1, which alternates between the two
 				// gear images.
-				currentGearImg = gearImages[Convert.ToInt32(imageBool)];
+				currentGearImg = gearImages[Convert.ToInt32(showingSecondGear)];
 			}
 		}
 	}
