@@ -96,10 +96,10 @@ public class NetworkInit : MonoBehaviour
     }
 
     private void DataPackageInit() {
-        GameObject dataPackage = Instantiate(dataPackagePrefab) as GameObject;
-        dataPackage.name = "DataPackageForGame";
+        GameObject dataPackageObject = Instantiate(dataPackagePrefab) as GameObject;
+        dataPackageObject.name = "DataPackageForGame";
 
-        this.dataPackage = dataPackage.GetComponent<DataPackageForGame>();
+        dataPackage = dataPackageObject.GetComponent<DataPackageForGame>();
     }
 
     #endregion  
@@ -277,7 +277,7 @@ public class NetworkInit : MonoBehaviour
     private void spawnMonsterPlayer() {
         // Clients only. Network.Instantiate creates the monster on every peer under the caller's
         // ownership.
-        Transform t = (Transform)Network.Instantiate(monsterPrefab, spawnLocations[playerIds[4]], monsterPrefab.rotation, 0);
+        Network.Instantiate(monsterPrefab, spawnLocations[playerIds[4]], monsterPrefab.rotation, 0);
         incrementPlayerId();
     }
 
@@ -292,7 +292,6 @@ public class NetworkInit : MonoBehaviour
 
     public Player[] RequestPlayers() {
         // Returns the live array, not a copy, so later spawns show up in it.
-        Player[] players = this.players;
         return players;
     }
 
