@@ -307,11 +307,11 @@ public class Player : MonoBehaviour
 	{
 		currentWeapon.gameObject.SetActive(false);
 		
-		Weapon tempW = currentWeapon;
+		Weapon previousWeapon = currentWeapon;
 		currentWeapon = secondaryWeapon;
 		currentWeapon.gameObject.SetActive(true);
 		
-		secondaryWeapon = tempW;
+		secondaryWeapon = previousWeapon;
 		
 		UpdateWeaponHoldingPose();
 	}
@@ -328,9 +328,9 @@ public class Player : MonoBehaviour
 		return movementSpeed;
 	}
 
-	public void AdjustMovementSpeed(float m)
+	public void AdjustMovementSpeed(float speed)
 	{
-		movementSpeed = m;
+		movementSpeed = speed;
 	}
 	
 	public void InWeaponRange( GameObject weaponObj )
@@ -433,8 +433,8 @@ public class Player : MonoBehaviour
 
 	public void Die()
 	{
-		var guiDie = GlobalData.Get(GlobalData.Tags.MultiplayerCamera).GetComponent<MultiplayerCamera>();
-		guiDie.removePlayerFromCamera (id);
+		var multiplayerCamera = GlobalData.Get(GlobalData.Tags.MultiplayerCamera).GetComponent<MultiplayerCamera>();
+		multiplayerCamera.removePlayerFromCamera (id);
 		
 		specialAbility.ResetCooldown();
 		swapBehavior.ResetCooldown();
@@ -472,8 +472,8 @@ public class Player : MonoBehaviour
 		// because halves round to even.
 		HealthHandler.PlayerHeal( this, Mathf.RoundToInt( startingHealth * 0.25f ) );
 		
-		var guiLive = GlobalData.Get(GlobalData.Tags.MultiplayerCamera).GetComponent<MultiplayerCamera>();
-		guiLive.addPlayerToCamera (this.transform, id );
+		var multiplayerCamera = GlobalData.Get(GlobalData.Tags.MultiplayerCamera).GetComponent<MultiplayerCamera>();
+		multiplayerCamera.addPlayerToCamera (this.transform, id );
 
 		GuideArrows guide = GlobalData.Get(GlobalData.Tags.MultiplayerCamera).GetComponent<GuideArrows>();
 		guide.RemoveArrow( this.gameObject );
