@@ -115,22 +115,20 @@ public class Ranged : Weapon {
 	[RPC]
 	public void fireProjectile(float angle, NetworkViewID viewID)
 	{
-		GameObject a = null;
-
 		// Instantiate a new projectile
-		a = Instantiate(projectileType, projectileOrigin.transform.position, Quaternion.Euler(new Vector3(0f, angle, 0f))) as GameObject;
+		GameObject projectile = Instantiate(projectileType, projectileOrigin.transform.position, Quaternion.Euler(new Vector3(0f, angle, 0f))) as GameObject;
 
 		if (Network.isClient) {
 			// Use the server NetworkID on the clients
-			a.networkView.viewID = viewID;
+			projectile.networkView.viewID = viewID;
 		}
 		
-		Weapon aWeapon = a.GetComponent<Weapon>();
+		Weapon projectileWeapon = projectile.GetComponent<Weapon>();
 		
-		aWeapon.setInfo(entityHoldingWeapon);
+		projectileWeapon.setInfo(entityHoldingWeapon);
 
-		aWeapon.setSpeed (bulletSpeed);
+		projectileWeapon.setSpeed (bulletSpeed);
 		// Lifespan in ticks, e.g. range 100 at bulletSpeed 4 gives 25.
-		aWeapon.setLifespan(Mathf.RoundToInt(range / bulletSpeed));
+		projectileWeapon.setLifespan(Mathf.RoundToInt(range / bulletSpeed));
 	}
 }

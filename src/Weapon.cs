@@ -103,9 +103,9 @@ public class Weapon : MonoBehaviour {
 			// Every collider with these tags needs a Player component.
 			if (other.tag.Equals ("Player") || other.tag.Equals ("Monster") || other.tag.Equals ("Minon")) {
 				
-				Player temp = other.GetComponent<Player> ();
+				Player hitPlayer = other.GetComponent<Player> ();
 				// Ignores the owner and trigger colliders; only solid bodies take hits.
-				if (temp.GetPlayerId () != playerIdOfOwner && !other.collider.isTrigger) {
+				if (hitPlayer.GetPlayerId () != playerIdOfOwner && !other.collider.isTrigger) {
 					// Runs before the broadcast; the base version's Destroy takes effect at frame
 					// end, so the hit still goes out.
 					hitSomething (other);
@@ -117,18 +117,18 @@ public class Weapon : MonoBehaviour {
 					if(vampiric)
 					{
 						// The orb spawns at the hit point and is aimed at the holder.
-						GameObject a = Instantiate(healthOrb, (Vector3)hitInfo["position"], Quaternion.identity) as GameObject;
-						a.GetComponent<HealthOrb>().SetTarget(entityHoldingWeapon.GetComponent<Player>());
+						GameObject orb = Instantiate(healthOrb, (Vector3)hitInfo["position"], Quaternion.identity) as GameObject;
+						orb.GetComponent<HealthOrb>().SetTarget(entityHoldingWeapon.GetComponent<Player>());
 					}
 
 					if(stun)
 					{
-						HealthHandler.PlayerStunned(temp, stunDuration);
+						HealthHandler.PlayerStunned(hitPlayer, stunDuration);
 					}
 
 					if(slow)
 					{
-						HealthHandler.PlayerSlowed(temp, slowDuration, slowSpeedMod);
+						HealthHandler.PlayerSlowed(hitPlayer, slowDuration, slowSpeedMod);
 					}
 				}
 			} else if (other.tag.Equals ("Wall") || other.tag.Equals ("Door")) {
@@ -150,10 +150,10 @@ public class Weapon : MonoBehaviour {
 	public virtual void setInfo(GameObject firingEntity)
 	{
 		entityHoldingWeapon = firingEntity;
-		Player temp = firingEntity.GetComponent<Player>();
+		Player holder = firingEntity.GetComponent<Player>();
 
-		weaponPivot = temp.GetWeaponPivot().transform;
-		playerIdOfOwner = temp.GetPlayerId();
+		weaponPivot = holder.GetWeaponPivot().transform;
+		playerIdOfOwner = holder.GetPlayerId();
 	}
 
 	public void setLifespan(int life) {
