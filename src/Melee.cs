@@ -40,9 +40,7 @@ public class Melee : Weapon {
 			{
 				// Outside a swing the blade follows the pivot's yaw; during a swing Swing()
 				// rotates it instead.
-				float finalAngle = weaponPivot.rotation.eulerAngles.y;
-				Vector3 angle = new Vector3(0f, finalAngle, 0);
-				transform.rotation = Quaternion.Euler(angle);
+				transform.rotation = Quaternion.Euler(new Vector3(0f, weaponPivot.rotation.eulerAngles.y, 0));
 			}
 			
 			

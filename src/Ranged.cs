@@ -29,9 +29,7 @@ public class Ranged : Weapon {
 	{
 		if (!pickupScript.isEnabled) {
 			// Faces the holder's yaw and sits zOffset units in front of the holder.
-			float finalAngle = entityHoldingWeapon.transform.eulerAngles.y;
-			Vector3 angle = new Vector3(0f, finalAngle, 0);
-			transform.rotation = Quaternion.Euler(angle);
+			transform.rotation = Quaternion.Euler(new Vector3(0f, entityHoldingWeapon.transform.eulerAngles.y, 0));
 			
 			transform.position = entityHoldingWeapon.transform.position;
 			transform.Translate(new Vector3(0f, 0f, zOffset));

@@ -23,9 +23,7 @@ public class StabSubMelee : SubMelee {
 	
 	void Stab()
 	{
-		float finalAngle = parentScript.weaponPivot.rotation.eulerAngles.y;
-		Vector3 angle = new Vector3(0f, finalAngle, 0);
-		parentScript.transform.rotation = Quaternion.Euler(angle);
+		parentScript.transform.rotation = Quaternion.Euler(new Vector3(0f, parentScript.weaponPivot.rotation.eulerAngles.y, 0));
 		
 		// Between stabs: stop the animation, restore collision if the turn limit removed it, and
 		// rearm.

@@ -39,9 +39,7 @@ public class WaveStun : Weapon {
 		if (!pickupScript.isEnabled) {
 
 			transform.position = entityHoldingWeapon.transform.position;
-			float finalAngle = entityHoldingWeapon.transform.eulerAngles.y;
-			Vector3 angle = new Vector3(0f, finalAngle, 0);
-			transform.rotation = Quaternion.Euler(angle);
+			transform.rotation = Quaternion.Euler(new Vector3(0f, entityHoldingWeapon.transform.eulerAngles.y, 0));
 			
 			Debug.DrawLine (transform.position, transform.position + transform.forward * 2f, Color.green);
 
