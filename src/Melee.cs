@@ -13,7 +13,7 @@ public class Melee : Weapon {
 	int leftHand = -1;
 	
 	float swingTimer;	//how long to let swing animation go on for
-	float swingInterval;
+	float swingDegreesPerSecond;
 	
 	int lifespanOnPreviousFire;
 	
@@ -75,7 +75,7 @@ public class Melee : Weapon {
 		{
 			// Degrees per second needed to cover both arcs in swingSpeed seconds, e.g. (180 + 60)
 			// / 0.1 = 2400.
-			swingInterval = (swingArc + backSwingArc) / swingSpeed;
+			swingDegreesPerSecond = (swingArc + backSwingArc) / swingSpeed;
 			swingTimer = swingSpeed;
 			leftHand *= -1;
 			
@@ -96,11 +96,11 @@ public class Melee : Weapon {
 	{
 		if(backswingTimer > 0)
 		{
-			transform.Rotate (Vector3.up * swingInterval * Time.deltaTime);
+			transform.Rotate (Vector3.up * swingDegreesPerSecond * Time.deltaTime);
 			backswingTimer -= Time.deltaTime;
 		}else
 		{
-			transform.Rotate (Vector3.up * swingInterval * Time.deltaTime * -1);
+			transform.Rotate (Vector3.up * swingDegreesPerSecond * Time.deltaTime * -1);
 		}
 	}
 	

@@ -56,9 +56,9 @@ public class StabSubMelee : SubMelee {
 	
 	void FitTransformToFrame()
 	{
-		BoxCollider temp = GetComponent<BoxCollider>();
-		temp.size = scaleForEachFrame[stabAnimation.GetFrame ()];
-		temp.center = positionForEachFrame[stabAnimation.GetFrame ()];
+		BoxCollider hitBox = GetComponent<BoxCollider>();
+		hitBox.size = scaleForEachFrame[stabAnimation.GetFrame ()];
+		hitBox.center = positionForEachFrame[stabAnimation.GetFrame ()];
 	}
 	
 	void DisableCollider()

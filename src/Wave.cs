@@ -47,12 +47,12 @@ public class Wave : MonoBehaviour {
 	{
 		Debug.DrawLine (transform.position, transform.position + transform.forward * 1f, Color.red);
 
-		float mod = speed * Time.deltaTime;
+		float step = speed * Time.deltaTime;
 
-		transform.position += transform.forward * mod;
+		transform.position += transform.forward * step;
 		// radius tracks distance travelled from its serialized start, so a non-zero start shortens
 		// the flight.
-		radius += mod;
+		radius += step;
 
 		if (radius > deathDistance) {
 			Die();
@@ -76,8 +76,8 @@ public class Wave : MonoBehaviour {
 	{
 		// spent limits each wave to one stunned player.
 		if (!spent && other.tag == "Player" && other.collider != collider) {
-			Player temp = other.GetComponent<Player>();
-			HealthHandler.PlayerStunned(temp, stunDuration);
+			Player stunnedPlayer = other.GetComponent<Player>();
+			HealthHandler.PlayerStunned(stunnedPlayer, stunDuration);
 
 			hitInfo["entityID"] = parentWeapon.GetShooterID();
 			// Always reported as Monster, whatever the holder's tag.
