@@ -69,7 +69,7 @@ public class WeaponHandler : MonoBehaviour {
 		prefabDict = new Dictionary<string, Weapon>();
 		
 		// Only investigator weapons get ids here, so random pickups never spawn monster weapons.
-		weaponPrefabIds = (string[]) new string[weaponPrefabs.Length];
+		weaponPrefabIds = new string[weaponPrefabs.Length];
 		
 		//store one of every weapon type in the prefab dictionary
 		for (int i = 0; i < weaponPrefabs.Length; ++i){
@@ -80,9 +80,9 @@ public class WeaponHandler : MonoBehaviour {
 			weaponPrefabIds[i] = weapon.id;			
 		}
 		
-		foreach(Weapon mWep in monsterWeaponPrefabs)
+		foreach(Weapon monsterWeapon in monsterWeaponPrefabs)
 		{
-			prefabDict[mWep.id] = mWep;	
+			prefabDict[monsterWeapon.id] = monsterWeapon;	
 		}
 		
 		// Cached in a static field so the static helpers can send RPCs; Init must run before any
@@ -97,26 +97,26 @@ public class WeaponHandler : MonoBehaviour {
 		int width = Screen.width;
 		int height = Screen.height;
 		// Gap between the ability icon and the ammo icon, e.g. iconWidth 64 gives 96.
-		int offset = Mathf.RoundToInt((float) iconWidth * 1.5f);
+		int offset = Mathf.RoundToInt(iconWidth * 1.5f);
 		int ammoOffset = 42; //the number at the end of the icons
 		
 		ammoPositions = new Dictionary<string, Vector2>();
 		// With a 1280x720 screen and iconWidth 64: x = 128 + 96 = 224, y = 42 + 72 = 114.
-		ammoPositions.Add("p1", new Vector2(Mathf.RoundToInt((float) width * 0.1f) + offset, ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
-		ammoPositions.Add("p2", new Vector2(width - iconWidth - Mathf.RoundToInt((float) width * 0.1f), ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
-		ammoPositions.Add("p3", new Vector2(Mathf.RoundToInt((float) width * 0.1f) + offset, height - ammoOffset - iconWidth - Mathf.RoundToInt((float) height * 0.1f)));
-		ammoPositions.Add("p4", new Vector2(width - iconWidth - Mathf.RoundToInt((float) width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt((float) height * 0.1f)));
+		ammoPositions.Add("p1", new Vector2(Mathf.RoundToInt(width * 0.1f) + offset, ammoOffset + Mathf.RoundToInt(height * 0.1f)));
+		ammoPositions.Add("p2", new Vector2(width - iconWidth - Mathf.RoundToInt(width * 0.1f), ammoOffset + Mathf.RoundToInt(height * 0.1f)));
+		ammoPositions.Add("p3", new Vector2(Mathf.RoundToInt(width * 0.1f) + offset, height - ammoOffset - iconWidth - Mathf.RoundToInt(height * 0.1f)));
+		ammoPositions.Add("p4", new Vector2(width - iconWidth - Mathf.RoundToInt(width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt(height * 0.1f)));
 		// Same spot as p1.
-		ammoPositions.Add("p5", new Vector2(Mathf.RoundToInt((float) width * 0.1f) + offset, ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
+		ammoPositions.Add("p5", new Vector2(Mathf.RoundToInt(width * 0.1f) + offset, ammoOffset + Mathf.RoundToInt(height * 0.1f)));
 		
 		abilityPositions = new Dictionary<string, Vector2>();
-		abilityPositions.Add("p1", new Vector2(Mathf.RoundToInt((float) width * 0.1f), ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
+		abilityPositions.Add("p1", new Vector2(Mathf.RoundToInt(width * 0.1f), ammoOffset + Mathf.RoundToInt(height * 0.1f)));
 		// Right-side ability sits one offset left of the ammo slot, e.g. 1280 - 64 - 96 - 128 =
 		// 992 against 1088 for ammo.
-		abilityPositions.Add("p2", new Vector2(width - iconWidth - offset - Mathf.RoundToInt((float) width * 0.1f), ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
-		abilityPositions.Add("p3", new Vector2(Mathf.RoundToInt((float) width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt((float) height * 0.1f)));
-		abilityPositions.Add("p4", new Vector2(width - iconWidth - offset - Mathf.RoundToInt((float) width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt((float) height * 0.1f)));
-		abilityPositions.Add("p5", new Vector2(Mathf.RoundToInt((float) width * 0.1f), ammoOffset + Mathf.RoundToInt((float) height * 0.1f)));
+		abilityPositions.Add("p2", new Vector2(width - iconWidth - offset - Mathf.RoundToInt(width * 0.1f), ammoOffset + Mathf.RoundToInt(height * 0.1f)));
+		abilityPositions.Add("p3", new Vector2(Mathf.RoundToInt(width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt(height * 0.1f)));
+		abilityPositions.Add("p4", new Vector2(width - iconWidth - offset - Mathf.RoundToInt(width * 0.1f), height - ammoOffset - iconWidth - Mathf.RoundToInt(height * 0.1f)));
+		abilityPositions.Add("p5", new Vector2(Mathf.RoundToInt(width * 0.1f), ammoOffset + Mathf.RoundToInt(height * 0.1f)));
 	}
 	
 	//gives the pistol and the bat to all the investigators and
@@ -130,12 +130,12 @@ public class WeaponHandler : MonoBehaviour {
 			int weaponIndex = CreateWeapon("handgun");
 			GivePlayerWeapon (player.GetPlayerId(), weaponIndex);
 			
-			int weaponIndex2 = CreateWeapon("baseballBat");
-			GivePlayerSecondaryWeapon (player.GetPlayerId(), weaponIndex2);
+			int secondaryWeaponIndex = CreateWeapon("baseballBat");
+			GivePlayerSecondaryWeapon (player.GetPlayerId(), secondaryWeaponIndex);
 		}
 
-		int m_weaponIndex = GetMonsterWeapon();
-		GivePlayerWeapon (GlobalData.GetMonster().GetPlayerId (), m_weaponIndex);	
+		int monsterWeaponIndex = GetMonsterWeapon();
+		GivePlayerWeapon (GlobalData.GetMonster().GetPlayerId (), monsterWeaponIndex);	
 	}
 	
 	private static int GetMonsterWeapon () {
@@ -362,27 +362,24 @@ public class WeaponHandler : MonoBehaviour {
 	/// <summary>
 	/// Weapons whose id matches none of these draw nothing.
 	/// </summary>
-	void DisplayWeaponIcon (Vector2 screenPosition, Weapon weapon, int i/*player index*/) {
+	void DisplayWeaponIcon (Vector2 screenPosition, Weapon weapon, int playerIndex) {
 		if (weapon.id == "baseballBat") {
 			GUI.Box (new Rect (screenPosition.x, screenPosition.y, iconWidth, iconWidth),batIcon, myGUIStyle);
 		} else if(weapon.name.Contains("saber")) {
 			GUI.Box (new Rect (screenPosition.x, screenPosition.y, iconWidth, iconWidth),saberIcon, myGUIStyle);
 		} else if (weapon.id == "handgun") {
 			GUI.Box (new Rect (screenPosition.x, screenPosition.y, iconWidth, iconWidth),pistolIcon, myGUIStyle);
-			int ammoCount = weapon.ammo;
-			DisplayAmmo(screenPosition, ammoCount);
+			DisplayAmmo(screenPosition, weapon.ammo);
 		} else if (weapon.id == "shotgun") {
 			GUI.Box (new Rect (screenPosition.x, screenPosition.y, iconWidth, iconWidth),shotgunIcon, myGUIStyle);
-			int ammoCount = weapon.ammo;
-			DisplayAmmo(screenPosition, ammoCount);
+			DisplayAmmo(screenPosition, weapon.ammo);
 		} else if (weapon.id == "tommyGun") {
 			GUI.Box (new Rect (screenPosition.x, screenPosition.y, iconWidth, iconWidth),machinegunIcon, myGUIStyle);
-			int ammoCount = weapon.ammo;
-			DisplayAmmo(screenPosition, ammoCount);
+			DisplayAmmo(screenPosition, weapon.ammo);
 		}
 	}
 	
-	void DisplayAbilityIcon (Vector2 screenPosition, Ability ability, int i) {
+	void DisplayAbilityIcon (Vector2 screenPosition, Ability ability, int playerIndex) {
 		float cooldown = ability.GetCooldown();
 		// A positive cooldown shows the black-and-white icon with the timer; zero or less means
 		// ready.
