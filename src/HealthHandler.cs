@@ -38,8 +38,8 @@ public class HealthHandler : MonoBehaviour {
 
 		foreach(Player player in GlobalData.GetPlayers()) {
 
-			PlayerHealthGui phg = player.gameObject.AddComponent<PlayerHealthGui>();
-			phg.player = player; 
+			PlayerHealthGui healthGui = player.gameObject.AddComponent<PlayerHealthGui>();
+			healthGui.player = player; 
 		}
 
 		gameObject.GetComponent<MonsterHealthGui>().enabled = true;
@@ -88,10 +88,10 @@ public class HealthHandler : MonoBehaviour {
 	public static void PlayerDamagedPercentage( Player player, int percentage) {
 		// The percentage is the share of health kept. For example, with health 10 and percentage
 		// 30, ceil(10 * 0.7) = 7 damage, leaving 3.
-		int amnt = Mathf.CeilToInt(GetHealth(player) * (1f - percentage/100f));
-		Debug.Log("()()()()() Doing percentage damage " + amnt);
+		int damage = Mathf.CeilToInt(GetHealth(player) * (1f - percentage/100f));
+		Debug.Log("()()()()() Doing percentage damage " + damage);
 
-		networking.RPC ("PlayerDamagedInternal", RPCMode.All, player.GetPlayerId (), amnt);
+		networking.RPC ("PlayerDamagedInternal", RPCMode.All, player.GetPlayerId (), damage);
 
 	}
 
@@ -192,27 +192,27 @@ public class HealthHandler : MonoBehaviour {
 	private void OnGUI () {
 	}
 
-	private void drawHeartMeter(Vector2 XY, int hp) {
+	private void drawHeartMeter(Vector2 position, int hp) {
 
-		int XPos = (int)XY.x;
+		int x = (int)position.x;
 
 		// Each heart is 4 hp. For example, hp 10 draws two full hearts and a half heart.
 		for(int i=0 ; i<Mathf.Floor(hp/4); i++) {
-			GUI.Box(new Rect(XPos,XY.y,heartWidth,heartWidth), heart, myGUIStyle );
-			XPos += heartWidth;
+			GUI.Box(new Rect(x,position.y,heartWidth,heartWidth), heart, myGUIStyle );
+			x += heartWidth;
 		}
 		switch(hp%4) {
 			case 3:
-			GUI.Box(new Rect(XPos,XY.y,heartWidth,heartWidth), heartThreeQuarters, myGUIStyle );
-			XPos += heartWidth;
+			GUI.Box(new Rect(x,position.y,heartWidth,heartWidth), heartThreeQuarters, myGUIStyle );
+			x += heartWidth;
 			break;
 			case 2:
-			GUI.Box(new Rect(XPos,XY.y,heartWidth,heartWidth),heartOneHalf, myGUIStyle );
-			XPos += heartWidth;
+			GUI.Box(new Rect(x,position.y,heartWidth,heartWidth),heartOneHalf, myGUIStyle );
+			x += heartWidth;
 			break;
 			case 1:
-			GUI.Box(new Rect(XPos,XY.y,heartWidth,heartWidth), heartOneQuarter, myGUIStyle );
-			XPos += heartWidth;
+			GUI.Box(new Rect(x,position.y,heartWidth,heartWidth), heartOneQuarter, myGUIStyle );
+			x += heartWidth;
 			break;
 		}
 	}

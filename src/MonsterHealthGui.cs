@@ -50,7 +50,7 @@ public class MonsterHealthGui : MonoBehaviour {
 			currentHealth = HealthHandler.GetHealth(GlobalData.GetMonster());
 			// Scale is the health fraction, so 30 of 60 gives 0.5. A maxHealth of zero makes the
 			// ratio infinite or NaN.
-			barFill.Scale = new Vector2((float)currentHealth/(float)maxHealth, 1);
+			barFill.Scale = new Vector2((float)currentHealth/maxHealth, 1);
 		}
 	}
 }

@@ -34,7 +34,7 @@ public class PlayerHealthGui : MonoBehaviour {
 				if (health < GlobalData.playerHealth/2f) {
 					// The pause is twice the health fraction. With playerHealth 100 and health 25
 					// it is 0.5 s.
-					blinkingTime = (2f * (health+0f)/((float)GlobalData.playerHealth));
+					blinkingTime = 2f * health / GlobalData.playerHealth;
 					// running stops a second blink loop from starting while one is active.
 					if (health > 0 && !running)
 						StartCoroutine(LowHealth());
@@ -101,14 +101,14 @@ public class PlayerHealthGui : MonoBehaviour {
 	/// Fades from white to blinkColor, then back, using two passes of the same timer.
 	/// </summary>
 	private IEnumerator Blink (float time) {
-		Timer t = new Timer(time, false);
-		while (!t.IsFinished()) {
-			gameObject.renderer.material.color = Color.Lerp(Color.white, blinkColor, t.Percent());
+		Timer timer = new Timer(time, false);
+		while (!timer.IsFinished()) {
+			gameObject.renderer.material.color = Color.Lerp(Color.white, blinkColor, timer.Percent());
 			yield return 0;
 		}
-		t.Restart();
-		while (!t.IsFinished()) {
-			gameObject.renderer.material.color = Color.Lerp(blinkColor, Color.white, t.Percent());
+		timer.Restart();
+		while (!timer.IsFinished()) {
+			gameObject.renderer.material.color = Color.Lerp(blinkColor, Color.white, timer.Percent());
 			yield return 0;
 		}
 	}
