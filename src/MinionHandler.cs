@@ -32,11 +32,11 @@ public class MinionHandler : MonoBehaviour {
     private void SpawnMonster() {
         Vector2 loc = generator.selectRandomUnobstructedFloor(15, 15, 49, 49);
         // The floor point is 2D. Its y becomes world z in SpawnMonsterInternal.
-        Vector3 vecloc = new Vector3(loc.x, loc.y, 0);
+        Vector3 spawnPoint = new Vector3(loc.x, loc.y, 0);
         // The ID is allocated once and sent to every peer. RPCMode.All also runs the RPC on the
         // caller.
         NetworkViewID viewId = Network.AllocateViewID();
-        networkView.RPC("SpawnMonsterInternal", RPCMode.All, vecloc, viewId);
+        networkView.RPC("SpawnMonsterInternal", RPCMode.All, spawnPoint, viewId);
         // Counts spawns made here, not monsters still alive.
         monsterQuantity++;
     }

@@ -110,7 +110,7 @@ public class RammerAI : MonoBehaviour {
 	
 	bool targetClosestPlayer()
 	{
-		bool rElement = false;
+		bool targetVisible = false;
 	    // The first non-null slot becomes the baseline target, and setting i to 4 ends the loop.
 	    // If all slots are null, startLocation stays 4 and the second pass is skipped.
 	    int startLocation = 4;
@@ -123,7 +123,7 @@ public class RammerAI : MonoBehaviour {
 	            startLocation = i + 1;
 	            if(canSeePlayer(targettedPlayer))
 	            {
-	                rElement = true;
+	                targetVisible = true;
 	            }
 	            i = 4;
 	        }
@@ -135,13 +135,13 @@ public class RammerAI : MonoBehaviour {
 	        if(players[i] != null && Vector3.Distance(transform.position, targettedPlayer.transform.position) > Vector3.Distance(transform.position, players[i].transform.position) && canSeePlayer(players[i]))
 	        {
 	            targettedPlayer = players[i];
-	            rElement = true;
+	            targetVisible = true;
 	        }
 	    }
 
 
 	    // The target may have changed even when this returns false.
-	    return rElement;
+	    return targetVisible;
 	}
 	
 	void WakeUp()    

@@ -76,7 +76,7 @@ public class ZombieAI: MonoBehaviour {
 	
 	bool targetClosestPlayer()
 	{
-		bool rElement = false;
+		bool targetVisible = false;
 	    // The first non-null slot becomes the baseline target. Later slots win if visible and
 	    // either nearer or the baseline is not visible, and 4 means no slot is filled.
 	    int startLocation = 4;
@@ -89,7 +89,7 @@ public class ZombieAI: MonoBehaviour {
 	            startLocation = i + 1;
 	            if(canSeePlayer(targettedPlayer))
 	            {
-	                rElement = true;
+	                targetVisible = true;
 	            }
 	            i = 4;
 	        }
@@ -97,14 +97,14 @@ public class ZombieAI: MonoBehaviour {
 
 	    for(int i = startLocation; i < 4; i++)
 	    {
-	        if(players[i] != null && (!rElement || Vector3.Distance(transform.position, targettedPlayer.transform.position) > Vector3.Distance(transform.position, players[i].transform.position)) && canSeePlayer(players[i]))
+	        if(players[i] != null && (!targetVisible || Vector3.Distance(transform.position, targettedPlayer.transform.position) > Vector3.Distance(transform.position, players[i].transform.position)) && canSeePlayer(players[i]))
 	        {
 	            targettedPlayer = players[i];
-	            rElement = true;
+	            targetVisible = true;
 	        }
 	    }
 	    // The target may have changed even when this returns false.
-	    return rElement;
+	    return targetVisible;
 	}
 	
 	void WakeUp()    
