@@ -56,8 +56,6 @@ public class Darkness : SwapBehavior
 	
 	public override int GetIndexOfNewWeaponPose( string id )
 	{
-		int index = 0;
-		
-		return index;
+		return 0;
 	}
 }

@@ -52,9 +52,7 @@ public class HowlSwap : SwapBehavior
 	
 	public override int GetIndexOfNewWeaponPose( string id )
 	{
-		int index = 0;
-		
-		return index;
+		return 0;
 	}
 	
 	/// <summary>

@@ -134,8 +134,6 @@ public class PhaseShift : SwapBehavior
 	
 	public override int GetIndexOfNewWeaponPose( string id )
 	{
-		int index = 3;
-		
-		return index;
+		return 3;
 	}
 }
