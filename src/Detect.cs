@@ -26,10 +26,10 @@ public class Detect : Ability
 		if(cooldown < 0)
 		{
 			Debug.Log("Detecting");
-			Vector3 ptr = ItemHandler.GetClosestArtifactLocation(transform.position);
+			Vector3 pingPosition = ItemHandler.GetClosestArtifactLocation(transform.position);
 			// Lifts the ping 1 unit above the artifact position.
-			ptr.y += 1;
-			Instantiate(ping, ptr, Quaternion.Euler(new Vector3(-90, 0, 0)));
+			pingPosition.y += 1;
+			Instantiate(ping, pingPosition, Quaternion.Euler(new Vector3(-90, 0, 0)));
 			cooldown = cooldownMax;
 		}
 	}
