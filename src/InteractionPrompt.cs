@@ -9,7 +9,7 @@ public class InteractionPrompt : MonoBehaviour {
 	public LineRenderer line;
 	private bool isEnabled;
 	private Vector3 interactionPosition;
-	private Vector3 utilVector;
+	private Vector3 interactionDirection;
 
 	float initialZoffset = 0.31f;
 	float radius = 0.25f;
@@ -41,7 +41,7 @@ public class InteractionPrompt : MonoBehaviour {
 			// Rotation is reset every frame so the prompt does not turn with its parent.
 			transform.rotation = Quaternion.identity;
 
-			utilVector = interactionPosition - transform.position;
+			interactionDirection = interactionPosition - transform.position;
 
 
 			//DRAW LINE
@@ -51,7 +51,7 @@ public class InteractionPrompt : MonoBehaviour {
 			//position and multiplied by radius, unit vector values for x are placed directly into the
 			//x value and the z value, z offset of the unit vector value is product of initial zoffset to snap information
 			//underneath the player to the direction vector of the player and the z displacement of unit vector.
-			line.SetPosition(0, transform.position + new Vector3(utilVector.normalized.x * radius, 0, utilVector.normalized.z * radius + initialZoffset));
+			line.SetPosition(0, transform.position + new Vector3(interactionDirection.normalized.x * radius, 0, interactionDirection.normalized.z * radius + initialZoffset));
 		}
 	}
 
