@@ -8,19 +8,19 @@ public class LeaveGame : MonoBehaviour {
 		public float leaveXPercent;
 		public float leaveYPercent;
 		public float leaveWidthPercent;
-		private float leaveHeightPercent;
+		private float leaveImageScale;
 		public Texture2D leaveImage;
 		private bool leaveOptionOpen;
 		private bool leaveGame;
 
 	void Start () {
 	
-		// This is a scale factor, not a percent. For example, 1920 * 0.25 / 480 = 1, and the
-		// height is scaled by it so the image keeps its aspect ratio.
-		leaveHeightPercent = (Screen.width * leaveWidthPercent) / leaveImage.width;
+		// For example, 1920 * 0.25 / 480 = 1, and the height is scaled by it so the image keeps
+		// its aspect ratio.
+		leaveImageScale = (Screen.width * leaveWidthPercent) / leaveImage.width;
 		
 		//Make a sprite 
-		leaveGameRect = new Rect(0,0, Screen.width * leaveWidthPercent, leaveImage.height * leaveHeightPercent);
+		leaveGameRect = new Rect(0,0, Screen.width * leaveWidthPercent, leaveImage.height * leaveImageScale);
 		
 		//Set the center of the leave game sprite.
 		leaveGameRect.center = new Vector2(Screen.width * leaveXPercent, Screen.height * leaveYPercent);
