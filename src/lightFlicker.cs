@@ -14,17 +14,17 @@ public class lightFlicker : MonoBehaviour {
 
 	float currentRadius = 0;
 	
-	float random;
+	float noiseOffset;
 
 	// Use this for initialization
 	void Start () {
 		// A random offset gives each light its own noise row so lights do not flicker in step.
-		random = Random.Range(0f, 65535.0f);
+		noiseOffset = Random.Range(0f, 65535.0f);
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		float noise = Mathf.PerlinNoise(random,Time.time);
+		float noise = Mathf.PerlinNoise(noiseOffset,Time.time);
 		
 		glow.LightRadius = Mathf.Lerp(minIntensity, maxIntensity, noise);
 		
