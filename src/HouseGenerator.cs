@@ -292,7 +292,7 @@ public class HouseGenerator : MonoBehaviour
 						instantiatePos = new Vector3(i + 0.5f, 1.5f, j + 0.5f);
 						instantiatePrefab = wallPrefab;
 					}
-					else if((int)tiles[i,j].type == 0)
+					else if(tiles[i,j].type == TileType.FLOOR)
 					{
 						instantiatePos = new Vector3(i + 0.5f, 0.05f, j + 0.5f);
 						instantiatePrefab = floorPrefab;
@@ -916,7 +916,7 @@ public class HouseGenerator : MonoBehaviour
 			{
 				// roomId -1 marks an unassigned tile. Nothing here resets ids, so ids from an
 				// earlier call are kept.
-				if(tiles[a,b].type == TileType.FLOOR && (int)tiles[a,b].roomId == -1)
+				if(tiles[a,b].type == TileType.FLOOR && tiles[a,b].roomId == -1)
 				{
 					// True only when the seed tile itself was claimed, so roomIndex counts
 					// regions.
@@ -1006,7 +1006,7 @@ public class HouseGenerator : MonoBehaviour
     private bool roomFloodFill(short roomIndex, int tileX, int tileY)
     {
         // Recursion depth grows with the size of the region being filled.
-        if(tiles[tileX,tileY].roomId == -1 && (int)tiles[tileX,tileY].type == 0)
+        if(tiles[tileX,tileY].roomId == -1 && tiles[tileX,tileY].type == TileType.FLOOR)
         {
             tiles[tileX,tileY].roomId = roomIndex;
 
@@ -1051,7 +1051,7 @@ public class HouseGenerator : MonoBehaviour
         {
             // The scan runs by column, then row, and wraps to minRow. It returns (-1, -1) if
             // nothing matches.
-            if(tiles[col, row].type == 0 && !isTileObstructed(col, row))
+            if(tiles[col, row].type == TileType.FLOOR && !isTileObstructed(col, row))
             {
                 return new Vector2(col, row);
             }
@@ -1103,7 +1103,7 @@ public class HouseGenerator : MonoBehaviour
      * */
     private void floodCulling()
     {
-        // All ids are reset first, so every tile of type value 0 is renumbered from 0.
+        // All ids are reset first, so every FLOOR tile is renumbered from 0.
         short roomIndex = 0;
         
         for(int a = 0; a < cols; a++)
