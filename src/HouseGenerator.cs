@@ -143,11 +143,11 @@ public class HouseGenerator : MonoBehaviour
 		networkView.RPC("instantiateBorderColliders", RPCMode.AllBuffered, cols, rows);
 		// Example: a 100×100 map with density 0.08 gives 800 placement attempts.
 		int iterations = (int)(rows * cols * density);
-		// This is attempts per yield rather than a percentage. The loop yields about 500 times.
+		// The loop yields about 500 times.
 		// Example: 800 attempts give 1.6, so it yields whenever i passes 1.6, 3.2 and so on. With
 		// fewer than 500 attempts it yields nearly every iteration.
-		float percent = iterations / 500.0f; //Percentage of total iterations
-		Debug.Log("Percent: " + percent);
+		float attemptsPerYield = iterations / 500.0f;
+		Debug.Log("Percent: " + attemptsPerYield);
 		int currentChunk = 1;
 		
 		int evilRoomCount = 0;
@@ -207,7 +207,7 @@ public class HouseGenerator : MonoBehaviour
 			
 			// Read while the coroutine runs.
 			percentageDone = (float)i / (float)iterations;
-			if(i > percent * currentChunk)
+			if(i > attemptsPerYield * currentChunk)
 			{
 				currentChunk++;
 				yield return null;
@@ -447,21 +447,21 @@ public class HouseGenerator : MonoBehaviour
 	[RPC]
 	public void instantiateBorderColliders(int cols, int rows)
 	{
-		Vector2 twice = new Vector2(cols, rows);
+		Vector2 mapSize = new Vector2(cols, rows);
 		
 		// Four invisible walls sit one half tile outside the grid, 2 high and 1 thick. Example:
 		// cols 100 puts the south wall at (50, 0, -0.5), scaled 100×2×1.
-		GameObject obj = (GameObject)Instantiate(invisibleWall, new Vector3(twice.x/2.0f, 0, -0.5f), Quaternion.identity);
-		obj.transform.localScale = new Vector3(twice.x, 2, 1);
+		GameObject obj = (GameObject)Instantiate(invisibleWall, new Vector3(mapSize.x/2.0f, 0, -0.5f), Quaternion.identity);
+		obj.transform.localScale = new Vector3(mapSize.x, 2, 1);
 		obj.transform.parent = levelBase;
-		obj = (GameObject)Instantiate(invisibleWall, new Vector3(twice.x/2.0f, 0, twice.y + 0.5f), Quaternion.identity);
-		obj.transform.localScale = new Vector3(twice.x, 2, 1);
+		obj = (GameObject)Instantiate(invisibleWall, new Vector3(mapSize.x/2.0f, 0, mapSize.y + 0.5f), Quaternion.identity);
+		obj.transform.localScale = new Vector3(mapSize.x, 2, 1);
 		obj.transform.parent = levelBase;
-		obj = (GameObject)Instantiate(invisibleWall, new Vector3(-.5f, 0, twice.y/2.0f), Quaternion.identity);
-		obj.transform.localScale = new Vector3(1, 2, twice.y);
+		obj = (GameObject)Instantiate(invisibleWall, new Vector3(-.5f, 0, mapSize.y/2.0f), Quaternion.identity);
+		obj.transform.localScale = new Vector3(1, 2, mapSize.y);
 		obj.transform.parent = levelBase;
-		obj = (GameObject)Instantiate(invisibleWall, new Vector3(twice.x + 0.5f, 0, twice.y/2.0f), Quaternion.identity);
-		obj.transform.localScale = new Vector3(1, 2, twice.y);
+		obj = (GameObject)Instantiate(invisibleWall, new Vector3(mapSize.x + 0.5f, 0, mapSize.y/2.0f), Quaternion.identity);
+		obj.transform.localScale = new Vector3(1, 2, mapSize.y);
 		obj.transform.parent = levelBase;
 	}
 	
@@ -535,15 +535,15 @@ public class HouseGenerator : MonoBehaviour
 	private void placeRandomSeedRoom()
 	{
 		// +1 makes maxRoomSize inclusive, giving 3..18 by default.
-		int roomSize = Random.Range(minRoomSize, maxRoomSize + 1);
+		int roomWidth = Random.Range(minRoomSize, maxRoomSize + 1);
 		int roomHeight = Random.Range(minRoomSize, maxRoomSize + 1);
 		
-		// The start lies in 1..cols-roomSize-1, so the room ends by cols-2 and leaves both border
+		// The start lies in 1..cols-roomWidth-1, so the room ends by cols-2 and leaves both border
 		// columns untouched.
-		int roomStartX = Random.Range(1, cols - roomSize);
+		int roomStartX = Random.Range(1, cols - roomWidth);
 		int roomStartY = Random.Range(1, rows - roomHeight);
 		
-		for(int a = roomStartX; a < roomStartX + roomSize; a++)
+		for(int a = roomStartX; a < roomStartX + roomWidth; a++)
 		{
 			for(int b = roomStartY; b < roomStartY + roomHeight; b++)
 			{
@@ -646,42 +646,42 @@ public class HouseGenerator : MonoBehaviour
                     && getCardinalTilesByType(j,k,TileType.FLOOR) == 2
                     && (tiles[j-1,k].type == TileType.FLOOR) == (tiles[j+1,k].type == TileType.FLOOR))
                 {
-                    int iOrigin, jOrigin;
+                    int firstRoomId, secondRoomId;
                     // A floor on the left pairs the tiles along x. Otherwise the tiles above and
                     // below are paired.
                     if(tiles[j-1,k].type == TileType.FLOOR)
                     {
-                        iOrigin = tiles[j-1,k].roomId;
-                        jOrigin = tiles[j+1,k].roomId;
+                        firstRoomId = tiles[j-1,k].roomId;
+                        secondRoomId = tiles[j+1,k].roomId;
                     }
                     else
                     {
-                        iOrigin = tiles[j,k-1].roomId;
-                        jOrigin = tiles[j,k+1].roomId;
+                        firstRoomId = tiles[j,k-1].roomId;
+                        secondRoomId = tiles[j,k+1].roomId;
                     }
 
-                    if(!roomAdjacencyMap.ContainsKey(iOrigin))
+                    if(!roomAdjacencyMap.ContainsKey(firstRoomId))
                     {
-                        roomAdjacencyMap.Add(iOrigin, new List<int>());
+                        roomAdjacencyMap.Add(firstRoomId, new List<int>());
                     }
-                    if(!roomAdjacencyMap.ContainsKey(jOrigin))
+                    if(!roomAdjacencyMap.ContainsKey(secondRoomId))
                     {
-                        roomAdjacencyMap.Add(jOrigin, new List<int>());
+                        roomAdjacencyMap.Add(secondRoomId, new List<int>());
                     }
 
                     // At most one door is added per room pair, and pairs already linked by doors
                     // from generateRoomMap get none. A wall between two parts of one room also
                     // opens once, since a room is not in its own list until then.
-                    if(!roomAdjacencyMap[iOrigin].Contains(jOrigin))
+                    if(!roomAdjacencyMap[firstRoomId].Contains(secondRoomId))
                     {
                         tiles[j,k].type = TileType.DOOR;
 						// imageId 1 is the door image, as in addRoomByType.
 						tiles[j,k].imageId = 1;
 
-                        if(!roomAdjacencyMap[iOrigin].Contains(jOrigin))
-                            roomAdjacencyMap[iOrigin].Add(jOrigin);
-                        if(!roomAdjacencyMap[jOrigin].Contains(iOrigin))
-                            roomAdjacencyMap[jOrigin].Add(iOrigin);
+                        if(!roomAdjacencyMap[firstRoomId].Contains(secondRoomId))
+                            roomAdjacencyMap[firstRoomId].Add(secondRoomId);
+                        if(!roomAdjacencyMap[secondRoomId].Contains(firstRoomId))
+                            roomAdjacencyMap[secondRoomId].Add(firstRoomId);
                     }
                 }
             }
@@ -1299,7 +1299,7 @@ public class HouseGenerator : MonoBehaviour
     {
         // Each tile holds its node id, or -1 if it is not navigable. Each node adds its own edges,
         // so every link ends up in both directions.
-        int[,] adjacent_node_list = new int[cols, rows];
+        int[,] nodeIds = new int[cols, rows];
 
         SparseGraph graph = new SparseGraph();
 
@@ -1320,9 +1320,9 @@ public class HouseGenerator : MonoBehaviour
                 }
 
                 if(nodeValidated)
-                    adjacent_node_list[i,j] = graph.AddNode(new Vector3(i, 1, j)); //Returns nodeIndex for the list of nodes of the graph
+                    nodeIds[i,j] = graph.AddNode(new Vector3(i, 1, j)); //Returns nodeIndex for the list of nodes of the graph
                 else
-                    adjacent_node_list[i,j] = -1;
+                    nodeIds[i,j] = -1;
 
                 nodeValidated = false;
             }
@@ -1335,30 +1335,30 @@ public class HouseGenerator : MonoBehaviour
             {
                 //Check if tile is valid to be a node in the graph 
                 //(the same tiles that are acceptable for flood fill exploration)
-                if(adjacent_node_list[i,j] != -1)
+                if(nodeIds[i,j] != -1)
                 {
                     //Node to the left:
-                    if(i-1 > 0 && adjacent_node_list[i-1,j] != -1)
+                    if(i-1 > 0 && nodeIds[i-1,j] != -1)
                     {
-                        graph.AddEdge(adjacent_node_list[i,j], adjacent_node_list[i-1,j], 1.0);
+                        graph.AddEdge(nodeIds[i,j], nodeIds[i-1,j], 1.0);
                     }
                         
                     //Node to the right:
-                    if(i+1 < cols && adjacent_node_list[i+1,j] != -1)
+                    if(i+1 < cols && nodeIds[i+1,j] != -1)
                     {
-                        graph.AddEdge(adjacent_node_list[i,j], adjacent_node_list[i+1,j], 1.0);
+                        graph.AddEdge(nodeIds[i,j], nodeIds[i+1,j], 1.0);
                     }
                         
                     //Node down:
-                    if(j-1 > 0 && adjacent_node_list[i,j-1] != -1)
+                    if(j-1 > 0 && nodeIds[i,j-1] != -1)
                     {
-                        graph.AddEdge(adjacent_node_list[i,j], adjacent_node_list[i,j-1], 1.0);
+                        graph.AddEdge(nodeIds[i,j], nodeIds[i,j-1], 1.0);
                     }
                         
                     //node up:
-                    if(j+1 < rows && adjacent_node_list[i,j+1] != -1)
+                    if(j+1 < rows && nodeIds[i,j+1] != -1)
                     {
-                        graph.AddEdge(adjacent_node_list[i,j], adjacent_node_list[i,j+1], 1.0);
+                        graph.AddEdge(nodeIds[i,j], nodeIds[i,j+1], 1.0);
                     }
                 }
             }
@@ -1620,13 +1620,13 @@ public class HouseGenerator : MonoBehaviour
 			{
 			    // Scale is multiplied component-wise with the prefab's own scale, matching
 			    // instantiateEntity.
-			    GameObject entityT = (GameObject)Instantiate(Resources.Load("Prefabs/Entities/" + entity.Name), 
+			    GameObject entityObject = (GameObject)Instantiate(Resources.Load("Prefabs/Entities/" + entity.Name), 
 					         entity.Position, entity.Rotation);
-				Vector3 scaleVec = entityT.transform.localScale;
+				Vector3 scaleVec = entityObject.transform.localScale;
 				scaleVec.x *= entity.ScaleVector.x;
 				scaleVec.y *= entity.ScaleVector.y;
 				scaleVec.z *= entity.ScaleVector.z;
-				entityT.transform.localScale = scaleVec;
+				entityObject.transform.localScale = scaleVec;
 			}
 		}
 		
