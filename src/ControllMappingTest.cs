@@ -21,8 +21,7 @@ public class ControllMappingTest : MonoBehaviour {
 		if(Input.GetAxis(fireButton) == 1) {
 			Instantiate(fireTest, transform.position, Quaternion.identity);
 			// The main camera must carry GuideArrows, or this throws.
-			GuideArrows ga = Camera.main.GetComponent<GuideArrows>();
-			ga.AddArrow(this.gameObject);	
+			Camera.main.GetComponent<GuideArrows>().AddArrow(this.gameObject);
 		}
 		if(Input.GetAxis(interactButton) == 1) {
 			Instantiate(interactTest, transform.position, Quaternion.identity);

@@ -472,8 +472,7 @@ public class HouseGenerator : MonoBehaviour
 		)
 	{
 		// Needs TilePrefabsDictInit to have run on the receiving peer before this RPC arrives.
-		GameObject temp = tilePrefabsDict[doorPrefab.name];
-        GameObject obj = Instantiate(temp, position, rotation) as GameObject;
+        GameObject obj = Instantiate(tilePrefabsDict[doorPrefab.name], position, rotation) as GameObject;
         obj.transform.parent = tilesHolder;
 	}
 	
@@ -1741,9 +1740,7 @@ public class HouseGenerator : MonoBehaviour
         List<Vector2> typeTiles = getTileLocsByType(type);
 
         // An empty list leaves index 0, and the indexer then throws ArgumentOutOfRangeException.
-        Vector2 random = typeTiles[Random.Range(0,typeTiles.Count)];
-
-        return random;
+        return typeTiles[Random.Range(0,typeTiles.Count)];
     }
 
 	/// <summary>
