@@ -113,13 +113,13 @@ public class Dungeon : MonoBehaviour {
                 GameObject tile = null;
 
 				if ( tiles[x, y] == TileType.WALL )
-                    tile = Instantiate(wallPrefab, new Vector3((float)x, 1.5f, (float)y), Quaternion.identity) as GameObject;
+                    tile = Instantiate(wallPrefab, new Vector3(x, 1.5f, y), Quaternion.identity) as GameObject;
 
                 if (tiles[x, y] == TileType.DOOR)
-                    tile = Instantiate(doorPrefab, new Vector3((float)x, 1.5f, (float)y), Quaternion.identity) as GameObject;
+                    tile = Instantiate(doorPrefab, new Vector3(x, 1.5f, y), Quaternion.identity) as GameObject;
 
                 if (tiles[x, y] == TileType.NONE)
-                    tile = Instantiate(nullPrefab, new Vector3((float)x, 1.5f, (float)y), Quaternion.identity) as GameObject;
+                    tile = Instantiate(nullPrefab, new Vector3(x, 1.5f, y), Quaternion.identity) as GameObject;
 
                 if (tile != null) {
                     tile.transform.parent = tileParent;
