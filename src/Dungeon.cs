@@ -287,22 +287,22 @@ public class Dungeon : MonoBehaviour {
     }
 
     // Run floodfill on the tiles to generate rooms
-    private bool roomFloodFill(int roomIndex, int tileX1, int tileY1) {
-        if ( rooms[tileX1, tileY1] != -1 || tiles[tileX1, tileY1] != TileType.FLOOR ) {
+    private bool roomFloodFill(int roomIndex, int tileX, int tileY) {
+        if ( rooms[tileX, tileY] != -1 || tiles[tileX, tileY] != TileType.FLOOR ) {
             return false;
         }
-        rooms[tileX1, tileY1] = roomIndex;
-        if (tileX1 - 1 >= 0) {
-            roomFloodFill(roomIndex, tileX1 - 1, tileY1);
+        rooms[tileX, tileY] = roomIndex;
+        if (tileX - 1 >= 0) {
+            roomFloodFill(roomIndex, tileX - 1, tileY);
         }
-        if (tileX1 + 1 <= cols) {
-            roomFloodFill(roomIndex, tileX1 + 1, tileY1);
+        if (tileX + 1 <= cols) {
+            roomFloodFill(roomIndex, tileX + 1, tileY);
         }
-        if (tileY1 - 1 >= 0) {
-            roomFloodFill(roomIndex, tileX1, tileY1 - 1);
+        if (tileY - 1 >= 0) {
+            roomFloodFill(roomIndex, tileX, tileY - 1);
         }
-        if (tileY1 + 1 <= rows) {
-            roomFloodFill(roomIndex, tileX1, tileY1 + 1);
+        if (tileY + 1 <= rows) {
+            roomFloodFill(roomIndex, tileX, tileY + 1);
         }
         return true;
     }

@@ -68,9 +68,9 @@ public class MapFileReader : MonoBehaviour
 			var dataReader = new XmlTextReader(new StringReader(((TextAsset)Resources.Load(updatedPath)).text)) as XmlReader;
 			path = Application.dataPath + "/Resources/LevelData/" + input.Attributes["name"].Value;
 			
-			XmlDocument doczu = new XmlDocument();
-			doczu.Load(dataReader);
-			inputDocList.Add(doczu);
+			XmlDocument dataDoc = new XmlDocument();
+			dataDoc.Load(dataReader);
+			inputDocList.Add(dataDoc);
 		}
 		
 		// Only room headers are indexed here. Tile grids load later, one room at a time, through
