@@ -6,7 +6,7 @@ using UnityEngine;
 public class TestGui1 : MonoBehaviour {
 
 	GuiButton button;
-	bool fadein;
+	bool grow;
 
 	void Start() {
 		button = OGui.Button(new Vector2(100, 100), GetGuiCoords(), "Test");
@@ -18,12 +18,12 @@ public class TestGui1 : MonoBehaviour {
 
 	void Update() {
 		if(Input.GetKeyDown(KeyCode.Space)) {
-			if(fadein)
+			if(grow)
 				StartCoroutine(button.Grow(1, 1));
 			else
 				StartCoroutine(button.ResetScale(1));
-			// fadein starts false, so the first Space press resets scale.
-			fadein = !fadein;
+			// grow starts false, so the first Space press resets scale.
+			grow = !grow;
 		}
 
 		if(Input.GetKeyDown(KeyCode.D)) {
